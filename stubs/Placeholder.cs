@@ -1,0 +1,2 @@
+// Stand-in namespaces for outside libraries; see README.md.
+namespace DevExpress.Mvvm { }
