@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	public enum AppointmentDragResizeMode {
+		SnapToCell,
+		Precise
+	}
+}

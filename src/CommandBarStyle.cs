@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	public enum CommandBarStyle {
+		None,
+		Ribbon
+	}
+}

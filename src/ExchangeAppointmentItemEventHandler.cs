@@ -1,0 +1,4 @@
+namespace DevExpress.Xpf.Scheduling {
+	public delegate void ExchangeAppointmentItemEventHandler(object sender, ExchangeAppointmentItemEventArgs e);
+	public delegate void ExchangeExceptionEventHandler(object sender, ExchangeExceptionEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace DevExpress.Xpf.Scheduling {
+	public enum NavigationButtonVisibility {
+		Auto,
+		Always,
+		Never
+	}
+}

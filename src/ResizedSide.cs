@@ -1,0 +1,7 @@
+namespace DevExpress.XtraScheduler {
+	public enum ResizedSide {
+		Start,
+		End,
+		AtStartTime = Start
+	}
+}
