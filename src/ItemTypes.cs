@@ -63,8 +63,8 @@ namespace DevExpress.Xpf.Scheduling {
 		End
 	}
 	/// <summary>
-	/// Values are powers of two, but there is no Flags attribute; combining them produces values
-	/// with no named member.
+	/// An element is marked with one power-of-two value; the combined members are masks for
+	/// SchedulerHitInfoCollection.FindHitInfo. There is no Flags attribute.
 	/// </summary>
 	public enum SchedulerHitTestType {
 		ResourceHeader = 1,
@@ -74,7 +74,17 @@ namespace DevExpress.Xpf.Scheduling {
 		Appointment = 16,
 		Ruler = 32,
 		NavigationButton = 64,
-		MoreButton = 128
+		MoreButton = 128,
+		Resource = ResourceHeader,
+		Header = ResourceHeader | DayHeader,
+		Interval = Cell | AllDayArea,
+		DateTimeArea = Ruler,
+		Layout = Interval | Header | DateTimeArea | Resource,
+		SelectableInterval = Interval | Header,
+		CellContent = Interval,
+		EmptyCellContent = Interval,
+		AppointmentContent = Appointment,
+		AppointmentExtendedArea = Interval
 	}
 	public enum ItemType {
 		AppointmentItem,

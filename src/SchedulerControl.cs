@@ -252,7 +252,7 @@ namespace DevExpress.Xpf.Scheduling {
 			get { return (!AppointmentItems.IsReadOnly && AllowReminders) || (AppointmentItems.IsReadOnly && ((DataSource)DataSource).AppointmentMappings.Reminder != null && AllowReminders); }
 		}
 		internal RemindersController RemindersController { get; set; }
-		List<Visual> visualChildrenList = new List<Visual>();
+		List<System.Windows.Media.Visual> visualChildrenList = new List<System.Windows.Media.Visual>();
 		internal SchedulerMouseInputHandler MouseHandler { get { return mouseHandler; } }
 		internal SchedulerHitInfoBuilder HitInfoBuilder { get { return hitInfoBuilder; } }
 		Locker startChangedLocker = new Locker();

@@ -9,13 +9,6 @@ using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Utils;
 
 namespace DevExpress.Xpf.Scheduling {
-    public interface ITimeScale {
-        DateTimeRange GetTimeRange(DateTime date, out bool visible);
-        event ValueChangedEventHandler<bool> IsEnabledChanged;
-        event ValueChangedEventHandler<bool> ShowHeadersChanged;
-        IEnumerable<string> GetDisplayTexts(DateTimeRange timeRange);
-    }
-    
     /// <summary>
     /// Base for timeline scales. It maps a date to its slot range and produces header texts from
     /// formats or the caption.

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.Native;
+using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	#region LimitIntervalCalculatorBase<T>
@@ -173,4 +177,301 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 	}
 	#endregion
+    /// <summary>
+    /// Month view calculator. The visible range is View.WeekCount whole weeks.
+    /// </summary>
+    public class MonthLimitIntervalCalculator : LimitIntervalCalculatorBase<MonthView> {
+        /// <summary>
+        /// Six weeks give 42 days.
+        /// </summary>
+        TimeSpan MonthSpan { get { return TimeSpan.FromTicks(DateTimeHelper.WeekSpan.Ticks * View.WeekCount); } }
+        public MonthLimitIntervalCalculator(MonthView view) : base(view) { }
+        public bool CheckValidDate(DateTime date) {
+            // The limit end is exclusive when dates are compared.
+            return date.Date >= LimitedRange.Start.Date && date.Date < LimitedRange.End.Date;
+        }
+        public DateTime GetActualLimitedEnd() {
+            return GetActualEnd(LimitedRange.End);
+        }
+        public override DateTimeRange CreateTodaySelectedRange() {
+            return View.CreateTodayRange(Start.Date);
+        }
+        public override DateTimeRange CreateShiftedSelectedRange(DateTime start) {
+            SchedulerControl scheduler = View.Scheduler;
+            // Positive when the week of the new start is after the first visible day, which means
+            // the view moves forward.
+            TimeSpan shift = GetStartOfWeek(start) - scheduler.VisibleIntervals.First().Start;
+            if(shift == TimeSpan.Zero)
+                return scheduler.SelectedInterval;
+            return shift > TimeSpan.Zero ? CreateDownShiftedSelectedRange(shift) : CreateUpShiftedSelectedRange(shift);
+        }
+        public override DateTimeRange CoerceSelectedInterval(DateTimeRange interval) {
+            var limitedStart = LimitedRange.Start;
+            // Falls back to a one-day range at the limit start.
+            if(interval.IsEmpty || !interval.IsValid || LimitedRangeHasZeroDuration)
+                return View.CreateTodayRange(limitedStart.Date);
+            var limitedEnd = GetActualEnd(LimitedRange.End);
+            var actualEnd = GetActualEnd(interval.End);
+            var range = new DateTimeRange(limitedStart, limitedEnd).Intersect(new DateTimeRange(interval.Start, actualEnd));
+            // With no overlap, selects the limit edge nearest the interval: the start if the
+            // interval ends before it, otherwise the end.
+            return range.IsEmpty
+                ? View.CreateTodayRange(actualEnd < limitedStart ? limitedStart.Date : limitedEnd.Date)
+                : CreateRoundedRange(range);
+        }
+        protected override DateTime CoerceStartCore(DateTime start) {
+            var limitedStart = LimitedRange.Start;
+            if(start < limitedStart || LimitedRangeHasZeroDuration)
+                return limitedStart;
+            var limitedEnd = LimitedRange.End;
+            // A start past the limit end snaps to the date of the last allowed moment.
+            return start <= limitedEnd ? start : GetActualEnd(limitedEnd).Date;
+        }
+        /// <summary>
+        /// Month span from the start of the week, clipped to the limit and ended inclusively.
+        /// </summary>
+        DateTimeRange CreateActualVisibleRange() {
+            var start = GetStartOfWeek(Start);
+            var range = DateTimeRange.Intersect(new DateTimeRange(start, start + MonthSpan), LimitedRange);
+            return new DateTimeRange(range.Start.Date, GetActualEnd(range.End));
+        }
+        DateTimeRange CreateUpShiftedSelectedRange(TimeSpan shift) {
+            DateTimeRange selectedRange = View.Scheduler.SelectedInterval;
+            DateTimeRange actualRange = CreateActualVisibleRange();
+            DateTimeRange actualSelectedRange = CreateShiftedRange(selectedRange, shift).Intersect(actualRange);
+            if(!actualSelectedRange.IsEmpty)
+                return CreateRoundedRange(actualSelectedRange);
+            DateTime actualStart = actualRange.Start;
+            return selectedRange.Start.Date <= actualStart
+                ? selectedRange
+                : View.CreateTodayRange(actualStart);
+        }
+        DateTimeRange CreateDownShiftedSelectedRange(TimeSpan shift) {
+            DateTimeRange actualRange = CreateActualVisibleRange();
+            DateTime actualEnd = actualRange.End;
+            // Tries the shift, then one week less each pass, until the shifted selection overlaps
+            // the visible range. It stops once the shifted week begins before the visible end.
+            while(shift > TimeSpan.Zero) {
+                DateTimeRange shiftedRange = CreateShiftedRange(View.Scheduler.SelectedInterval, shift);
+                DateTimeRange actualShiftedRange = shiftedRange.Intersect(actualRange);
+                if(!actualShiftedRange.IsEmpty)
+                    return CreateRoundedRange(actualShiftedRange);
+                if(GetStartOfWeek(shiftedRange.Start) < actualEnd)
+                    return View.CreateTodayRange(actualEnd.Date);
+                shift -= DateTimeHelper.WeekSpan;
+            }
+            DateTimeRange selectedRange = View.Scheduler.SelectedInterval;
+            // If no shift fit, the old selection is kept while it still reaches the visible end or
+            // begins before it.
+            if(GetActualEnd(selectedRange.End) >= actualEnd)
+                return selectedRange;
+            return GetStartOfWeek(selectedRange.Start) < actualEnd
+                ? selectedRange
+                : View.CreateTodayRange(actualEnd.Date);
+        }
+        DateTimeRange CreateShiftedRange(DateTimeRange range, TimeSpan shift) {
+            return new DateTimeRange(range.Start + shift, GetActualEnd(range.End + shift));
+        }
+    }
+
+    public class TimelineLimitIntervalCalculator : LimitIntervalCalculatorBase<TimelineView> {
+        /// <summary>
+        /// Set as a side effect of CoerceStartCore. CreateTodaySelectedRange and
+        /// CreateShiftedSelectedRange read it, so the start must be coerced first.
+        /// </summary>
+        DateTimeRange timeRange;
+        public TimelineLimitIntervalCalculator(TimelineView view) : base(view) { }
+        public override DateTimeRange CoerceSelectedInterval(DateTimeRange interval) {
+            ITimeScale scale = View.ScaleController.MainScaleInfo.Scale;
+            DateTime limitedStart = LimitedRange.Start;
+            if(interval.IsEmpty || !interval.IsValid || LimitedRangeHasZeroDuration) {
+                bool result;
+                DateTimeRange range = scale.GetTimeRange(limitedStart, out result);
+                // If the scale range at the limit start is not a full interval, the next range is
+                // used.
+                return result ? range : View.ScaleController.GetNextTimeRange(limitedStart);
+            }
+            DateTime actualLimitedEnd = GetActualEnd(LimitedRange.End);
+            DateTimeRange actualRange = new DateTimeRange(limitedStart, actualLimitedEnd).Intersect(new DateTimeRange(interval.Start, GetActualEnd(interval.End)));
+            return actualRange.IsEmpty ? View.GetValidTodayRange(actualLimitedEnd) : CreateRoundedRange(actualRange);
+        }
+        public override DateTimeRange CreateTodaySelectedRange() {
+            return timeRange;
+        }
+        public override DateTimeRange CreateShiftedSelectedRange(DateTime start) {
+            SchedulerControl scheduler = View.Scheduler;
+            var shift = timeRange.Start - scheduler.VisibleIntervals.First().Start;
+            if(shift == TimeSpan.Zero)
+                return scheduler.SelectedInterval;
+            var si = scheduler.SelectedInterval;
+            var newStart = si.Start + shift;
+            var newEnd = si.End + shift;
+            var limEnd = LimitedRange.End;
+            var newActualEnd = GetActualEnd(limEnd);
+            // A shifted selection that fits is kept. One that starts before the end runs to the
+            // limit end. Otherwise the scale range before the new start is used.
+            if(newEnd <= newActualEnd)
+                return new DateTimeRange(newStart, newEnd);
+            if(newStart < newActualEnd)
+                return new DateTimeRange(newStart, limEnd);
+            return View.ScaleController.MainScaleInfo.Scale.GetPrevTimeRange(newStart);
+        }
+        protected override DateTime CoerceStartCore(DateTime start) {
+            DateTime limitedStart = LimitedRange.Start;
+            var scale = View.ScaleController.MainScaleInfo.Scale;
+            if(start < limitedStart || LimitedRangeHasZeroDuration) {
+                bool fullInterval;
+                timeRange = scale.GetTimeRange(limitedStart, out fullInterval);
+                if(fullInterval)
+                    return limitedStart;
+                timeRange = View.ScaleController.GetNextTimeRange(limitedStart);
+                return timeRange.Start;
+            }
+            DateTime limitedEnd = LimitedRange.End;
+            if(start >= limitedEnd) {
+                var tr = View.ScaleController.GetPrevTimeRange(start);
+                // Steps back through scale ranges until one starts before the exclusive limit end.
+                while(tr.Start >= limitedEnd)
+                    tr = View.ScaleController.GetPrevTimeRange(tr.Start);
+                timeRange = tr;
+                return timeRange.Start;
+            }
+            bool isEqual;
+            timeRange = scale.GetTimeRange(start, out isEqual);
+            if(isEqual)
+                return start;
+            // A start off a scale boundary snaps to the previous range, or to the next one when
+            // there is none.
+            timeRange = View.ScaleController.GetPrevTimeRange(start);
+            if(timeRange.IsEmpty)
+                timeRange = View.ScaleController.GetNextTimeRange(start);
+            return timeRange.Start;
+        }
+        protected override DateTime GetActualEnd(DateTime value) {
+            bool fullInterval;
+            ITimeScale scale = View.ScaleController.MainScaleInfo.Scale;
+            DateTimeRange range = scale.GetTimeRange(value, out fullInterval);
+            // A value inside a range is returned as is. A value on a range start becomes the last
+            // tick of the previous range, which makes the end inclusive.
+            if(value > range.Start)
+                return value;
+            return scale.GetPrevTimeRange(value).End.AddTicks(-1);
+        }
+    }
+    
+    public abstract class WeekLimitIntervalCalculatorBase<T> : LimitIntervalCalculatorBase<T> where T : DayViewBase {
+        protected WeekLimitIntervalCalculatorBase(T view) : base(view) { }
+        public override DateTimeRange CreateTodaySelectedRange() {
+            return View.CreateTodayRange(Start.Date);
+        }
+        protected override DateTime CoerceStartCore(DateTime start) {
+            DateTime limitedStart = LimitedRange.Start;
+            if(start < limitedStart || LimitedRangeHasZeroDuration)
+                return limitedStart;
+            DateTime limitedEnd = LimitedRange.End;
+            // The limit end is exclusive, so a start past it moves to the day before it.
+            return start <= limitedEnd ? start : limitedEnd.AddDays(-1);
+        }
+        public override DateTimeRange CreateShiftedSelectedRange(DateTime start) {
+            SchedulerControl scheduler = View.Scheduler;
+            // Measured from the old week start, as a work week may show its first work day first.
+            TimeSpan shift = GetStartOfWeek(start) - GetActualOldVisibleStart(scheduler.VisibleIntervals.First().Start);
+            if(shift == TimeSpan.Zero)
+                return scheduler.SelectedInterval;
+            DateTimeRange interval = scheduler.SelectedInterval;
+            return CoerceSelectedInterval(new DateTimeRange(interval.Start + shift, interval.End + shift));
+        }
+        public override DateTimeRange CoerceSelectedInterval(DateTimeRange interval) {
+            DateTime limitedStart = LimitedRange.Start;
+            if(interval.IsEmpty || !interval.IsValid || LimitedRangeHasZeroDuration)
+                return View.CreateTodayRange(limitedStart.Date);
+            DateTime actualLimitedEnd = GetActualEnd(LimitedRange.End);
+            DateTime actualEnd = GetActualEnd(interval.End);
+            DateTimeRange range = new DateTimeRange(limitedStart, actualLimitedEnd).Intersect(new DateTimeRange(interval.Start, actualEnd));
+            if(!range.IsEmpty)
+                return CreateRoundedRange(range);
+            return View.CreateTodayRange(actualEnd < limitedStart ? limitedStart.Date : actualLimitedEnd.Date);
+        }
+        protected abstract DateTime GetActualOldVisibleStart(DateTime oldVisibleStart);
+    }
+    
+    public class WeekLimitIntervalCalculator : WeekLimitIntervalCalculatorBase<WeekView> {
+        public WeekLimitIntervalCalculator(WeekView view) : base(view) { }
+        protected override DateTime GetActualOldVisibleStart(DateTime oldVisibleStart) {
+            return oldVisibleStart;
+        }
+    }
+    
+    public class WorkWeekLimitIntervalCalculator : WeekLimitIntervalCalculatorBase<WorkWeekView> {
+        public WorkWeekLimitIntervalCalculator(WorkWeekView view) : base(view) { }
+        protected override DateTime GetActualOldVisibleStart(DateTime oldVisibleStart) {
+            return GetStartOfWeek(oldVisibleStart);
+        }
+        protected override DateTime CoerceStartCore(DateTime start) {
+            DateTime result = base.CoerceStartCore(start);
+            if(IsWorkDay(result))
+                return result;
+            DateTime actualWeekStart = GetStartOfWeek(result);
+            DateTime actualWeekEnd = actualWeekStart.AddDays(7);
+            // Searches outward from the coerced day within its own week, trying the later day
+            // first at each distance. If no day in that week is a work day, the day is returned
+            // unchanged.
+            for(int i = 0; i < 7; i++) {
+                DateTime day = result.AddDays(i);
+                if(day < actualWeekEnd && IsWorkDay(day))
+                    return day;
+                day = result.AddDays(-i);
+                if(day >= actualWeekStart && IsWorkDay(day))
+                    return day;
+            }
+            return result;
+        }
+        bool IsWorkDay(DateTime date) {
+            WeekDays weekDay = DateTimeHelper.ToWeekDays(date.DayOfWeek);
+            // WorkDays is a flag set, so the day has to be contained in it.
+            return (View.Scheduler.WorkDays & weekDay) == weekDay;
+        }
+    }
+    
+    public static class WeekRoundedRangeCalculator {
+        public static DateTimeRange CreateRange(DateTimeRange range, DayOfWeek firstDayOfWeek) {
+            var roundedStart = CreateStart(range.Start, firstDayOfWeek);
+            var roundedEnd = CreateEnd(roundedStart, range.End);
+            // If the end does not fall after the start, the start moves back a week so the range
+            // is not empty.
+            if(roundedStart >= roundedEnd)
+                roundedStart -= DateTimeHelper.WeekSpan;
+            return new DateTimeRange(roundedStart, roundedEnd);
+        }
+        static DateTime CreateStart(DateTime start, DayOfWeek firstDayOfWeek) {
+            var roundedStart = DateTimeHelper.GetStartOfWeekUI(start, firstDayOfWeek);
+            // Leaves room for at least one week after the start.
+            if(DateTime.MaxValue - roundedStart < DateTimeHelper.WeekSpan)
+                roundedStart -= DateTimeHelper.WeekSpan;
+            return roundedStart;
+        }
+        static DateTime CreateEnd(DateTime roundedStart, DateTime end) {
+            var roundedEnd = CreateDayRoundedEnd(end);
+            var diff = (roundedEnd - roundedStart).Days;
+            var weekDays = DateTimeHelper.WeekSpan.Days;
+            // Rounds the day count up to whole weeks: 10 days become 14.
+            if(diff % weekDays != 0)
+                diff = weekDays * (diff / weekDays + 1);
+            var daysSpan = TimeSpan.FromDays(diff);
+            var myMax = DateTime.MaxValue - roundedStart;
+            // If the rounded end would pass DateTime.MaxValue, one week is dropped.
+            if(myMax - daysSpan < TimeSpan.Zero)
+                daysSpan -= DateTimeHelper.WeekSpan;
+            return roundedStart + daysSpan;
+        }
+        static DateTime CreateDayRoundedEnd(DateTime end) {
+            // Rounding DateTime.MaxValue up would overflow, so it is kept.
+            if(end == DateTime.MaxValue)
+                return end;
+            var date = end.Date;
+            // A time of day rounds up to the next midnight: 10:00 on the 3rd becomes 00:00 on the
+            // 4th.
+            return date == end ? date : date.AddDays(1);
+        }
+    }
 }

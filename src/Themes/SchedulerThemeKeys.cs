@@ -19,4 +19,19 @@ namespace DevExpress.Xpf.Scheduling.Themes {
 		public SchedulerEditorThemeKeyExtension() { }
 	}
 	#endregion public
+	/// <summary>
+	/// Top-level scheduler resources: templates, brush schemes, label colors and the context menus.
+	/// </summary>
+	public enum SchedulerThemeKeys {
+		Template,
+		ResourceBrushSchemas,
+		LabelColors,
+		RibbonTemplate,
+		EmptyRibbonTemplate,
+		ContextMenu_DefaultOptions,
+		ContextMenu_Appointment,
+		ContextMenu_Cell,
+		ContextMenu_TimeRuler,
+		ContextMenu_AppointmentDrop
+	}
 }

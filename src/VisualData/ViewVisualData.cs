@@ -227,7 +227,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		IEnumerable<ICellContainerViewModel> FindCellContainers(TimeInterval interval) {
 			return GetAllCellContainers().Where(cc => cc.Interval.IntersectsWithExcludingBoundsEx(interval));
 		}
-		void IViewVisualData.EnsureIntervalVisible(DateTimeRange range) {
+		void IViewVisualData.EnsureIntervalVisible(DevExpress.Mvvm.DateTimeRange range) {
 			EnsureIntervalVisible(range);
 		}
 	}
