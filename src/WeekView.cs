@@ -18,7 +18,6 @@ using DevExpress.XtraScheduler.Internal;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Scheduling.Native;
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Xpf.Scheduling.XtraScheduler;
 
 
 namespace DevExpress.Xpf.Scheduling {
