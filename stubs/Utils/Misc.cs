@@ -1,0 +1,26 @@
+// Stand-in for the outside utility library's toolbox attribute, batch-update contract and gesture arguments.
+using System;
+
+namespace DevExpress.Utils {
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ToolboxTabNameAttribute : Attribute {
+		public ToolboxTabNameAttribute(string tabName) {
+			TabName = tabName;
+		}
+		public string TabName { get; private set; }
+	}
+	public interface IBatchUpdateable {
+		void BeginUpdate();
+		void CancelUpdate();
+	}
+	public class ZoomGestureEventArgs : EventArgs {
+		public ZoomGestureEventArgs(double scale) {
+			Scale = scale;
+		}
+		public double Scale { get; private set; }
+	}
+	public enum DXCollectionUniquenessProviderType {
+		MaximizePerformance,
+		MinimizeMemoryUsage
+	}
+}
