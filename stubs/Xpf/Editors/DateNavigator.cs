@@ -1,0 +1,114 @@
+// Stand-in for the outside editors library's date navigator calendar and its style settings.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Design;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Utils;
+
+namespace DevExpress.Xpf.Editors.DateNavigator {
+	public enum DateNavigatorCalendarView {
+		Month,
+		Year,
+		Years
+	}
+	public class DateNavigator : Control {
+		public static readonly DependencyProperty StyleSettingsProperty = DependencyProperty.Register("StyleSettings", typeof(DateNavigatorStyleSettings), typeof(DateNavigator),
+			new PropertyMetadata(null, (d, e) => ((DateNavigator)d).OnStyleSettingsChanged((DateNavigatorStyleSettings)e.OldValue, (DateNavigatorStyleSettings)e.NewValue)));
+		public static readonly DependencyProperty CalendarViewProperty = DependencyProperty.Register("CalendarView", typeof(DateNavigatorCalendarView), typeof(DateNavigator), new PropertyMetadata(DateNavigatorCalendarView.Month));
+		public static readonly DependencyProperty DisplayDateProperty = DependencyProperty.Register("DisplayDate", typeof(DateTime), typeof(DateNavigator), new PropertyMetadata(DateTime.Today));
+		public static readonly DependencyProperty SpecialDatesProperty = DependencyProperty.Register("SpecialDates", typeof(IList<DateTime>), typeof(DateNavigator), new PropertyMetadata(null));
+		public static readonly DependencyProperty MaxSelectionLengthProperty = DependencyProperty.Register("MaxSelectionLength", typeof(int), typeof(DateNavigator), new PropertyMetadata(int.MaxValue));
+		readonly ObservableCollection<DateTime> holidays = new ObservableCollection<DateTime>();
+		readonly ObservableCollection<DateTime> exactWorkdays = new ObservableCollection<DateTime>();
+		public DateNavigatorStyleSettings StyleSettings {
+			get { return (DateNavigatorStyleSettings)GetValue(StyleSettingsProperty); }
+			set { SetValue(StyleSettingsProperty, value); }
+		}
+		public DateNavigatorCalendarView CalendarView {
+			get { return (DateNavigatorCalendarView)GetValue(CalendarViewProperty); }
+			set { SetValue(CalendarViewProperty, value); }
+		}
+		public DateTime DisplayDate {
+			get { return (DateTime)GetValue(DisplayDateProperty); }
+			set { SetValue(DisplayDateProperty, value); }
+		}
+		public IList<DateTime> SpecialDates {
+			get { return (IList<DateTime>)GetValue(SpecialDatesProperty); }
+			set { SetValue(SpecialDatesProperty, value); }
+		}
+		public int MaxSelectionLength {
+			get { return (int)GetValue(MaxSelectionLengthProperty); }
+			set { SetValue(MaxSelectionLengthProperty, value); }
+		}
+		public IList<DateTime> Holidays { get { return holidays; } }
+		public IList<DateTime> ExactWorkdays { get { return exactWorkdays; } }
+		public void CalculateVisibleDateRange(bool wholeWeeks, ref DateTime start, ref DateTime end) {
+			DateTime date = DisplayDate.Date;
+			switch(CalendarView) {
+				case DateNavigatorCalendarView.Year:
+					start = new DateTime(date.Year, 1, 1);
+					end = start.AddYears(1);
+					return;
+				case DateNavigatorCalendarView.Years:
+					start = new DateTime(date.Year - date.Year % 10, 1, 1);
+					end = start.AddYears(10);
+					return;
+			}
+			start = new DateTime(date.Year, date.Month, 1);
+			end = start.AddMonths(1);
+			if(!wholeWeeks) return;
+			int shift = ((int)start.DayOfWeek - (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
+			start = start.AddDays(-shift);
+			end = start.AddDays(42);
+		}
+		void OnStyleSettingsChanged(DateNavigatorStyleSettings oldValue, DateNavigatorStyleSettings newValue) {
+			if(oldValue != null)
+				oldValue.Detach();
+			if(newValue != null)
+				newValue.Attach(this);
+		}
+	}
+	public class DateNavigatorStyleSettings : DependencyObject {
+		protected DateNavigator Navigator { get; private set; }
+		protected IServiceContainer ServiceContainer { get; private set; }
+		internal void Attach(DateNavigator navigator) {
+			Navigator = navigator;
+			ServiceContainer = new ServiceContainer();
+			RegisterDefaultServices();
+		}
+		internal void Detach() {
+			Navigator = null;
+			ServiceContainer = null;
+		}
+		protected virtual void RegisterDefaultServices() {
+		}
+		protected void RegisterService(Type serviceType, object service) {
+			ServiceContainer.RemoveService(serviceType);
+			ServiceContainer.AddService(serviceType, service);
+		}
+	}
+	public class CustomizeSpecialDatesEventArgs : EventArgs {
+		public CustomizeSpecialDatesEventArgs(IList<DateTime> specialDates) {
+			SpecialDates = specialDates;
+		}
+		public IList<DateTime> SpecialDates { get; set; }
+	}
+	public class DateCollection {
+		readonly List<DateTime> dates;
+		readonly HashSet<DateTime> index;
+		public DateCollection(int capacity, DXCollectionUniquenessProviderType uniquenessProviderType) {
+			dates = new List<DateTime>(capacity);
+			if(uniquenessProviderType == DXCollectionUniquenessProviderType.MaximizePerformance)
+				index = new HashSet<DateTime>();
+		}
+		public int Count { get { return dates.Count; } }
+		public DateTime this[int i] { get { return dates[i]; } }
+		public void Add(DateTime date) {
+			if(index != null ? !index.Add(date) : dates.Contains(date)) return;
+			dates.Add(date);
+		}
+	}
+}
