@@ -1,0 +1,4 @@
+namespace DevExpress.Xpf.Scheduling {
+	public interface IDataSourceBase {
+	}
+}
