@@ -1,0 +1,32 @@
+using DevExpress.XtraScheduler;
+
+namespace DevExpress.Xpf.Scheduling.Internal {
+	class AppointmentItemManager : ItemManager<AppointmentItem, AppointmentMappings, AppointmentItemCollection, AppointmentSourceObjectManager> {
+		readonly OccurrenceCache occurrenceCache = new OccurrenceCache();
+		public AppointmentItemManager(SchedulerControl scheduler) : base(scheduler) {
+			Tree = new AppointmentItemTree(Items);
+		}
+		public override ItemType ItemType { get { return ItemType.AppointmentItem; } }
+		public OccurrenceCache OccurrenceCache { get { return occurrenceCache; } }
+		public AppointmentItemTree Tree { get; private set; }
+		protected override void OnItemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
+			base.OnItemsCollectionChanged(sender, e);
+			if(!Items.IsBatchMode)
+				Scheduler.QueueApplyChanges(SchedulerChangeType.StorageAppointmentsChanged);
+		}
+		protected override void OnItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+			base.OnItemPropertyChanged(sender, e);
+			Scheduler.QueueApplyChanges(SchedulerChangeType.StorageAppointmentsChanged);
+		}
+		protected override void AddToSource(AppointmentItem item, int index) {
+			SourceObjectManager.Locker.DoLockedAction(() => {
+				if(item.SourceObject == null)
+					SourceObjectManager.AssignSourceObject(item);
+				if(item.SourceObject == null)
+					return;
+				item.ActualMappings = SourceObjectManager.ActualMappings;
+				item.SourceObject = SourceObjectManager.InsertToSource(item.SourceObject, index);
+			});
+		}
+	}
+}
