@@ -1,5 +1,5 @@
 namespace DevExpress.Xpf.Scheduling.Internal {
-	public class AppointmentCellIndexes {
+	class AppointmentCellIndexes {
 		public AppointmentCellIndexes(int firstCellIndex, int lastCellIndex) {
 			FirstCellIndex = firstCellIndex;
 			LastCellIndex = lastCellIndex;
