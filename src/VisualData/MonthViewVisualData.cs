@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Scheduling.Internal;
+using DevExpress.XtraScheduler;
+
+namespace DevExpress.Xpf.Scheduling.VisualData {
+	/// <summary>
+	/// One container per week and resource over the whole scrollable view interval. Only the weeks
+	/// shown get laid out at once; the rest wait until scrolled into sight. The vertical scroll
+	/// offset counts weeks from the start of the view interval.
+	/// </summary>
+	public class MonthViewVisualData : ViewVisualData {
+		IList<MonthCellContainerViewModel> cellContainers = new List<MonthCellContainerViewModel>();
+		DateTimeRange builtInterval = DateTimeRange.Empty;
+		IList<ResourceItem> builtResources = new ResourceItem[0];
+		SchedulerGroupType builtGroupType;
+		bool isScrollOffsetLocked;
+		public MonthViewVisualData(IMonthView view)
+			: base(view) {
+		}
+		public IList<MonthCellContainerViewModel> CellContainers { get { return cellContainers; } private set { SetProperty(ref cellContainers, value, "CellContainers"); } }
+		public bool ShouldScrollToStart { get; set; }
+		new IMonthView View { get { return (IMonthView)base.View; } }
+		protected override IEnumerable<ICellContainerViewModel> GetAllCellContainers() {
+			return CellContainers;
+		}
+		protected override IEnumerable<INavigationControlViewModel> GetNavigationControlViewModels() {
+			return Enumerable.Empty<INavigationControlViewModel>();
+		}
+		/// <summary>
+		/// Containers are kept while the view interval, resources and grouping stay the same, so
+		/// scrolling inside the view interval does not rebuild them.
+		/// </summary>
+		protected override void CreateCellContainers() {
+			UpdateResourcesCount();
+			DateTimeRange viewInterval = View.ViewInterval;
+			IList<ResourceItem> resources = (View.VisibleResources ?? new ResourceItem[0]).ToList();
+			SchedulerGroupType groupType = View.GetGroupType();
+			bool rebuild = viewInterval != builtInterval || groupType != builtGroupType || !resources.SequenceEqual(builtResources);
+			if(rebuild) {
+				foreach(MonthCellContainerViewModel container in CellContainers)
+					container.Dispose();
+				CellContainers = CreateContainers(viewInterval, resources, groupType);
+				builtInterval = viewInterval;
+				builtResources = resources;
+				builtGroupType = groupType;
+			}
+			IList<TimeInterval> visibleIntervals = View.VisibleIntervals;
+			foreach(MonthCellContainerViewModel container in CellContainers) {
+				if(visibleIntervals.Any(x => x.IntersectsWithExcludingBounds(container.Interval)))
+					((ICellContainerViewModel)container).State = ContainerState.Dirty;
+			}
+			if(rebuild || ShouldScrollToStart)
+				ScrollToStart();
+			UpdateCellSelection();
+			SetFirstVisibleResourceIndex();
+		}
+		/// <summary>
+		/// Grouped by date, the resources of a week follow each other; otherwise every resource
+		/// lists all its weeks.
+		/// </summary>
+		IList<MonthCellContainerViewModel> CreateContainers(DateTimeRange viewInterval, IList<ResourceItem> resources, SchedulerGroupType groupType) {
+			List<MonthCellContainerViewModel> result = new List<MonthCellContainerViewModel>();
+			if(viewInterval.IsEmpty)
+				return result;
+			List<TimeInterval> weeks = new List<TimeInterval>();
+			for(DateTime start = viewInterval.Start; start < viewInterval.End; start = start.AddDays(7))
+				weeks.Add(new TimeInterval(start, TimeSpan.FromDays(7)));
+			if(groupType == SchedulerGroupType.Date) {
+				foreach(TimeInterval week in weeks)
+					foreach(ResourceItem resource in resources)
+						result.Add(new MonthCellContainerViewModel(View, week.Clone(true), resource));
+			} else {
+				foreach(ResourceItem resource in resources)
+					foreach(TimeInterval week in weeks)
+						result.Add(new MonthCellContainerViewModel(View, week.Clone(true), resource));
+			}
+			return result;
+		}
+		void ScrollToStart() {
+			ShouldScrollToStart = false;
+			IList<TimeInterval> visibleIntervals = View.VisibleIntervals;
+			if(visibleIntervals.Count == 0 || View.ViewInterval.IsEmpty)
+				return;
+			isScrollOffsetLocked = true;
+			try {
+				VerticalScrollOffset = Math.Max(0, (visibleIntervals[0].Start - View.ViewInterval.Start).Days / 7);
+			} finally {
+				isScrollOffsetLocked = false;
+			}
+		}
+		/// <summary>
+		/// The week at the top of the viewport becomes the view start. Close to either end of the
+		/// view interval, the interval is moved so there is room to scroll on.
+		/// </summary>
+		protected override void OnVerticalScrollOffsetChanged() {
+			IList<TimeInterval> visibleIntervals = View.VisibleIntervals;
+			DateTimeRange viewInterval = View.ViewInterval;
+			if(isScrollOffsetLocked || visibleIntervals.Count == 0 || viewInterval.IsEmpty)
+				return;
+			int weekIndex = Math.Max(0, (int)Math.Floor(VerticalScrollOffset));
+			DateTime weekStart = viewInterval.Start.AddDays(7 * weekIndex);
+			if(weekStart == visibleIntervals[0].Start)
+				return;
+			int totalWeeks = (viewInterval.End - viewInterval.Start).Days / 7;
+			int visibleWeeks = (visibleIntervals[visibleIntervals.Count - 1].End - visibleIntervals[0].Start).Days / 7;
+			if(weekIndex < 1 || weekIndex + visibleWeeks >= totalWeeks - 1)
+				View.ExtentBoundary(weekStart);
+			else
+				View.UpdateStartOnScroll(weekStart);
+		}
+		public override void UpdateMoreButtons(SchedulerControl scheduler) {
+			foreach(IMoreButtonsControlViewModel container in CellContainers)
+				container.InvalidateMoreButtons();
+		}
+		public override void SetFirstVisibleResourceIndex() {
+			double perPage = View.ResourcesPerPage > 0 ? View.ResourcesPerPage : ResourcesCount;
+			HorizontalScrollOffset = Math.Max(0, Math.Min(View.FirstVisibleResourceIndex, ResourcesCount - perPage));
+		}
+		protected override void OnHorizontalScrollOffsetChanged() {
+			View.SetFirstVisibleResourceIndex(HorizontalScrollOffset);
+		}
+	}
+}
