@@ -1,0 +1,86 @@
+// Stand-in for the outside MVVM library's helper that keeps two collections in step.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+
+namespace DevExpress.Mvvm {
+	public static class CollectionBindingHelper {
+		public static IDisposable BindOneWay<TTarget, TSource>(IList<TTarget> target, Func<TSource, TTarget> itemGenerator, IEnumerable<TSource> source, bool useWeakReference, bool syncNow) {
+			return new Binding((IList)target, x => itemGenerator((TSource)x), source, null, useWeakReference, syncNow);
+		}
+		public static IDisposable Bind<TTarget, TSource>(IList<TTarget> target, Func<TSource, TTarget> itemGenerator, Func<TTarget, TSource> reverseItemGenerator, IList source, bool useWeakReference, bool syncNow) {
+			return new Binding((IList)target, x => itemGenerator((TSource)x), source, x => reverseItemGenerator((TTarget)x), useWeakReference, syncNow);
+		}
+		sealed class Binding : IDisposable {
+			readonly IList target;
+			readonly IEnumerable source;
+			readonly Func<object, object> toTarget;
+			readonly Func<object, object> toSource;
+			readonly bool useWeakReference;
+			bool updating;
+			public Binding(IList target, Func<object, object> toTarget, IEnumerable source, Func<object, object> toSource, bool useWeakReference, bool syncNow) {
+				this.target = target;
+				this.source = source;
+				this.toTarget = toTarget;
+				this.toSource = toSource;
+				this.useWeakReference = useWeakReference;
+				if(syncNow)
+					Reset(source, target, toTarget);
+				Subscribe(true);
+			}
+			void Subscribe(bool add) {
+				Subscribe(source as INotifyCollectionChanged, OnSourceChanged, add);
+				if(toSource != null)
+					Subscribe(target as INotifyCollectionChanged, OnTargetChanged, add);
+			}
+			void Subscribe(INotifyCollectionChanged collection, EventHandler<NotifyCollectionChangedEventArgs> handler, bool add) {
+				if(collection == null)
+					return;
+				if(useWeakReference) {
+					if(add)
+						CollectionChangedEventManager.AddHandler(collection, handler);
+					else
+						CollectionChangedEventManager.RemoveHandler(collection, handler);
+				} else if(add)
+					collection.CollectionChanged += new NotifyCollectionChangedEventHandler(handler);
+				else
+					collection.CollectionChanged -= new NotifyCollectionChangedEventHandler(handler);
+			}
+			void OnSourceChanged(object sender, NotifyCollectionChangedEventArgs e) {
+				Sync(e, source, target, toTarget);
+			}
+			void OnTargetChanged(object sender, NotifyCollectionChangedEventArgs e) {
+				Sync(e, target, (IList)source, toSource);
+			}
+			void Sync(NotifyCollectionChangedEventArgs e, IEnumerable from, IList to, Func<object, object> convert) {
+				if(updating)
+					return;
+				updating = true;
+				try {
+					if(e.Action == NotifyCollectionChangedAction.Add && e.NewStartingIndex >= 0) {
+						for(int i = 0; i < e.NewItems.Count; i++)
+							to.Insert(e.NewStartingIndex + i, convert(e.NewItems[i]));
+					} else if(e.Action == NotifyCollectionChangedAction.Remove && e.OldStartingIndex >= 0) {
+						for(int i = 0; i < e.OldItems.Count; i++)
+							to.RemoveAt(e.OldStartingIndex);
+					} else if(e.Action == NotifyCollectionChangedAction.Replace && e.NewStartingIndex >= 0) {
+						for(int i = 0; i < e.NewItems.Count; i++)
+							to[e.NewStartingIndex + i] = convert(e.NewItems[i]);
+					} else
+						Reset(from, to, convert);
+				} finally {
+					updating = false;
+				}
+			}
+			static void Reset(IEnumerable from, IList to, Func<object, object> convert) {
+				to.Clear();
+				foreach(object item in from)
+					to.Add(convert(item));
+			}
+			public void Dispose() {
+				Subscribe(false);
+			}
+		}
+	}
+}
