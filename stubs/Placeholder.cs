@@ -1,2 +1,0 @@
-// Stand-in namespaces for outside libraries; see README.md.
-namespace DevExpress.Mvvm { }
