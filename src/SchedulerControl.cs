@@ -37,6 +37,130 @@ using Settings = DevExpress.XtraScheduler.Native.RemindersSettings; using ISched
 #endif
 namespace DevExpress.Xpf.Scheduling {
 	public partial class SchedulerControl : SchedulerControlBase, ITimeZoneHost, IAppointmentFlyoutProvider {
+		public static readonly DependencyProperty ActiveViewProperty;
+		static readonly DependencyPropertyKey ActiveViewPropertyKey;
+		public static readonly DependencyProperty ActiveViewIndexProperty;
+		public static readonly DependencyProperty OptionsContextMenuProperty;
+		public static readonly DependencyProperty OptionsWindowsProperty;
+		public static readonly DependencyProperty CommandsProperty;
+		public static readonly DependencyProperty AllowAppointmentCreateProperty;
+		public static readonly DependencyProperty AllowAppointmentEditProperty;
+		public static readonly DependencyProperty AllowAppointmentDeleteProperty;
+		public static readonly DependencyProperty AllowAppointmentDragBetweenResourcesProperty;
+		public static readonly DependencyProperty AllowAppointmentConflictsProperty;
+		public static readonly DependencyProperty AllowAppointmentMultiSelectProperty;
+		public static readonly DependencyProperty AllowCellMultiSelectProperty;
+		public static readonly DependencyProperty AllowInplaceEditorProperty;
+		public static readonly DependencyProperty AllowAppointmentResizeProperty;
+		public static readonly DependencyProperty AllowAppointmentDragProperty;
+		public static readonly DependencyProperty AllowAppointmentCopyProperty;
+		public static readonly DependencyProperty AllowRemindersProperty;
+		public static readonly DependencyProperty DataSourceProperty;
+		public static readonly DependencyProperty StartProperty;
+		public static readonly DependencyProperty GroupTypeProperty;
+		public static readonly DependencyProperty FirstDayOfWeekProperty;
+		public static readonly DependencyProperty WorkDaysProperty;
+		public static readonly DependencyProperty WorkTimeProperty;
+		public static readonly DependencyProperty TimeZoneProperty;
+		public static readonly DependencyProperty SelectedResourceProperty;
+		public static readonly DependencyProperty SelectedResourceSourceProperty;
+		public static readonly DependencyProperty SelectedIntervalProperty;
+		public static readonly DependencyProperty AppointmentSearchIntervalProperty;
+		public static readonly DependencyProperty LimitIntervalProperty;
+		public static readonly DependencyProperty VisibleIntervalsProperty;
+		static readonly DependencyPropertyKey VisibleIntervalsPropertyKey;
+		public static readonly DependencyProperty IsDataManipulationAllowedProperty;
+		static readonly DependencyPropertyKey IsDataManipulationAllowedPropertyKey;
+		public static readonly DependencyProperty ShowBorderProperty;
+		public static readonly DependencyProperty MessageBoxServiceProperty;
+		public static readonly DependencyProperty CommandBarStyleProperty;
+		public static readonly DependencyProperty ResourceBrushSchemasProperty;
+		public static readonly DependencyProperty LabelColorsProperty;
+		public static readonly DependencyProperty KeepResourceDistanceOnAppointmentDragProperty;
+		public static readonly DependencyProperty AppointmentDragModeProperty;
+		public static readonly DependencyProperty AppointmentResizeModeProperty;
+		public static readonly DependencyProperty DefaultReminderTimeProperty;
+		public static readonly DependencyProperty FlyoutContentTemplateProperty;
+		public static readonly DependencyProperty SchedulerPrintAdapterProperty;
+		static readonly DependencyPropertyKey SchedulerPrintAdapterPropertyKey;
+		public static readonly DependencyProperty ActualGroupTypeProperty;
+		static readonly DependencyPropertyKey ActualGroupTypePropertyKey;
+		public static readonly DependencyProperty VisibleResourcesProperty;
+		static readonly DependencyPropertyKey VisibleResourcesPropertyKey;
+		public static readonly DependencyProperty SelectedAppointmentsSourceProperty;
+		public static readonly DependencyProperty RemindersCheckIntervalProperty;
+		public static readonly DependencyProperty OptionsDefaultContextMenuProperty;
+		public static readonly DependencyProperty OptionsDefaultContextMenuTemplateProperty;
+		static SchedulerControl() {
+			Mvvm.UI.Native.DependencyPropertyRegistrator<SchedulerControl>.New().OverrideDefaultStyleKey()
+				.RegisterReadOnly(d => d.ActiveView, out ActiveViewPropertyKey, out ActiveViewProperty, null, OnActiveViewPropertyChanged)
+				.Register(d => d.ActiveViewIndex, out ActiveViewIndexProperty, -1, OnActiveViewIndexPropertyChanged)
+				.Register(d => d.OptionsContextMenu, out OptionsContextMenuProperty, null, OnOptionsContextMenuPropertyChanged, CoerceOptionsContextMenuProperty)
+				.Register(d => d.OptionsWindows, out OptionsWindowsProperty, null, OnOptionsWindowsPropertyChanged, CoerceOptionsWindowsProperty)
+				.Register(d => d.Commands, out CommandsProperty, null, OnCommandsPropertyChanged, CoerceCommandsProperty)
+				.Register(d => d.AllowAppointmentCreate, out AllowAppointmentCreateProperty, true)
+				.Register(d => d.AllowAppointmentEdit, out AllowAppointmentEditProperty, true)
+				.Register(d => d.AllowAppointmentDelete, out AllowAppointmentDeleteProperty, true)
+				.Register(d => d.AllowAppointmentDragBetweenResources, out AllowAppointmentDragBetweenResourcesProperty, true)
+				.Register(d => d.AllowAppointmentConflicts, out AllowAppointmentConflictsProperty, true)
+				.Register(d => d.AllowAppointmentMultiSelect, out AllowAppointmentMultiSelectProperty, true, OnAllowAppointmentMultiSelectPropertyChanged)
+				.Register(d => d.AllowCellMultiSelect, out AllowCellMultiSelectProperty, true, OnAllowCellMultiSelectPropertyChanged)
+				.Register(d => d.AllowInplaceEditor, out AllowInplaceEditorProperty, true)
+				.Register(d => d.AllowAppointmentResize, out AllowAppointmentResizeProperty, true)
+				.Register(d => d.AllowAppointmentDrag, out AllowAppointmentDragProperty, true)
+				.Register(d => d.AllowAppointmentCopy, out AllowAppointmentCopyProperty, true)
+				.Register(d => d.AllowReminders, out AllowRemindersProperty, true)
+				.Register(d => d.DataSource, out DataSourceProperty, null, OnDataSourcePropertyChanged)
+				.Register(d => d.Start, out StartProperty, DateTime.Today, OnStartPropertyChanged)
+				.Register(d => d.GroupType, out GroupTypeProperty, SchedulerGroupType.None, OnGroupTypePropertyChanged)
+				.Register(d => d.FirstDayOfWeek, out FirstDayOfWeekProperty, DayOfWeek.Sunday, OnFirstDayOfWeekPropertyChanged)
+				.Register(d => d.WorkDays, out WorkDaysProperty, WeekDays.WorkDays, OnWorkDaysPropertyChanged)
+				.Register(d => d.WorkTime, out WorkTimeProperty, new TimeSpanRange(TimeSpan.FromHours(9), TimeSpan.FromHours(18)), OnWorkTimePropertyChanged)
+				.Register(d => d.TimeZone, out TimeZoneProperty, null, OnTimeZonePropertyChanged)
+				.Register(d => d.SelectedResource, out SelectedResourceProperty, null, OnSelectedResourcePropertyChanged)
+				.Register(d => d.SelectedResourceSource, out SelectedResourceSourceProperty, null, OnSelectedResourceSourcePropertyChanged)
+				.Register(d => d.SelectedInterval, out SelectedIntervalProperty, DateTimeRange.Empty, OnSelectedIntervalPropertyChanged)
+				.Register(d => d.AppointmentSearchInterval, out AppointmentSearchIntervalProperty, TimeSpan.FromDays(365))
+				.Register(d => d.LimitInterval, out LimitIntervalProperty, XtraScheduler.Internal.NotificationTimeInterval.FullRange.ToDateTimeRange(), OnLimitIntervalPropertyChanged, CoerceLimitIntervalProperty)
+				.RegisterReadOnly(d => d.VisibleIntervals, out VisibleIntervalsPropertyKey, out VisibleIntervalsProperty, null)
+				.RegisterReadOnly(d => d.IsDataManipulationAllowed, out IsDataManipulationAllowedPropertyKey, out IsDataManipulationAllowedProperty, true, OnIsDataManipulationAllowedPropertyChanged)
+				.Register(d => d.MessageBoxService, out MessageBoxServiceProperty, null)
+				.Register(d => d.CommandBarStyle, out CommandBarStyleProperty, CommandBarStyle.None)
+				.Register(d => d.ResourceBrushSchemas, out ResourceBrushSchemasProperty, null, OnResourceBrushSchemasPropertyChanged)
+				.Register(d => d.LabelColors, out LabelColorsProperty, null, OnLabelColorsPropertyChanged)
+				.Register(d => d.KeepResourceDistanceOnAppointmentDrag, out KeepResourceDistanceOnAppointmentDragProperty, false)
+				.Register(d => d.AppointmentDragMode, out AppointmentDragModeProperty, AppointmentDragResizeMode.SnapToCell)
+				.Register(d => d.AppointmentResizeMode, out AppointmentResizeModeProperty, AppointmentDragResizeMode.SnapToCell)
+				.Register(d => d.DefaultReminderTime, out DefaultReminderTimeProperty, TimeSpan.FromMinutes(15))
+				.Register(d => d.FlyoutContentTemplate, out FlyoutContentTemplateProperty, null)
+				.RegisterReadOnly(d => d.SchedulerPrintAdapter, out SchedulerPrintAdapterPropertyKey, out SchedulerPrintAdapterProperty, null)
+				.RegisterReadOnly(d => d.ActualGroupType, out ActualGroupTypePropertyKey, out ActualGroupTypeProperty, SchedulerGroupType.None)
+				.RegisterReadOnly(d => d.VisibleResources, out VisibleResourcesPropertyKey, out VisibleResourcesProperty, null)
+				.Register(d => d.SelectedAppointmentsSource, out SelectedAppointmentsSourceProperty, null, OnSelectedAppointmentsSourcePropertyChanged)
+				.Register(d => d.RemindersCheckInterval, out RemindersCheckIntervalProperty, TimeSpan.FromSeconds(15), OnRemindersCheckIntervalPropertyChanged)
+				.Register(d => d.OptionsDefaultContextMenu, out OptionsDefaultContextMenuProperty, null, OnOptionsDefaultContextMenuPropertyChanged, CoerceOptionsDefaultContextMenuProperty)
+				.Register(d => d.OptionsDefaultContextMenuTemplate, out OptionsDefaultContextMenuTemplateProperty, null, OnOptionsDefaultContextMenuTemplatePropertyChanged);
+			ShowBorderProperty = DependencyProperty.RegisterAttached("ShowBorder", typeof(bool), typeof(SchedulerControl), new PropertyMetadata(true));
+		}
+		ViewCollection views;
+		SchedulerMouseInputHandler mouseHandler;
+		SchedulerHitInfoBuilder hitInfoBuilder;
+		ViewHitInfoBuilder viewHitInfoBuilder;
+		ResourceItemManager resourceItemManager;
+		AppointmentItemManager appointmentItemManager;
+		LabelItemManager labelItemManager;
+		StatusItemManager statusItemManager;
+		AppointmentItemChangeHelper appointmentChangeHelper;
+		AppointmentItemOperationHelper appointmentOperationHelper;
+		AppointmentItemSelectionController appointmentSelectionController;
+		DispatcherTimer currentTimeTimer;
+		FrameworkElement schedulerRoot;
+		ControllerBehavior controllerBehavior;
+		Dictionary<object, AppointmentItem> newWindowAppointmentCache;
+		Delegate awr;
+		bool isActualDragLeave;
+		bool lockViewsCollectionChanged;
+		bool lockActiveViewChanged;
 		public static bool GetShowBorder(DependencyObject obj) {
 			return (bool)obj.GetValue(ShowBorderProperty);
 		}
@@ -259,6 +383,7 @@ namespace DevExpress.Xpf.Scheduling {
 		internal Locker StartChangedLocker { get { return startChangedLocker; } }
 		internal bool IsCustomWorkTime { get { return awr != null; } }
 		FlyoutControl IAppointmentFlyoutProvider.Flyout { get { return GetTemplateChild("PART_FlyoutControl") as FlyoutControl; } }
+		public DataTemplate OptionsDefaultContextMenuTemplate { get { return (DataTemplate)GetValue(OptionsDefaultContextMenuTemplateProperty); } set { SetValue(OptionsDefaultContextMenuTemplateProperty, value); } }
 		internal OptionsContextMenu OptionsDefaultContextMenu { get { return (OptionsContextMenu)GetValue(OptionsDefaultContextMenuProperty); } set { SetValue(OptionsDefaultContextMenuProperty, value); } }
 		[Category("Events")]
 		public event AppointmentWindowShowingEventHandler AppointmentWindowShowing;
