@@ -3,13 +3,15 @@ using System.Collections;
 using System.Windows;
 using DevExpress.Xpf.Scheduling.Visual;
 
-namespace DevExpress.Xpf.Scheduling.Input {
+namespace DevExpress.Xpf.Scheduling {
 	public interface ISchedulerHitInfo {
 		Point HitPoint { get; }
 		SchedulerHitTestType HitTestType { get; }
 		FrameworkElement Element { get; }
 		ISelectableInterval ViewModel { get; }
 	}
+}
+namespace DevExpress.Xpf.Scheduling.Input {
 	/// <summary>
 	/// Hit infos in the order the hit test visited them.
 	/// </summary>

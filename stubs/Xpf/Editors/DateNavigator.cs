@@ -84,6 +84,7 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 			ServiceContainer = null;
 		}
 		protected virtual void RegisterDefaultServices() {
+			RegisterService(typeof(IValueEditingService), new ValueEditingService(Navigator, ServiceContainer.GetService));
 		}
 		protected void RegisterService(Type serviceType, object service) {
 			ServiceContainer.RemoveService(serviceType);
