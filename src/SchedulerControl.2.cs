@@ -36,6 +36,20 @@ namespace DevExpress.Xpf.Scheduling {
 				return DragDropEffects.None;
 			}
 		}
+		public override void OnApplyTemplate() {
+			if(schedulerRoot != null)
+				UnsubscribeMouseEvents(schedulerRoot);
+			base.OnApplyTemplate();
+			schedulerRoot = GetTemplateChild("PART_Root") as FrameworkElement;
+			if(schedulerRoot != null)
+				SubscribeMouseEvents(schedulerRoot);
+		}
+		internal void SchedulerRootCaptureMouse() {
+			schedulerRoot.CaptureMouse();
+		}
+		internal void SchedulerRootReleaseMouseCapture() {
+			schedulerRoot.ReleaseMouseCapture();
+		}
 		protected virtual AppointmentItemSelectionController CreateAppointmentSelectionController() {
 			return new AppointmentItemSelectionController(AllowAppointmentMultiSelect, this);
 		}
@@ -509,6 +523,22 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		void OnWorkTimeChanged(TimeSpanRange oldValue, TimeSpanRange newValue) {
 			RaiseWorkTimeChanged();
+		}
+		void RaiseActiveViewChanged() {
+			if(ActiveViewChanged != null)
+				ActiveViewChanged(this, EventArgs.Empty);
+		}
+		void RaiseFirstDayOfWeekChanged() {
+			if(FirstDayOfWeekChanged != null)
+				FirstDayOfWeekChanged(this, EventArgs.Empty);
+		}
+		void RaiseWorkDaysChanged() {
+			if(WorkDaysChanged != null)
+				WorkDaysChanged(this, EventArgs.Empty);
+		}
+		void RaiseWorkTimeChanged() {
+			if(WorkTimeChanged != null)
+				WorkTimeChanged(this, EventArgs.Empty);
 		}
 	}
 }

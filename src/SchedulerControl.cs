@@ -389,6 +389,14 @@ namespace DevExpress.Xpf.Scheduling {
 		public event AppointmentWindowShowingEventHandler AppointmentWindowShowing;
 		[Category("Events")]
 		public event GotoDateWindowShowingEventHandler GotoDateWindowShowing;
+		[Category("Events")]
+		public event EventHandler ActiveViewChanged;
+		[Category("Events")]
+		public event EventHandler FirstDayOfWeekChanged;
+		[Category("Events")]
+		public event EventHandler WorkDaysChanged;
+		[Category("Events")]
+		public event EventHandler WorkTimeChanged;
 		internal bool HasLimitInterval { get { return IsValidActiveView && IsCustomLimitInterval(LimitInterval); } }
 		internal DevExpress.Xpf.Scheduling.Internal.ILimitIntervalCalculator LimitIntervalCalculator { get; set; }
 		bool IsValidActiveView { get { return ActiveView != null && AreValidVisibleIntervals(ActiveView.InnerActualVisibleIntervals); } }
