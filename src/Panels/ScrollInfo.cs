@@ -1,0 +1,4 @@
+namespace DevExpress.Xpf.Scheduling.Panels {
+	public class ScrollInfo {
+	}
+}

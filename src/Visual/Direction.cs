@@ -1,0 +1,8 @@
+namespace DevExpress.Xpf.Scheduling.Visual {
+	public enum Direction {
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}
