@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using DevExpress.Utils;
 using DevExpress.Xpf.Editors.DateNavigator;
 
@@ -22,17 +21,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				callback.Move(date);
 		}
 		public void Select(IList<DateTime> dates, bool validate) {
-			if(dates == null)
-				return;
-			IValueValidatingService validator = validate ? GetService<IValueValidatingService>() : null;
-			if(validator != null)
-				dates = validator.Validate(dates);
 			IValueEditingService editing = GetService<IValueEditingService>();
-			if(editing != null)
-				editing.SetSelectedDates(new ObservableCollection<DateTime>(dates), true);
-			INavigationCallbackService callback = GetService<INavigationCallbackService>();
-			if(callback != null)
-				callback.Select(dates);
+			if(editing != null && dates != null)
+				editing.SetSelectedDates(dates, validate);
 		}
 	}
 }
