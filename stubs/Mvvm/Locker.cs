@@ -1,7 +1,7 @@
-// Stand-in for the outside UI library's nesting lock counter.
+// Stand-in for the outside MVVM library's reentrancy Locker.
 using System;
 
-namespace DevExpress.Xpf.Core {
+namespace DevExpress.Mvvm {
 	public class Locker {
 		int lockCount;
 		public bool IsLocked { get { return lockCount > 0; } }
@@ -19,12 +19,10 @@ namespace DevExpress.Xpf.Core {
 		}
 		sealed class Unlocker : IDisposable {
 			Locker owner;
-			public Unlocker(Locker owner) {
-				this.owner = owner;
-			}
+			public Unlocker(Locker owner) { this.owner = owner; }
 			public void Dispose() {
-				if(owner == null) return;
-				owner.lockCount--;
+				if(owner != null)
+					owner.lockCount--;
 				owner = null;
 			}
 		}
