@@ -27,8 +27,8 @@ namespace DevExpress.Mvvm.UI.Native {
 		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue, Func<T, TProperty, TProperty> coerceCallback) {
 			return Register(property, out propertyField, defaultValue, null, coerceCallback);
 		}
-		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue, PropertyChangedCallback changedCallback) {
-			propertyField = DependencyProperty.Register(GetName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, changedCallback, null));
+		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue, Action<T, DependencyPropertyChangedEventArgs> changedCallback) {
+			propertyField = DependencyProperty.Register(GetName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, (d, e) => changedCallback((T)d, e), null));
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> RegisterReadOnly<TProperty>(Expression<Func<T, TProperty>> property, out DependencyPropertyKey propertyKey, out DependencyProperty propertyField, TProperty defaultValue, Action<T, TProperty, TProperty> changedCallback = null) {
