@@ -19,6 +19,8 @@ namespace DevExpress.Mvvm {
 			readonly Func<object, object> toSource;
 			readonly bool useWeakReference;
 			bool updating;
+			NotifyCollectionChangedEventHandler sourceHandler;
+			NotifyCollectionChangedEventHandler targetHandler;
 			public Binding(IList target, Func<object, object> toTarget, IEnumerable source, Func<object, object> toSource, bool useWeakReference, bool syncNow) {
 				this.target = target;
 				this.source = source;
@@ -30,28 +32,43 @@ namespace DevExpress.Mvvm {
 				Subscribe(true);
 			}
 			void Subscribe(bool add) {
-				Subscribe(source as INotifyCollectionChanged, OnSourceChanged, add);
+				if(add) {
+					sourceHandler = CreateHandler(true);
+					targetHandler = CreateHandler(false);
+				}
+				Subscribe(source as INotifyCollectionChanged, sourceHandler, add);
 				if(toSource != null)
-					Subscribe(target as INotifyCollectionChanged, OnTargetChanged, add);
+					Subscribe(target as INotifyCollectionChanged, targetHandler, add);
 			}
-			void Subscribe(INotifyCollectionChanged collection, EventHandler<NotifyCollectionChangedEventArgs> handler, bool add) {
+			static void Subscribe(INotifyCollectionChanged collection, NotifyCollectionChangedEventHandler handler, bool add) {
 				if(collection == null)
 					return;
-				if(useWeakReference) {
-					if(add)
-						CollectionChangedEventManager.AddHandler(collection, handler);
-					else
-						CollectionChangedEventManager.RemoveHandler(collection, handler);
-				} else if(add)
-					collection.CollectionChanged += new NotifyCollectionChangedEventHandler(handler);
+				if(add)
+					collection.CollectionChanged += handler;
 				else
-					collection.CollectionChanged -= new NotifyCollectionChangedEventHandler(handler);
+					collection.CollectionChanged -= handler;
 			}
-			void OnSourceChanged(object sender, NotifyCollectionChangedEventArgs e) {
-				Sync(e, source, target, toTarget);
+			NotifyCollectionChangedEventHandler CreateHandler(bool fromSource) {
+				if(useWeakReference)
+					return CreateWeakHandler(new WeakReference<Binding>(this), fromSource);
+				return (sender, e) => OnChanged(fromSource, e);
 			}
-			void OnTargetChanged(object sender, NotifyCollectionChangedEventArgs e) {
-				Sync(e, target, (IList)source, toSource);
+			static NotifyCollectionChangedEventHandler CreateWeakHandler(WeakReference<Binding> owner, bool fromSource) {
+				NotifyCollectionChangedEventHandler handler = null;
+				handler = (sender, e) => {
+					Binding binding;
+					if(owner.TryGetTarget(out binding))
+						binding.OnChanged(fromSource, e);
+					else
+						((INotifyCollectionChanged)sender).CollectionChanged -= handler;
+				};
+				return handler;
+			}
+			void OnChanged(bool fromSource, NotifyCollectionChangedEventArgs e) {
+				if(fromSource)
+					Sync(e, source, target, toTarget);
+				else
+					Sync(e, target, (IList)source, toSource);
 			}
 			void Sync(NotifyCollectionChangedEventArgs e, IEnumerable from, IList to, Func<object, object> convert) {
 				if(updating)
