@@ -3,6 +3,6 @@ using System.Collections.Generic;
 
 namespace DevExpress.Internal {
 	public static class DisplayFormatHelper {
-		public static IEnumerable<string> TimelineYear { get { return new[] { "yyyy" }; } }
+		public static IEnumerable<string> TimelineYear { get { return new[] { "{0:yyyy}" }; } }
 	}
 }
