@@ -1,0 +1,28 @@
+// Stand-in for the scheduling core's XML form that a stored occurrence keeps in place of recurrence info: the series id and the occurrence index.
+using System;
+using System.Globalization;
+using System.Xml.Linq;
+namespace DevExpress.XtraScheduler.Xml {
+	public class PatternReference {
+		const string ElementName = "PatternReference";
+		public PatternReference(object id, int recurrenceIndex) {
+			Id = id;
+			RecurrenceIndex = recurrenceIndex;
+		}
+		public object Id { get; private set; }
+		public int RecurrenceIndex { get; private set; }
+		public string ToXml() {
+			return new XElement(ElementName, new XAttribute("Id", Id), new XAttribute("RecurrenceIndex", RecurrenceIndex)).ToString(SaveOptions.DisableFormatting);
+		}
+		public static PatternReference FromXml(string xml) {
+			if(string.IsNullOrEmpty(xml))
+				return null;
+			XElement e = XElement.Parse(xml);
+			if(e.Name != ElementName)
+				return null;
+			string id = (string)e.Attribute("Id");
+			Guid guid;
+			return new PatternReference(Guid.TryParse(id, out guid) ? (object)guid : id, int.Parse((string)e.Attribute("RecurrenceIndex"), CultureInfo.InvariantCulture));
+		}
+	}
+}
