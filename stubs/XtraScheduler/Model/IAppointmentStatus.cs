@@ -1,0 +1,7 @@
+// Stand-in for the scheduling core's appointment status contract.
+namespace DevExpress.XtraScheduler {
+	public interface IAppointmentStatus {
+		object Id { get; }
+		AppointmentStatusType Type { get; }
+	}
+}

@@ -1,0 +1,45 @@
+// Stand-in for the scheduling core's appointment reminder, the contract of an object that holds reminders, and the reminder defaults.
+using System;
+using DevExpress.XtraScheduler.Native;
+namespace DevExpress.XtraScheduler {
+	public class Reminder {
+		TimeSpan timeBeforeStart;
+		public Reminder(Appointment appointment) {
+			Appointment = appointment;
+			TimeBeforeStart = RemindersSettings.DefaultTimeBeforeStart;
+		}
+		public Appointment Appointment { get; private set; }
+		public TimeSpan TimeBeforeStart {
+			get { return timeBeforeStart; }
+			set {
+				timeBeforeStart = value;
+				AlertTime = value == TimeSpan.MinValue ? DateTime.MaxValue : Appointment.Start - value;
+			}
+		}
+		public DateTime AlertTime { get; set; }
+		public void Snooze(TimeSpan span) {
+			AlertTime = span.Ticks <= 0 ? Appointment.Start + span : DateTime.Now + span;
+		}
+		public void Dismiss() {
+			if(Appointment.Type == AppointmentType.Pattern && Appointment.RecurrenceInfo != null && AlertTime != DateTime.MaxValue) {
+				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, AlertTime + TimeBeforeStart);
+				if(next != null) {
+					AlertTime = next.Value - TimeBeforeStart;
+					return;
+				}
+			}
+			IAppointmentReminders owner = Appointment as IAppointmentReminders;
+			if(owner != null)
+				owner.Reminders.Remove(this);
+		}
+	}
+	public interface IAppointmentReminders {
+		NotificationCollection<Reminder> Reminders { get; }
+		event EventHandler<CollectionChangedEventArgs<Reminder>> PreviewCollectionChanged;
+	}
+}
+namespace DevExpress.XtraScheduler.Native {
+	public static class RemindersSettings {
+		public static readonly TimeSpan DefaultTimeBeforeStart = TimeSpan.FromMinutes(15);
+	}
+}
