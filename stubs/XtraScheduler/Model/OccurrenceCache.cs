@@ -1,6 +1,6 @@
 // Stand-in for the scheduling core's store of the occurrence objects made from recurrence patterns, kept by series id and occurrence index.
 using System.Collections.Generic;
-namespace DevExpress.XtraScheduler.Data {
+namespace DevExpress.XtraScheduler {
 	public class OccurrenceCache {
 		readonly Dictionary<object, Dictionary<int, Appointment>> occurrences = new Dictionary<object, Dictionary<int, Appointment>>();
 		public Appointment GetOccurrence(object patternId, int recurrenceIndex) {
