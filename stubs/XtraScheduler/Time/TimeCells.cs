@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace DevExpress.XtraScheduler.Drawing {
 	public interface ITimeCell {
 		TimeInterval Interval { get; }
+		Resource Resource { get; }
 	}
 	public interface ITimeIntervalCollection {
 		ITimeCell this[int index] { get; }
