@@ -13,7 +13,6 @@ using DevExpress.Mvvm.UI.Native;
 using DevExpress.XtraScheduler.Native;
 using System.Linq.Expressions;
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Scheduling.DragDrop;
 using System.Windows.Threading;
 using DevExpress.Schedule;
 

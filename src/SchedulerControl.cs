@@ -10,29 +10,22 @@ using System.Windows.Threading;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.DragDrop;
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Reporting;
 using DevExpress.Xpf.Utils.About;
-using DevExpress.Xpf.Ribbon;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Editors.Flyout;
 using DevExpress.Xpf.Scheduling.Input;
 using DevExpress.Xpf.Scheduling.Visual;
 using System.Diagnostics.CodeAnalysis;
-using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Controls.Internal;
 using DevExpress.Utils;
 using System.Windows.Controls.Primitives;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Services;
-using DevExpress.XtraScheduler.Services.Internal;
 #if SL
 #else
-using DevExpress.Utils.Controls;
 using Settings = DevExpress.XtraScheduler.Native.RemindersSettings; using ISchedulerWindowsFormsFontCacheProvider = DevExpress.XtraScheduler.Drawing.ISchedulerFontCacheProvider;
 #endif
 namespace DevExpress.Xpf.Scheduling {

@@ -1,17 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Markup;
-using DevExpress.Xpf.Collections;
-using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Layout.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Editors.DateNavigator;
-using DevExpress.XtraScheduler.Localization;
 using System.ComponentModel.DataAnnotations;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.XtraScheduler.UI;
 using System.Windows.Controls;
 using DevExpress.XtraScheduler.Drawing;
 using DevExpress.XtraScheduler.Internal;

@@ -2,13 +2,11 @@ using System;
 using System.Data;
 using System.Windows.Data;
 using System.Windows.Markup;
-using DevExpress.Mvvm.ModuleInjection;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Scheduling;
 using DevExpress.Xpf.Scheduling.Native;
 using DevExpress.Xpf.Utils;
-using DevExpress.Xpf.Core.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Native;
 namespace DevExpress.Xpf.Scheduling.Common {

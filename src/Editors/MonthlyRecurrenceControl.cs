@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Scheduling.VisualData;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using DevExpress.Utils;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Xpf.Scheduling.MiscHelpers;
 using DevExpress.Xpf.Scheduling.VisualData;
 
 namespace DevExpress.Xpf.Scheduling.Input {

@@ -6,7 +6,6 @@ using DevExpress.Mvvm;
 using DevExpress.Utils;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Xpf.Scheduling.MiscHelpers;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.Xpf.Scheduling.VisualData;
 

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Scheduling.VisualData;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraScheduler.Internal.Diagnostics;
-using DevExpress.Xpf.Scheduling.Dragging;
 using DevExpress.Xpf.Scheduling.Internal;
 using IDataObject = System.Windows.IDataObject;
 using DevExpress.Mvvm.Native;

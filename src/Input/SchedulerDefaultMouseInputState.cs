@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Scheduling.VisualData;
-using DevExpress.Xpf.Scheduling.Dragging;
 using DevExpress.Xpf.Scheduling.Internal;
 
 namespace DevExpress.Xpf.Scheduling.Input {

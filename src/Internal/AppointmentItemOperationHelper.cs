@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Localization;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.Mvvm;
 

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Scheduling.Operations;
 using DevExpress.Xpf.Scheduling.VisualData;
 
 namespace DevExpress.Xpf.Scheduling.Internal

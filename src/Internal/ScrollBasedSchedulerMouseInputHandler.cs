@@ -6,7 +6,6 @@ using DevExpress.Xpf.Scheduling.VisualData;
 using System.Diagnostics.CodeAnalysis;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
-using DevExpress.Xpf.Scheduling.Dragging;
 namespace DevExpress.Xpf.Scheduling.Internal {
 	#region DefaultMouseButtonStateService
 	/// <summary>

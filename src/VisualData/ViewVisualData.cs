@@ -4,14 +4,11 @@ using System.Linq;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Visual;
-using DevExpress.Mvvm.Xpf;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.UI;
 using DevExpress.Xpf.Scheduling.Native;
 using System.Windows;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.Utils;
-using DevExpress.Xpf.Scheduling.Diagnostics;
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
 	/// <summary>
