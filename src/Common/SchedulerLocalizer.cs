@@ -8,6 +8,18 @@ namespace DevExpress.Xpf.Scheduling.Common {
 				case SchedulerStringId.Caption_Reminder: return "{0} Reminder";
 				case SchedulerStringId.Caption_Reminders: return "{0} Reminders";
 				case SchedulerStringId.Caption_NoneReminder: return "None";
+				case SchedulerStringId.Caption_GotoDate: return "Go To Date";
+				case SchedulerStringId.Caption_OpenRecurrentApt: return "Open Recurring Item";
+				case SchedulerStringId.Caption_DeleteRecurrentApt: return "Delete Recurring Item";
+				case SchedulerStringId.EditOccurrenceWindow_EditRecurrentAppointmentMessage: return "\"{0}\" is a recurring appointment. Do you want to open only this occurrence or the series?";
+				case SchedulerStringId.DeleteOccurrenceWindow_DeleteRecurrentAppointmentMessage: return "\"{0}\" is a recurring appointment. Do you want to delete only this occurrence or the series?";
+				case SchedulerStringId.Msg_Conflict: return "The edited appointment conflicts with another one.";
+				case SchedulerStringId.Msg_InvalidEndDate: return "The end date you entered occurs before the start date.";
+				case SchedulerStringId.Msg_DateOutsideLimitInterval: return "The date is outside the limit interval.";
+				case SchedulerStringId.Msg_SaveBeforeClose: return "Do you want to save changes?";
+				case SchedulerStringId.RecurrenceWindow_Title: return "Appointment Recurrence";
+				case SchedulerStringId.RemindersWindow_Now: return "Now";
+				case SchedulerStringId.RemindersWindow_OverdueTimeBeforeAppointmentStart: return "{0} overdue";
 				case SchedulerStringId.TextRecurrenceTypeDaily: return "Daily";
 				case SchedulerStringId.TextRecurrenceTypeWeekly: return "Weekly";
 				case SchedulerStringId.TextRecurrenceTypeMonthly: return "Monthly";
