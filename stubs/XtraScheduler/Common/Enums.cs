@@ -17,6 +17,10 @@ namespace DevExpress.XtraScheduler {
 		Exception
 	}
 	public enum AppointmentStatusType {
+		Free,
+		Tentative,
+		Busy,
+		Custom
 	}
 	public enum RecurrenceType {
 		Daily,

@@ -3,9 +3,15 @@ using System;
 namespace DevExpress.XtraScheduler {
 	public interface Appointment {
 		object Id { get; }
-		AppointmentType Type { get; }
-		DateTime Start { get; }
-		DateTime End { get; }
+		AppointmentType Type { get; set; }
+		DateTime Start { get; set; }
+		DateTime End { get; set; }
+		bool AllDay { get; set; }
+		string Subject { get; set; }
+		string Description { get; set; }
+		string Location { get; set; }
+		object LabelId { get; set; }
+		object StatusId { get; set; }
 		bool IsBase { get; }
 		bool IsException { get; }
 		int RecurrenceIndex { get; }
@@ -14,5 +20,6 @@ namespace DevExpress.XtraScheduler {
 		AppointmentResourceIdCollection ResourceIds { get; }
 		CustomFieldCollection CustomFields { get; }
 		Appointment CreateOccurrence(int recurrenceIndex);
+		AppointmentBaseCollection GetExceptions();
 	}
 }

@@ -5,6 +5,7 @@ namespace DevExpress.XtraScheduler {
 	public class CustomFieldCollection : INotifyPropertyChanged {
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public event PropertyChangedEventHandler PropertyChanged;
+		public IEnumerable<string> Names { get { return values.Keys; } }
 		public object this[string name] {
 			get {
 				object value;
