@@ -157,7 +157,7 @@ namespace DevExpress.Xpf.Scheduling {
 		FrameworkElement schedulerRoot;
 		ControllerBehavior controllerBehavior;
 		Dictionary<object, AppointmentItem> newWindowAppointmentCache;
-		Delegate awr;
+		EventHandler<CustomWorkTimeEventArgs> awr;
 		bool isActualDragLeave;
 		bool lockViewsCollectionChanged;
 		bool lockActiveViewChanged;

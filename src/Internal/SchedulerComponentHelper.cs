@@ -1,3 +1,6 @@
+using System;
+using System.Windows;
+
 namespace DevExpress.Xpf.Scheduling.Internal {
 	internal static class SchedulerComponentHelper {
 		public static void OnPropertyChanged(ISchedulerComponentOwner owner, ISchedulerComponent oldValue, ISchedulerComponent newValue) {
@@ -16,6 +19,14 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if(value == null && !allowNull)
 				return new T();
 			return value;
+		}
+		public static void InitProperty<T>(this SchedulerControlBase owner, T value, bool allowNull, Action<T> setValue) where T : class, ISchedulerComponent, new() {
+			setValue(CoerceProperty(owner, value, allowNull));
+		}
+		public static void InitProperty<T>(this SchedulerControlBase owner, DependencyProperty property, T value, bool allowNull) where T : class, ISchedulerComponent, new() {
+			T coercedValue = CoerceProperty(owner, value, allowNull);
+			if(coercedValue != value)
+				owner.SetCurrentValue(property, coercedValue);
 		}
 	}
 }
