@@ -115,14 +115,15 @@ namespace DevExpress.Xpf.Scheduling {
 			return result.OrderBy(x => x.Start).ThenByDescending(x => x.End).ToList();
 		}
 		IEnumerable<AppointmentItem> GetOccurrences(AppointmentItem pattern, TimeInterval range) {
-			IRecurrenceInfo info = ((Appointment)pattern).RecurrenceInfo;
+			Appointment patternAppointment = pattern;
+			IRecurrenceInfo info = patternAppointment.RecurrenceInfo;
 			if(info == null)
 				yield break;
 			foreach(int index in OccurrenceCalculator.FindOccurrenceIndexes(info, pattern.Duration, range)) {
 				// Changed occurrences are items of their own; deleted ones are not shown.
 				if(pattern.FindException(index) != null)
 					continue;
-				AppointmentItem occurrence = appointmentItemManager.OccurrenceCache.GetOccurrence(pattern, index) as AppointmentItem;
+				AppointmentItem occurrence = appointmentItemManager.OccurrenceCache.GetOccurrence(patternAppointment, index) as AppointmentItem;
 				if(occurrence != null)
 					yield return occurrence;
 			}

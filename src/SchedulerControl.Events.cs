@@ -11,6 +11,7 @@ using DevExpress.Xpf.Scheduling.Themes;
 
 namespace DevExpress.Xpf.Scheduling {
 	public partial class SchedulerControl {
+		ContextMenu hitContextMenu;
 		[Category("Events")]
 		public event ValueChangedEventHandler<bool> IsDataManipulationAllowedChanged;
 		[Category("Events")]
@@ -119,14 +120,18 @@ namespace DevExpress.Xpf.Scheduling {
 			Raise(AppointmentItemConflict, e);
 		}
 		internal void CalculateContextMenu(SchedulerHitTestType hitTestType) {
+			// A menu that the application set itself is left alone.
+			if(ContextMenu != null && ContextMenu != hitContextMenu)
+				return;
 			if((hitTestType & SchedulerHitTestType.Appointment) != 0)
-				ContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_Appointment);
+				hitContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_Appointment);
 			else if((hitTestType & SchedulerHitTestType.Ruler) != 0)
-				ContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_TimeRuler);
+				hitContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_TimeRuler);
 			else if((hitTestType & SchedulerHitTestType.Interval) != 0)
-				ContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_Cell);
+				hitContextMenu = FindContextMenu(SchedulerThemeKeys.ContextMenu_Cell);
 			else
-				ContextMenu = null;
+				hitContextMenu = null;
+			ContextMenu = hitContextMenu;
 		}
 		ContextMenu FindContextMenu(SchedulerThemeKeys key) {
 			return TryFindResource(new SchedulerThemeKeyExtension() { ResourceKey = key }) as ContextMenu;
