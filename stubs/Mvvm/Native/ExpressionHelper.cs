@@ -1,0 +1,15 @@
+// Stand-in for the outside MVVM library's helper that reads member names from expressions.
+using System;
+using System.Linq.Expressions;
+
+namespace DevExpress.Mvvm.Native {
+	public static class ExpressionHelper {
+		public static string GetPropertyName<T, TProperty>(Expression<Func<T, TProperty>> expression) {
+			Expression body = expression.Body;
+			UnaryExpression unary = body as UnaryExpression;
+			if(unary != null)
+				body = unary.Operand;
+			return ((MemberExpression)body).Member.Name;
+		}
+	}
+}
