@@ -20,6 +20,9 @@ namespace DevExpress.Xpf.Scheduling.Common {
 				case SchedulerStringId.RecurrenceWindow_Title: return "Appointment Recurrence";
 				case SchedulerStringId.RemindersWindow_Now: return "Now";
 				case SchedulerStringId.RemindersWindow_OverdueTimeBeforeAppointmentStart: return "{0} overdue";
+				case SchedulerStringId.MenuCmd_MoveAppointmentsOnDrop: return "Move";
+				case SchedulerStringId.MenuCmd_CopyAppointmentsOnDrop: return "Copy";
+				case SchedulerStringId.MenuCmd_CancelDropAppointments: return "Cancel";
 				case SchedulerStringId.TextRecurrenceTypeDaily: return "Daily";
 				case SchedulerStringId.TextRecurrenceTypeWeekly: return "Weekly";
 				case SchedulerStringId.TextRecurrenceTypeMonthly: return "Monthly";
