@@ -5,7 +5,6 @@ using DevExpress.Xpf.Scheduling;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.XtraScheduler.Utils;
 namespace DevExpress.Xpf.Scheduling
 {
     public abstract class SourceObjectContainer : ISourceObjectContainer, INotifyPropertyChanged, IDisposable, IIdProvider

@@ -11,7 +11,6 @@ using DevExpress.Utils;
 using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraScheduler.Data;
 using DevExpress.XtraScheduler.Xml;
-using DevExpress.XtraScheduler.Utils;
 using DevExpress.Mvvm.Native;
 namespace DevExpress.Xpf.Scheduling.Internal {
 	/// <summary>
