@@ -2,7 +2,7 @@ using System.Windows.Media;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling {
-	public class AppointmentStatusItem : SourceObjectContainer {
+	public class AppointmentStatusItem : SourceObjectContainer, IAppointmentStatus {
 		object id;
 		string caption = string.Empty;
 		Brush brush;

@@ -1,8 +1,9 @@
 using System.Windows.Media;
+using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling {
-	public class ResourceItem : SourceObjectContainer {
+	public class ResourceItem : SourceObjectContainer, Resource {
 		object id;
 		string caption = string.Empty;
 		bool visible = true;

@@ -1,13 +1,15 @@
 using System;
+using System.Linq;
 using System.Xml.Linq;
 using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Xml;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	public class AppointmentIdMapping : ItemPropertyMapping<AppointmentItem, object> {
 		public AppointmentIdMapping() : base("Id", x => x.Id, (x, v) => x.Id = v) { }
 	}
 	public class AppointmentStartMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
-		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => x.Start, (x, v) => { if(v > x.End) x.End = v + x.Duration; x.Start = v; }) { }
+		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => x.Start, (x, v) => x.Start = v) { }
 	}
 	public class AppointmentEndMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
 		public AppointmentEndMapping(DateTimeSavingMode mode) : base("End", x => x.End, (x, v) => x.End = v < x.Start ? x.Start : v) { }
@@ -53,21 +55,53 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public AppointmentOriginalOccurrenceEndMapping() : base("QueryEnd", x => x.End, (x, v) => { }) { }
 	}
 	public class AppointmentRecurrenceInfoMapping : ItemPropertyMapping<AppointmentItem, string> {
-		public AppointmentRecurrenceInfoMapping(DateTimeSavingMode mode) : base("RecurrenceInfo", x => x.RecurrenceInfo, SetInfo) { }
-		static void SetInfo(AppointmentItem apt, string info) {
-			apt.RecurrenceInfo = info;
-			apt.RecurrenceInfoId = null;
-			if(string.IsNullOrEmpty(info))
+		public AppointmentRecurrenceInfoMapping(DateTimeSavingMode mode) : base("RecurrenceInfo", GetXml, SetXml) { }
+		static string GetXml(AppointmentItem apt) {
+			if(apt.Type == AppointmentType.Pattern)
+				return apt.RecurrenceInfo == null ? null : apt.RecurrenceInfo.ToXml();
+			return apt.IsException && apt.RecurrenceInfoId != null ? new PatternReference(apt.RecurrenceInfoId, apt.RecurrenceIndex).ToXml() : null;
+		}
+		static void SetXml(AppointmentItem apt, string xml) {
+			RecurrenceInfo info = RecurrenceInfo.FromXml(xml);
+			if(info != null) {
+				apt.RecurrenceInfo = info;
 				return;
-			XAttribute id = XElement.Parse(info).Attribute("Id");
-			apt.RecurrenceInfoId = id == null ? null : id.Value;
-			XAttribute index = XElement.Parse(info).Attribute("Index");
-			if(index != null)
-				apt.InnerAppointment.RecurrenceIndex = int.Parse(index.Value);
+			}
+			PatternReference reference = PatternReference.FromXml(xml);
+			if(reference == null)
+				return;
+			apt.RecurrenceInfoId = reference.Id;
+			apt.InnerAppointment.RecurrenceIndex = reference.RecurrenceIndex;
 		}
 		public object SetValueAndGetRecurrenceInfo(object obj, object val) {
 			SetValue(obj, val);
-			return ((AppointmentItem)obj).RecurrenceInfo;
+			AppointmentItem apt = (AppointmentItem)obj;
+			if(apt.Type == AppointmentType.Pattern)
+				return apt.RecurrenceInfo;
+			return apt.RecurrenceInfoId == null ? null : new PatternReference(apt.RecurrenceInfoId, apt.RecurrenceIndex);
+		}
+	}
+	public class AppointmentReminderInfoMapping : ItemPropertyMapping<AppointmentItem, string> {
+		public AppointmentReminderInfoMapping() : base("Reminders", GetXml, SetXml) { }
+		static string GetXml(AppointmentItem apt) {
+			NotificationCollection<Reminder> reminders = ((IAppointmentReminders)apt).Reminders;
+			if(reminders.Count == 0)
+				return null;
+			return new XElement("Reminders", reminders.Select(x => new XElement("Reminder", new XAttribute("TimeBeforeStart", x.TimeBeforeStart), new XAttribute("AlertTime", x.AlertTime)))).ToString(SaveOptions.DisableFormatting);
+		}
+		static void SetXml(AppointmentItem apt, string xml) {
+			if(xml == GetXml(apt))
+				return;
+			NotificationCollection<Reminder> reminders = ((IAppointmentReminders)apt).Reminders;
+			reminders.Clear();
+			if(string.IsNullOrEmpty(xml))
+				return;
+			foreach(XElement e in XElement.Parse(xml).Elements("Reminder")) {
+				Reminder reminder = new Reminder(apt) { TimeBeforeStart = (TimeSpan)e.Attribute("TimeBeforeStart") };
+				if(e.Attribute("AlertTime") != null)
+					reminder.AlertTime = (DateTime)e.Attribute("AlertTime");
+				reminders.Add(reminder);
+			}
 		}
 	}
 	public class AppointmentCustomFieldMapping : ItemCustomFieldMapping<AppointmentItem> {

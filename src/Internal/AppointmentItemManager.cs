@@ -15,6 +15,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				Scheduler.QueueApplyChanges(SchedulerChangeType.StorageAppointmentsChanged);
 		}
 		protected override void OnItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+			// A changed or deleted occurrence joins the stored appointments.
+			if(e.PropertyName == "Exceptions")
+				foreach(AppointmentItem exception in ((Appointment)sender).GetExceptions())
+					if(!Items.Contains(exception))
+						Items.Add(exception);
 			base.OnItemPropertyChanged(sender, e);
 			Scheduler.QueueApplyChanges(SchedulerChangeType.StorageAppointmentsChanged);
 		}

@@ -238,11 +238,14 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// are the rest of the fields filled.
 		/// </summary>
 		protected override void LoadObjectCore(object sourceObject, int index, bool replace) {
-			AppointmentItem newWindowCachedItem = DictionaryExt.Get(Scheduler.NewWindowAppointmentCache, sourceObject);
+			// A table row comes back in the view's own row view, so cached items are keyed by row.
+			object cacheKey = sourceObject is DataRowView ? ((DataRowView)sourceObject).Row : sourceObject;
+			AppointmentItem newWindowCachedItem = DictionaryExt.Get(Scheduler.NewWindowAppointmentCache, cacheKey);
 			if (newWindowCachedItem != null) {
+				newWindowCachedItem.SourceObject = sourceObject;
 				SortOutAppointment(newWindowCachedItem, index, replace);
 				// Removed once placed so the same cached item is not put in twice.
-				Scheduler.NewWindowAppointmentCache.Remove(sourceObject);
+				Scheduler.NewWindowAppointmentCache.Remove(cacheKey);
 				return;
 			}
 			AppointmentItem newItem = CreateObjectItemCore();
@@ -347,9 +350,15 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					break;
 				case AppointmentType.Pattern:
 					keyID = apt.RecurrenceInfoId;
+					bool exceptionsLoaded = RecurrentAptCache.ContainsKey(keyID);
 					info = DictionaryExt.GetOrAdd(RecurrentAptCache, keyID, () => new RecurrentAppointmentInfo());
 					info.Pattern = apt;
 					PutAppointmentToCollection(apt, index, replace);
+					// Exceptions met before their pattern are joined to it now.
+					if (exceptionsLoaded)
+						foreach (AppointmentItem item in Items)
+							if (item.IsException && Equals(item.RecurrenceInfoId, keyID))
+								apt.AddException(item);
 					break;
 				case AppointmentType.ChangedOccurrence:
 				case AppointmentType.DeletedOccurrence:
@@ -357,6 +366,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					info = DictionaryExt.GetOrAdd(RecurrentAptCache, keyID, () => new RecurrentAppointmentInfo());
 					info.AddException(apt);
 					PutAppointmentToCollection(apt, index, replace);
+					if (info.Pattern != null)
+						((AppointmentItem)info.Pattern).AddException(apt);
 					break;
 				default:
 					apt.Dispose();

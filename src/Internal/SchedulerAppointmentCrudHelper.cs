@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using DevExpress.Data;
 using DevExpress.Xpf.Scheduling;
@@ -27,7 +28,8 @@ namespace DevExpress.Xpf.Scheduling.Internal
 			if(appointment.SourceObject == null)
 				schedulerDataSource.AppointmentSourceObjectManager.AssignSourceObject(appointment);
 			appointment.ActualMappings = schedulerDataSource.AppointmentSourceObjectManager.ActualMappings;
-			scheduler.NewWindowAppointmentCache.Add(appointment.SourceObject, appointment);
+			DataRowView row = appointment.SourceObject as DataRowView;
+			scheduler.NewWindowAppointmentCache.Add(row != null ? row.Row : appointment.SourceObject, appointment);
 			schedulerDataSource.AppointmentSourceObjectManager.InsertToSource(appointment.SourceObject, index);
 		}
 		public static void RemoveAppointment(this SchedulerControl scheduler, AppointmentItem appointment) {

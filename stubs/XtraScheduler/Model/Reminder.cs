@@ -4,6 +4,7 @@ using DevExpress.XtraScheduler.Native;
 namespace DevExpress.XtraScheduler {
 	public class Reminder {
 		TimeSpan timeBeforeStart;
+		DateTime alertTime;
 		public Reminder(Appointment appointment) {
 			Appointment = appointment;
 			TimeBeforeStart = RemindersSettings.DefaultTimeBeforeStart;
@@ -16,7 +17,17 @@ namespace DevExpress.XtraScheduler {
 				AlertTime = value == TimeSpan.MinValue ? DateTime.MaxValue : Appointment.Start - value;
 			}
 		}
-		public DateTime AlertTime { get; set; }
+		public DateTime AlertTime {
+			get { return alertTime; }
+			set {
+				if(alertTime == value)
+					return;
+				alertTime = value;
+				if(AlertTimeChanged != null)
+					AlertTimeChanged(this, EventArgs.Empty);
+			}
+		}
+		public event EventHandler AlertTimeChanged;
 		public void Snooze(TimeSpan span) {
 			AlertTime = span.Ticks <= 0 ? Appointment.Start + span : DateTime.Now + span;
 		}
@@ -31,6 +42,7 @@ namespace DevExpress.XtraScheduler {
 			IAppointmentReminders owner = Appointment as IAppointmentReminders;
 			if(owner != null)
 				owner.Reminders.Remove(this);
+			AlertTime = DateTime.MaxValue;
 		}
 	}
 	public interface IAppointmentReminders {
