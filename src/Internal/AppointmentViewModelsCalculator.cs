@@ -224,7 +224,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		bool ShouldSnapToCells(AppointmentViewModel.AppointmentIntermediateLayoutViewInfo info) {
 			// Automatic mode snaps only appointments covering at most two cells.
-			return SnapToCells == SnapToCellsMode.Always || (SnapToCells == SnapToCellsMode.Automatically && (info.LastCellIndex - info.FirstCellIndex < 2));
+			return SnapToCells == SnapToCellsMode.Always || (SnapToCells == SnapToCellsMode.Auto && (info.LastCellIndex - info.FirstCellIndex < 2));
 		}
 		#region CalculatePreliminaryAppointmentLayout
 		void CalculatePreliminaryAppointmentLayout(IEnumerable<AppointmentViewModel> viewModels) {

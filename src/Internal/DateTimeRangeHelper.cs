@@ -12,6 +12,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public static DateTimeRange ToDateTimeRange(this TimeInterval x) {
 			return new DateTimeRange(x.Start, x.End);
 		}
+		public static bool Contains(this TimeInterval interval, DateTimeRange range) {
+			return interval.Contains(range.ToTimeInterval());
+		}
 		/// <summary>
 		/// Returns Empty when the ranges only touch or do not overlap; for example, 9–10 and 10–11
 		/// give Empty.

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	internal static class SchedulerComponentHelper {
-		public static void OnPropertyChanged(ISchedulerComponentOwner owner, ISchedulerComponent oldValue, ISchedulerComponent newValue) {
+		public static void OnPropertyChanged(this ISchedulerComponentOwner owner, ISchedulerComponent oldValue, ISchedulerComponent newValue) {
 			if(oldValue != null && oldValue.IsAttached && oldValue.Owner == owner)
 				oldValue.Detach();
 			if(newValue == null)
@@ -15,7 +15,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			newValue.Attach(owner);
 		}
-		public static T CoerceProperty<T>(ISchedulerComponentOwner owner, T value, bool allowNull) where T : class, ISchedulerComponent, new() {
+		public static T CoerceProperty<T>(this ISchedulerComponentOwner owner, T value, bool allowNull = false) where T : class, ISchedulerComponent, new() {
 			if(value == null && !allowNull)
 				return new T();
 			return value;

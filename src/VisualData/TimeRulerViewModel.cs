@@ -49,7 +49,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				DateTime schedulerTime = today + time;
 				DateTime utc = DateTime.SpecifyKind(schedulerTime - source.GetUtcOffset(schedulerTime), DateTimeKind.Utc);
 				DateTime rulerTime = DateTime.SpecifyKind(utc + target.GetUtcOffset(utc), DateTimeKind.Unspecified);
-				result.Add(new TimeRulerCellViewModel(rulerTime, result.Count == 0, twelveHour, Ruler.ShowMinutes, Ruler.AlwaysShowTimeDesignator));
+				result.Add(new TimeRulerCellViewModel(rulerTime, scale, result.Count == 0, twelveHour, Ruler.ShowMinutes, Ruler.AlwaysShowTimeDesignator));
 			}
 			return result;
 		}
@@ -60,8 +60,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 	/// when ShowMinutes is set.
 	/// </summary>
 	public class TimeRulerCellViewModel {
-		public TimeRulerCellViewModel(DateTime time, bool isFirst, bool twelveHour, bool showMinutes, bool alwaysShowTimeDesignator) {
+		public TimeRulerCellViewModel(DateTime time, TimeSpan timeScale, bool isFirst, bool twelveHour, bool showMinutes, bool alwaysShowTimeDesignator) {
 			Time = time;
+			TimeScale = timeScale;
 			IsHourStart = time.Minute == 0 && time.Second == 0;
 			CultureInfo culture = CultureInfo.CurrentCulture;
 			if(IsHourStart || isFirst) {
@@ -74,6 +75,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			}
 		}
 		public DateTime Time { get; private set; }
+		public TimeSpan TimeScale { get; private set; }
 		public bool IsHourStart { get; private set; }
 		public string HourText { get; private set; }
 		public string MinuteText { get; private set; }

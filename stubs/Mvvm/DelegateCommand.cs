@@ -9,7 +9,7 @@ namespace DevExpress.Mvvm {
 		readonly bool useCommandManager;
 		public DelegateCommand(Action execute) : this(execute, null, true) { }
 		public DelegateCommand(Action execute, bool useCommandManager) : this(execute, null, useCommandManager) { }
-		public DelegateCommand(Action execute, Func<bool> canExecute, bool useCommandManager) {
+		public DelegateCommand(Action execute, Func<bool> canExecute, bool useCommandManager = true) {
 			this.execute = execute;
 			this.canExecute = canExecute;
 			this.useCommandManager = useCommandManager;

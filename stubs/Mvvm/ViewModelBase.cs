@@ -6,7 +6,6 @@ namespace DevExpress.Mvvm {
 	public interface ICurrentWindowService {
 		void Close();
 	}
-	public interface IMessageBoxService { }
 	public abstract class ViewModelBase : BindableBase, IServiceContainer {
 		readonly ServiceContainer services = new ServiceContainer();
 		protected T GetService<T>() where T : class {

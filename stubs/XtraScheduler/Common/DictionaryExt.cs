@@ -8,6 +8,10 @@ namespace DevExpress.XtraScheduler.Internal {
 			TValue value;
 			return dictionary.TryGetValue(key, out value) ? value : default(TValue);
 		}
+		public static TValue Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) {
+			TValue value;
+			return dictionary.TryGetValue(key, out value) ? value : defaultValue;
+		}
 		public static TValue GetOrAdd<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> createValue) {
 			TValue value;
 			if(!dictionary.TryGetValue(key, out value)) {

@@ -9,6 +9,10 @@ namespace DevExpress.XtraScheduler.Native {
 			foreach(T item in source)
 				action(item);
 		}
+		public static bool IsSingle<T>(this IEnumerable<T> source) {
+			using(IEnumerator<T> enumerator = source.GetEnumerator())
+				return enumerator.MoveNext() && !enumerator.MoveNext();
+		}
 		public static IList AsListOrDefault(this IEnumerable source) {
 			return source as IList;
 		}

@@ -42,6 +42,10 @@ namespace DevExpress.XtraScheduler {
 		CurrentDate
 	}
 	public enum DXColorSavingType {
-		Auto
+		Auto,
+		ColorInstance,
+		ArgbColor,
+		OleColor,
+		ColorString
 	}
 }
