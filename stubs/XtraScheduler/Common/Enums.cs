@@ -17,6 +17,10 @@ namespace DevExpress.XtraScheduler {
 		Exception
 	}
 	public enum AppointmentStatusType {
+		Free,
+		Tentative,
+		Busy,
+		Custom
 	}
 	public enum RecurrenceType {
 		Daily,
@@ -38,6 +42,10 @@ namespace DevExpress.XtraScheduler {
 		CurrentDate
 	}
 	public enum DXColorSavingType {
-		Auto
+		Auto,
+		ColorInstance,
+		ArgbColor,
+		OleColor,
+		ColorString
 	}
 }
