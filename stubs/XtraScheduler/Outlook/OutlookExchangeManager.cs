@@ -1,0 +1,114 @@
+// Stand-in for the scheduling core's Outlook exchange workers (Outlook's calendar is an in-memory folder here).
+using System.Collections.Generic;
+using DevExpress.XtraScheduler.Outlook.Interop;
+
+namespace DevExpress.XtraScheduler.Outlook.Native {
+	public abstract class OutlookExchangeManager {
+		readonly OutlookSynchronizer synchronizer;
+		protected OutlookExchangeManager(OutlookSynchronizer synchronizer) {
+			this.synchronizer = synchronizer;
+		}
+		protected bool IsTerminated { get { return synchronizer.IsTerminated; } }
+		public abstract void Synchronize();
+		protected Dictionary<string, Appointment> GetLinkedAppointments() {
+			Dictionary<string, Appointment> result = new Dictionary<string, Appointment>();
+			foreach(Appointment apt in synchronizer.Appointments) {
+				if(apt.Type != AppointmentType.Normal)
+					continue;
+				string id = synchronizer.GetAppointmentForeignId(apt);
+				if(id != null && !result.ContainsKey(id))
+					result.Add(id, apt);
+			}
+			return result;
+		}
+		protected bool CanSynchronize(Appointment apt, _AppointmentItem olApt, SynchronizeOperation operation) {
+			return synchronizer.RaiseSynchronizing(apt, olApt, operation);
+		}
+		protected void OnSynchronized(Appointment apt, _AppointmentItem olApt) {
+			synchronizer.RaiseSynchronized(apt, olApt);
+		}
+	}
+	public class OutlookImportSynchronizeManager : OutlookExchangeManager {
+		readonly OutlookImportSynchronizer synchronizer;
+		public OutlookImportSynchronizeManager(OutlookImportSynchronizer synchronizer) : base(synchronizer) {
+			this.synchronizer = synchronizer;
+		}
+		public override void Synchronize() {
+			AppointmentBaseCollection appointments = synchronizer.Appointments;
+			Dictionary<string, Appointment> linked = GetLinkedAppointments();
+			foreach(_AppointmentItem olApt in new List<_AppointmentItem>(synchronizer.CalendarFolder.Items)) {
+				if(IsTerminated)
+					return;
+				Appointment apt;
+				if(linked.TryGetValue(olApt.EntryID, out apt)) {
+					linked.Remove(olApt.EntryID);
+					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Replace))
+						continue;
+					Assign(olApt, apt);
+				} else {
+					apt = synchronizer.CreateAppointment();
+					Assign(olApt, apt);
+					synchronizer.SetAppointmentForeignId(apt, olApt);
+					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Create))
+						continue;
+					appointments.Add(apt);
+				}
+				OnSynchronized(apt, olApt);
+			}
+			foreach(Appointment apt in linked.Values) {
+				if(IsTerminated)
+					return;
+				if(!CanSynchronize(apt, null, SynchronizeOperation.Delete))
+					continue;
+				appointments.Remove(apt);
+				OnSynchronized(apt, null);
+			}
+		}
+		static void Assign(_AppointmentItem olApt, Appointment apt) {
+			apt.Subject = olApt.Subject;
+			apt.Location = olApt.Location;
+			apt.Description = olApt.Body;
+			apt.AllDay = olApt.AllDayEvent;
+			apt.Start = olApt.Start;
+			apt.End = olApt.End;
+		}
+	}
+	public class OutlookExportSynchronizeManager : OutlookExchangeManager {
+		readonly OutlookExportSynchronizer synchronizer;
+		public OutlookExportSynchronizeManager(OutlookExportSynchronizer synchronizer) : base(synchronizer) {
+			this.synchronizer = synchronizer;
+		}
+		public override void Synchronize() {
+			OutlookCalendarFolder folder = synchronizer.CalendarFolder;
+			Dictionary<string, _AppointmentItem> items = new Dictionary<string, _AppointmentItem>();
+			foreach(_AppointmentItem olApt in folder.Items)
+				items[olApt.EntryID] = olApt;
+			List<Appointment> source = new List<Appointment>(synchronizer.CalculateSourceObjectCount());
+			foreach(Appointment apt in synchronizer.Appointments)
+				if(apt.Type == AppointmentType.Normal)
+					source.Add(apt);
+			foreach(Appointment apt in source) {
+				if(IsTerminated)
+					return;
+				string id = synchronizer.GetAppointmentForeignId(apt);
+				_AppointmentItem olApt;
+				if(id != null && items.TryGetValue(id, out olApt)) {
+					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Replace))
+						continue;
+				} else {
+					if(!CanSynchronize(apt, null, SynchronizeOperation.Create))
+						continue;
+					olApt = folder.Add();
+					synchronizer.SetAppointmentForeignId(apt, olApt);
+				}
+				olApt.Subject = apt.Subject;
+				olApt.Location = apt.Location;
+				olApt.Body = apt.Description;
+				olApt.AllDayEvent = apt.AllDay;
+				olApt.Start = apt.Start;
+				olApt.End = apt.End;
+				OnSynchronized(apt, olApt);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the scheduling core's Outlook export synchronizer (Outlook's calendar is an in-memory folder here).
+namespace DevExpress.XtraScheduler.Outlook {
+	public abstract class OutlookExportSynchronizer : OutlookSynchronizer {
+		protected internal virtual int CalculateSourceObjectCount() {
+			return Appointments.Count;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the scheduling core's Outlook import synchronizer (Outlook's calendar is an in-memory folder here).
+using System;
+
+namespace DevExpress.XtraScheduler.Outlook {
+	public abstract class OutlookImportSynchronizer : OutlookSynchronizer {
+		public Func<Appointment> AppointmentFactory { get; set; }
+		internal Appointment CreateAppointment() {
+			if(AppointmentFactory == null)
+				throw new InvalidOperationException("The import has no AppointmentFactory to create appointments with.");
+			return AppointmentFactory();
+		}
+	}
+}

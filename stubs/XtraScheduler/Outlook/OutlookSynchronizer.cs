@@ -1,0 +1,73 @@
+// Stand-in for the scheduling core's Outlook synchronizer base and its events (Outlook's calendar is an in-memory folder here).
+using System;
+using System.ComponentModel;
+using DevExpress.XtraScheduler.Outlook.Interop;
+using DevExpress.XtraScheduler.Outlook.Native;
+
+namespace DevExpress.XtraScheduler.Outlook {
+	public enum SynchronizeOperation { Create, Replace, Delete }
+	public delegate void AppointmentSynchronizingEventHandler(object sender, AppointmentSynchronizingEventArgs e);
+	public delegate void AppointmentSynchronizedEventHandler(object sender, AppointmentSynchronizedEventArgs e);
+	public class AppointmentSynchronizedEventArgs : EventArgs {
+		public AppointmentSynchronizedEventArgs(Appointment appointment, _AppointmentItem outlookAppointment) {
+			Appointment = appointment;
+			OutlookAppointment = outlookAppointment;
+		}
+		public Appointment Appointment { get; private set; }
+		public _AppointmentItem OutlookAppointment { get; private set; }
+	}
+	public class AppointmentSynchronizingEventArgs : CancelEventArgs {
+		public AppointmentSynchronizingEventArgs(Appointment appointment, _AppointmentItem outlookAppointment, SynchronizeOperation operation) {
+			Appointment = appointment;
+			OutlookAppointment = outlookAppointment;
+			Operation = operation;
+		}
+		public Appointment Appointment { get; private set; }
+		public _AppointmentItem OutlookAppointment { get; private set; }
+		public SynchronizeOperation Operation { get; private set; }
+	}
+	public abstract class OutlookSynchronizer {
+		readonly AppointmentBaseCollection appointments = new AppointmentBaseCollection();
+		OutlookCalendarFolder calendarFolder = OutlookCalendarFolder.Default;
+		string foreignIdFieldName = "OutlookEntryID";
+		bool terminated;
+		public AppointmentBaseCollection Appointments { get { return appointments; } }
+		public OutlookCalendarFolder CalendarFolder {
+			get { return calendarFolder; }
+			set { calendarFolder = value ?? OutlookCalendarFolder.Default; }
+		}
+		public string ForeignIdFieldName { get { return foreignIdFieldName; } set { foreignIdFieldName = value; } }
+		internal bool IsTerminated { get { return terminated; } }
+		public event AppointmentSynchronizingEventHandler AppointmentSynchronizing;
+		public event AppointmentSynchronizedEventHandler AppointmentSynchronized;
+		public abstract void Synchronize();
+		public void Terminate() {
+			terminated = true;
+		}
+		protected void ResetTermination() {
+			terminated = false;
+		}
+		protected void SynchronizeCore() {
+			CreateExchangeManager().Synchronize();
+		}
+		internal string GetAppointmentForeignId(Appointment apt) {
+			object id = GetAppointmentForeignIdCore(apt);
+			return id == null ? null : Convert.ToString(id);
+		}
+		protected abstract object GetAppointmentForeignIdCore(Appointment apt);
+		protected internal abstract void SetAppointmentForeignId(Appointment apt, _AppointmentItem olApt);
+		protected internal abstract OutlookExchangeManager CreateExchangeManager();
+		internal bool RaiseSynchronizing(Appointment apt, _AppointmentItem olApt, SynchronizeOperation operation) {
+			if(terminated)
+				return false;
+			AppointmentSynchronizingEventArgs args = new AppointmentSynchronizingEventArgs(apt, olApt, operation);
+			if(AppointmentSynchronizing != null)
+				AppointmentSynchronizing(this, args);
+			return !args.Cancel && !terminated;
+		}
+		internal void RaiseSynchronized(Appointment apt, _AppointmentItem olApt) {
+			if(AppointmentSynchronized != null)
+				AppointmentSynchronized(this, new AppointmentSynchronizedEventArgs(apt, olApt));
+		}
+	}
+}
