@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using DevExpress.XtraScheduler.Native;
 
 // The library overrides this code's protected internal members as protected internal, which needs internal access.
-[assembly: InternalsVisibleTo("DevExpress.Xpf.Scheduling")]
+[assembly: InternalsVisibleTo("DevExpress.Xpf.Scheduling.v17.2")]
 
 namespace DevExpress.XtraScheduler.iCalendar {
 	public delegate void iCalendarStructureCreatedEventHandler(object sender, iCalendarStructureCreatedEventArgs e);
