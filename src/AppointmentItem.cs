@@ -54,6 +54,7 @@ namespace DevExpress.Xpf.Scheduling {
 			end = start.AddMinutes(30);
 			this.type = type;
 			EnsureRecurrenceInfo();
+			resourceIds.CollectionChanged += (s, e) => RaiseChanged("ResourceId", "ResourceIds");
 			innerReminders.CollectionChanged += OnInnerRemindersChanged;
 			reminders.InnerAppointmentReminders = this;
 		}
@@ -121,7 +122,6 @@ namespace DevExpress.Xpf.Scheduling {
 				resourceIds.Clear();
 				if(value != null)
 					resourceIds.Add(value);
-				RaiseChanged("ResourceId", "ResourceIds");
 			}
 		}
 		public AppointmentResourceIdCollection ResourceIds { get { return resourceIds; } }

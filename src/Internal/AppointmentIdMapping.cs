@@ -45,7 +45,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if(!string.IsNullOrEmpty(ids))
 				foreach(string id in ids.Split(','))
 					apt.ResourceIds.Add(id.Trim());
-			apt.ResourceId = apt.ResourceId;
 		}
 	}
 	public class AppointmentOriginalOccurrenceStartMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
