@@ -1,3 +1,5 @@
 using System.Windows;
 
+#if !MONO_TESTS
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+#endif
