@@ -17,8 +17,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		bool keepOutlookData = true;
 		public InnerOutlookExporter(SchedulerControl scheduler) {
 			this.scheduler = scheduler;
+			OutlookExchangeHelper.Join(this, scheduler, () => AppointmentItemSynchronizing, () => AppointmentItemSynchronized);
 		}
-		public bool KeepOutlookData { get { return keepOutlookData; } set { keepOutlookData = value; } }
+		public event AppointmentItemSynchronizingEventHandler AppointmentItemSynchronizing;
+		public event AppointmentItemSynchronizedEventHandler AppointmentItemSynchronized;
+		public override bool KeepOutlookData { get { return keepOutlookData; } set { keepOutlookData = value; } }
 		internal SchedulerControl Scheduler { get { return scheduler; } }
 		protected internal override int CalculateSourceObjectCount() {
 			return scheduler.AppointmentItems.Count;

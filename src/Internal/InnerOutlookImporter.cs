@@ -17,8 +17,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		bool keepSchedulerData = true;
 		public InnerOutlookImporter(SchedulerControl scheduler) {
 			this.scheduler = scheduler;
+			OutlookExchangeHelper.Join(this, scheduler, () => AppointmentItemSynchronizing, () => AppointmentItemSynchronized);
+			AppointmentFactory = () => new AppointmentItem();
 		}
-		public bool KeepSchedulerData { get { return keepSchedulerData; } set { keepSchedulerData = value; } }
+		public event AppointmentItemSynchronizingEventHandler AppointmentItemSynchronizing;
+		public event AppointmentItemSynchronizedEventHandler AppointmentItemSynchronized;
+		public override bool KeepSchedulerData { get { return keepSchedulerData; } set { keepSchedulerData = value; } }
 		internal SchedulerControl Scheduler { get { return scheduler; } }
 		public override void Synchronize() {
 			// Termination is reset first so an earlier stopped run does not end this one.

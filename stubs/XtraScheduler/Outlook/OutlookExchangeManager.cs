@@ -1,4 +1,5 @@
 // Stand-in for the scheduling core's Outlook exchange workers (Outlook's calendar is an in-memory folder here).
+using System.Collections;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler.Outlook.Interop;
 
@@ -34,8 +35,13 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 			this.synchronizer = synchronizer;
 		}
 		public override void Synchronize() {
-			AppointmentBaseCollection appointments = synchronizer.Appointments;
+			IList appointments = synchronizer.Appointments;
 			Dictionary<string, Appointment> linked = GetLinkedAppointments();
+			List<Appointment> removed = new List<Appointment>();
+			if(!synchronizer.KeepSchedulerData)
+				foreach(Appointment apt in appointments)
+					if(apt.Type == AppointmentType.Normal && synchronizer.GetAppointmentForeignId(apt) == null)
+						removed.Add(apt);
 			foreach(_AppointmentItem olApt in new List<_AppointmentItem>(synchronizer.CalendarFolder.Items)) {
 				if(IsTerminated)
 					return;
@@ -55,7 +61,8 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				}
 				OnSynchronized(apt, olApt);
 			}
-			foreach(Appointment apt in linked.Values) {
+			removed.AddRange(linked.Values);
+			foreach(Appointment apt in removed) {
 				if(IsTerminated)
 					return;
 				if(!CanSynchronize(apt, null, SynchronizeOperation.Delete))
@@ -93,6 +100,7 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				string id = synchronizer.GetAppointmentForeignId(apt);
 				_AppointmentItem olApt;
 				if(id != null && items.TryGetValue(id, out olApt)) {
+					items.Remove(id);
 					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Replace))
 						continue;
 				} else {
@@ -108,6 +116,16 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				olApt.Start = apt.Start;
 				olApt.End = apt.End;
 				OnSynchronized(apt, olApt);
+			}
+			if(synchronizer.KeepOutlookData)
+				return;
+			foreach(_AppointmentItem olApt in items.Values) {
+				if(IsTerminated)
+					return;
+				if(!CanSynchronize(null, olApt, SynchronizeOperation.Delete))
+					continue;
+				folder.Remove(olApt);
+				OnSynchronized(null, olApt);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the scheduling core's Outlook export synchronizer (Outlook's calendar is an in-memory folder here).
 namespace DevExpress.XtraScheduler.Outlook {
 	public abstract class OutlookExportSynchronizer : OutlookSynchronizer {
+		public abstract bool KeepOutlookData { get; set; }
 		protected internal virtual int CalculateSourceObjectCount() {
 			return Appointments.Count;
 		}

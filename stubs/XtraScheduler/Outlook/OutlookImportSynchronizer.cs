@@ -4,6 +4,7 @@ using System;
 namespace DevExpress.XtraScheduler.Outlook {
 	public abstract class OutlookImportSynchronizer : OutlookSynchronizer {
 		public Func<Appointment> AppointmentFactory { get; set; }
+		public abstract bool KeepSchedulerData { get; set; }
 		internal Appointment CreateAppointment() {
 			if(AppointmentFactory == null)
 				throw new InvalidOperationException("The import has no AppointmentFactory to create appointments with.");

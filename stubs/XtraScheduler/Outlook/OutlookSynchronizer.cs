@@ -1,5 +1,6 @@
 // Stand-in for the scheduling core's Outlook synchronizer base and its events (Outlook's calendar is an in-memory folder here).
 using System;
+using System.Collections;
 using System.ComponentModel;
 using DevExpress.XtraScheduler.Outlook.Interop;
 using DevExpress.XtraScheduler.Outlook.Native;
@@ -27,11 +28,11 @@ namespace DevExpress.XtraScheduler.Outlook {
 		public SynchronizeOperation Operation { get; private set; }
 	}
 	public abstract class OutlookSynchronizer {
-		readonly AppointmentBaseCollection appointments = new AppointmentBaseCollection();
+		IList appointments = new AppointmentBaseCollection();
 		OutlookCalendarFolder calendarFolder = OutlookCalendarFolder.Default;
 		string foreignIdFieldName = "OutlookEntryID";
 		bool terminated;
-		public AppointmentBaseCollection Appointments { get { return appointments; } }
+		public IList Appointments { get { return appointments; } set { appointments = value; } }
 		public OutlookCalendarFolder CalendarFolder {
 			get { return calendarFolder; }
 			set { calendarFolder = value ?? OutlookCalendarFolder.Default; }
