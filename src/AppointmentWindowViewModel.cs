@@ -3,9 +3,12 @@ using System.ComponentModel;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Xpf.Scheduling.Internal;
+using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.Xpf.Scheduling {
 	public class AppointmentWindowViewModel : AppointmentEditViewModelBase {
+		RecurrenceInfo recurrence;
 		internal AppointmentWindowViewModel(AppointmentItem appointment, SchedulerControl scheduler)
 			: base(appointment, scheduler) {
 			Subject = appointment.Subject;
@@ -17,11 +20,15 @@ namespace DevExpress.Xpf.Scheduling {
 			LabelId = appointment.LabelId;
 			StatusId = appointment.StatusId;
 			ResourceId = appointment.ResourceId;
+			TimeZoneId = appointment.TimeZoneId;
+			recurrence = RecurrenceInfo.FromXml(ToXml(appointment.RecurrenceInfo));
 			IsReadOnly = !IsNewAppointment && !scheduler.AppointmentOperationHelper.CanEditAppointment(appointment);
 			SaveCommand = new DelegateCommand(() => Save(), () => !IsReadOnly);
 			SaveAndCloseCommand = new DelegateCommand(SaveAndClose, () => !IsReadOnly);
 			DeleteCommand = new DelegateCommand(Delete, () => IsNewAppointment || scheduler.AppointmentOperationHelper.CanDeleteAppointment(appointment));
-			RecurrenceCommand = new DelegateCommand(() => scheduler.WindowsBehavior.ShowRecurrenceWindow(this), () => !IsReadOnly && scheduler.AppointmentOperationHelper.IsRecurrenceSupported);
+			RecurrenceCommand = new DelegateCommand(ShowRecurrenceWindow, () => !IsReadOnly && appointment.IsBase && scheduler.AppointmentOperationHelper.IsRecurrenceSupported);
+			ApplyRecurrenceCommand = new DelegateCommand(() => SetRecurrence(RecurrenceInfo));
+			RemoveRecurrenceCommand = new DelegateCommand(() => SetRecurrence(null), () => recurrence != null);
 		}
 		public string Subject { get { return GetProperty(() => Subject); } set { SetProperty(() => Subject, value); } }
 		public string Location { get { return GetProperty(() => Location); } set { SetProperty(() => Location, value); } }
@@ -32,18 +39,27 @@ namespace DevExpress.Xpf.Scheduling {
 		public object LabelId { get { return GetProperty(() => LabelId); } set { SetProperty(() => LabelId, value); } }
 		public object StatusId { get { return GetProperty(() => StatusId); } set { SetProperty(() => StatusId, value); } }
 		public object ResourceId { get { return GetProperty(() => ResourceId); } set { SetProperty(() => ResourceId, value); } }
+		public string TimeZoneId { get { return GetProperty(() => TimeZoneId); } set { SetProperty(() => TimeZoneId, value); } }
+		public RecurrenceInfo RecurrenceInfo { get { return GetProperty(() => RecurrenceInfo); } private set { SetProperty(() => RecurrenceInfo, value); } }
+		public AppointmentLabelItemCollection LabelItems { get { return Scheduler.LabelItems; } }
+		public AppointmentStatusItemCollection StatusItems { get { return Scheduler.StatusItems; } }
+		public ResourceItemCollection ResourceItems { get { return Scheduler.ResourceItems; } }
 		public bool IsReadOnly { get; private set; }
 		public bool ForceCloseWindow { get; set; }
 		public DelegateCommand SaveCommand { get; private set; }
 		public DelegateCommand SaveAndCloseCommand { get; private set; }
 		public DelegateCommand DeleteCommand { get; private set; }
 		public DelegateCommand RecurrenceCommand { get; private set; }
+		public DelegateCommand ApplyRecurrenceCommand { get; private set; }
+		public DelegateCommand RemoveRecurrenceCommand { get; private set; }
 		internal Action CloseWindow { get; set; }
+		internal Action CloseRecurrenceWindow { get; set; }
 		bool IsModified {
 			get {
 				return Subject != Appointment.Subject || Location != Appointment.Location || Description != Appointment.Description
 					|| Start != Appointment.Start || End != Appointment.End || AllDay != Appointment.AllDay
-					|| !Equals(LabelId, Appointment.LabelId) || !Equals(StatusId, Appointment.StatusId) || !Equals(ResourceId, Appointment.ResourceId);
+					|| !Equals(LabelId, Appointment.LabelId) || !Equals(StatusId, Appointment.StatusId) || !Equals(ResourceId, Appointment.ResourceId)
+					|| TimeZoneId != Appointment.TimeZoneId || ToXml(recurrence) != ToXml(Appointment.RecurrenceInfo);
 			}
 		}
 		bool Save() {
@@ -79,6 +95,19 @@ namespace DevExpress.Xpf.Scheduling {
 			ForceCloseWindow = true;
 			CloseWindow();
 		}
+		// The window edits a copy, so its Cancel leaves the recurrence that Save applies unchanged.
+		void ShowRecurrenceWindow() {
+			RecurrenceInfo = RecurrenceInfo.FromXml(ToXml(recurrence))
+				?? new RecurrenceInfo() { Start = Start, End = End, Type = RecurrenceType.Weekly, WeekDays = Start.DayOfWeek.ToWeekDays(), DayNumber = Start.Day, Month = Start.Month };
+			Scheduler.WindowsBehavior.ShowRecurrenceWindow(this);
+		}
+		void SetRecurrence(RecurrenceInfo value) {
+			recurrence = value;
+			CloseRecurrenceWindow();
+		}
+		static string ToXml(RecurrenceInfo info) {
+			return info == null ? null : info.ToXml();
+		}
 		internal void OnWindowClosing(CancelEventArgs e) {
 			if(ForceCloseWindow || IsReadOnly || !IsModified)
 				return;
@@ -87,6 +116,13 @@ namespace DevExpress.Xpf.Scheduling {
 				e.Cancel = true;
 		}
 		protected override void ApplyProperties(AppointmentItem target) {
+			// Occurrences keep their series; a series starts where its pattern starts.
+			if(target.IsBase) {
+				if(recurrence != null)
+					recurrence.Start = Start;
+				target.RecurrenceInfo = RecurrenceInfo.FromXml(ToXml(recurrence));
+				target.Type = recurrence != null ? AppointmentType.Pattern : AppointmentType.Normal;
+			}
 			target.Subject = Subject;
 			target.Location = Location;
 			target.Description = Description;
@@ -96,6 +132,7 @@ namespace DevExpress.Xpf.Scheduling {
 			target.LabelId = LabelId;
 			target.StatusId = StatusId;
 			target.ResourceId = ResourceId;
+			target.TimeZoneId = TimeZoneId;
 		}
 	}
 }

@@ -1,9 +1,13 @@
+using System.Linq;
 using System.Windows;
+using DevExpress.Mvvm.UI;
+using DevExpress.Xpf.Scheduling.VisualData;
 
 namespace DevExpress.Xpf.Scheduling {
 	public partial class SchedulerControl {
 		public event RecurrenceWindowShowingEventHandler RecurrenceWindowShowing;
 		public event RemindersWindowShowingEventHandler RemindersWindowShowing;
+		public event TimeRulerWindowShowingEventHandler TimeRulerWindowShowing;
 		public void ShowAppointmentWindow(AppointmentItem appointment) {
 			WindowsBehavior.ShowAppointmentWindow(appointment, false);
 		}
@@ -15,6 +19,16 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		public void ShowGotoDateWindow() {
 			WindowsBehavior.ShowGotoDateWindow();
+		}
+		// The ruler whose cell was last hit, found through the data context of the cell's ruler column.
+		internal TimeRuler HitTimeRuler {
+			get {
+				ISchedulerHitInfo hitInfo = MouseHandler.CurrentHitInfo;
+				if(hitInfo == null || (hitInfo.HitTestType & SchedulerHitTestType.Ruler) == 0)
+					return null;
+				TimeRulerViewModel ruler = LayoutTreeHelper.GetVisualParents(hitInfo.Element).OfType<FrameworkElement>().Select(x => x.DataContext).OfType<TimeRulerViewModel>().FirstOrDefault();
+				return ruler == null ? null : ruler.Ruler;
+			}
 		}
 		internal bool RaiseAppointmentWindowShowing(Window window) {
 			AppointmentWindowShowingEventArgs e = new AppointmentWindowShowingEventArgs(window);
@@ -38,6 +52,12 @@ namespace DevExpress.Xpf.Scheduling {
 			RemindersWindowShowingEventArgs e = new RemindersWindowShowingEventArgs(window);
 			if(RemindersWindowShowing != null)
 				RemindersWindowShowing(this, e);
+			return !e.Cancel;
+		}
+		internal bool RaiseTimeRulerWindowShowing(Window window) {
+			TimeRulerWindowShowingEventArgs e = new TimeRulerWindowShowingEventArgs(window);
+			if(TimeRulerWindowShowing != null)
+				TimeRulerWindowShowing(this, e);
 			return !e.Cancel;
 		}
 	}

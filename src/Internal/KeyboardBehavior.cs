@@ -51,6 +51,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if(e.Handled || !CanHandle || string.IsNullOrEmpty(e.Text) || char.IsControl(e.Text[0]) || scheduler.SelectedAppointments.Count > 0)
 				return;
 			scheduler.InplaceEditorController.ShowOnNewAppointment();
+			var editor = scheduler.InplaceEditorController.InplaceEditorViewModel;
+			if(editor != null) {
+				editor.Subject = e.Text;
+				e.Handled = true;
+			}
 		}
 		static SelectionAction? GetSelectionAction(Key key) {
 			switch(key) {

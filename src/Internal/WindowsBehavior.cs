@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.ComponentModel.Design;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Xpf.Scheduling.Themes;
@@ -28,6 +32,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				appointment.ResourceId = scheduler.SelectedResource.Id;
 			if(isRecurrent)
 				appointment.Type = AppointmentType.Pattern;
+			if(scheduler.AreRemindersAvailable && scheduler.DefaultReminderTime != null)
+				((IAppointmentReminders)appointment).Reminders.Add(new Reminder(appointment) { TimeBeforeStart = scheduler.DefaultReminderTime.Value });
 			return appointment;
 		}
 		internal void ShowAppointmentWindow(AppointmentItem appointment, bool isNewAppointment) {
@@ -70,6 +76,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		internal void ShowRecurrenceWindow(AppointmentWindowViewModel viewModel) {
 			Window window = CreateWindow(new RecurrenceWindowThemeKeyExtension() { ResourceKey = RecurrenceWindowThemeKeys.Window }, viewModel);
 			window.Title = SchedulerLocalizer.GetString(SchedulerStringId.RecurrenceWindow_Title);
+			viewModel.CloseRecurrenceWindow = () => window.DialogResult = true;
 			if(scheduler.RaiseRecurrenceWindowShowing(window))
 				window.ShowDialog();
 		}
@@ -79,6 +86,16 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			window.Title = SchedulerLocalizer.GetString(SchedulerStringId.Caption_GotoDate);
 			viewModel.CloseWindow = () => window.DialogResult = true;
 			if(scheduler.RaiseGotoDateWindowShowing(window))
+				window.ShowDialog();
+		}
+		internal void ShowTimeRulerWindow(TimeRuler timeRuler) {
+			TimeRulerWindowViewModel viewModel = new TimeRulerWindowViewModel(timeRuler, scheduler.TimeZone);
+			Window window = CreateWindow(new TimeRulerWindowThemeKeyExtension() { ResourceKey = TimeRulerWindowThemeKeys.Window }, viewModel);
+			// The view model's commands only save or drop the edits; the window closes after them.
+			ICommand save = viewModel.SaveCommand, cancel = viewModel.CancelCommand;
+			viewModel.SaveCommand = new DelegateCommand(() => { save.Execute(null); window.DialogResult = true; });
+			viewModel.CancelCommand = new DelegateCommand(() => { cancel.Execute(null); window.DialogResult = false; });
+			if(scheduler.RaiseTimeRulerWindowShowing(window))
 				window.ShowDialog();
 		}
 		internal void ShowRemindersWindow() {
@@ -95,6 +112,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			window.Closing += (s, e) => viewModel.WindowClosingCommand.Execute(e);
 			window.Closed += (s, e) => remindersWindow = null;
+			// The view model's selection is a plain list, so the list box's selection is copied into it.
+			window.Loaded += (s, e) => {
+				ListBox list = window.Template.FindName("Editor_Reminders", window) as ListBox;
+				if(list != null)
+					list.SelectionChanged += (sender, args) => viewModel.SelectedReminders = list.SelectedItems.Cast<object>().ToList();
+			};
 			remindersWindow = window;
 			window.Show();
 		}
@@ -107,6 +130,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			};
 			// The theme style supplies the window's template and content.
 			window.SetResourceReference(FrameworkElement.StyleProperty, styleKey);
+			IServiceContainer services = viewModel as IServiceContainer;
+			if(services != null)
+				services.AddService(typeof(ICurrentWindowService), new CurrentWindowService(window));
 			return window;
 		}
 	}
