@@ -7,9 +7,10 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	// Places a cell container's appointments by their cell indexes: Row and RowSpan count cells along the time axis,
 	// Column and ColumnSpan count the places beside each other across it.
 	public class AppointmentsPanel : Panel {
-		const double AppointmentHeight = 20;
 		public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(AppointmentsPanel),
 			new FrameworkPropertyMetadata(Orientation.Vertical, FrameworkPropertyMetadataOptions.AffectsMeasure));
+		// Horizontal rows take the height the appointment controls ask for; it stays unknown until one has been measured.
+		double rowHeight = double.NaN;
 		public AppointmentsPanel() {
 			ClipToBounds = true;
 		}
@@ -26,26 +27,33 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		protected override Size MeasureOverride(Size availableSize) {
 			int cellsCount = CellsCount;
-			double rowsCount = 0;
+			double rowsCount = 0, measuredRowHeight = 0;
 			foreach(UIElement child in InternalChildren) {
 				AppointmentViewModel viewModel = GetViewModel(child);
 				if(viewModel == null || cellsCount == 0) {
 					child.Measure(new Size());
 					continue;
 				}
-				if(IsVertical)
+				if(IsVertical) {
 					child.Measure(new Size(Part(availableSize.Width, viewModel.ColumnSpan, viewModel.ColumnsCount), Part(availableSize.Height, viewModel.RowSpan, cellsCount)));
-				else
-					child.Measure(new Size(Part(availableSize.Width, viewModel.RowSpan, cellsCount), viewModel.ColumnSpan * AppointmentHeight));
+					continue;
+				}
+				child.Measure(new Size(Part(availableSize.Width, viewModel.RowSpan, cellsCount), double.PositiveInfinity));
+				measuredRowHeight = Math.Max(measuredRowHeight, child.DesiredSize.Height / Math.Max(1, viewModel.ColumnSpan));
 				rowsCount = Math.Max(rowsCount, viewModel.Column + viewModel.ColumnSpan);
 			}
-			return IsVertical ? new Size() : new Size(0, Math.Min(availableSize.Height, rowsCount * AppointmentHeight));
+			if(measuredRowHeight > 0)
+				rowHeight = measuredRowHeight;
+			if(IsVertical || double.IsNaN(rowHeight))
+				return new Size();
+			return new Size(0, Math.Min(availableSize.Height, rowsCount * rowHeight));
 		}
 		static double Part(double length, double part, double whole) {
 			return double.IsPositiveInfinity(length) ? length : Math.Max(0, length * part / whole);
 		}
 		protected override Size ArrangeOverride(Size finalSize) {
-			int rowsFit = (int)Math.Floor(finalSize.Height / AppointmentHeight);
+			// Until a row height is known every row counts as fitting, so the container lays out all its appointments once.
+			double rowsFit = double.IsNaN(rowHeight) ? double.PositiveInfinity : Math.Floor(finalSize.Height / rowHeight);
 			// Month and timeline containers lay out only as many appointment rows as fit; this can replace the children.
 			IAppointmentsContainer container = DataContext as IAppointmentsContainer;
 			if(!IsVertical && container != null)
@@ -60,12 +68,12 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 					double columnWidth = finalSize.Width / viewModel.ColumnsCount;
 					child.Arrange(new Rect(viewModel.Column * columnWidth, viewModel.Row * cellHeight,
 						Math.Max(0, viewModel.ColumnSpan * columnWidth), Math.Max(0, viewModel.RowSpan * cellHeight)));
-				} else if(viewModel.Column >= rowsFit)
+				} else if(viewModel.Column >= rowsFit || double.IsNaN(rowHeight))
 					child.Arrange(new Rect());
 				else {
 					double cellWidth = finalSize.Width / cellsCount;
-					child.Arrange(new Rect(viewModel.Row * cellWidth, viewModel.Column * AppointmentHeight,
-						Math.Max(0, viewModel.RowSpan * cellWidth), Math.Min(viewModel.ColumnSpan, rowsFit - viewModel.Column) * AppointmentHeight));
+					child.Arrange(new Rect(viewModel.Row * cellWidth, viewModel.Column * rowHeight,
+						Math.Max(0, viewModel.RowSpan * cellWidth), Math.Min(viewModel.ColumnSpan, rowsFit - viewModel.Column) * rowHeight));
 				}
 			}
 			return finalSize;

@@ -8,6 +8,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			new FrameworkPropertyMetadata(Orientation.Horizontal, FrameworkPropertyMetadataOptions.AffectsMeasure));
 		public Orientation Orientation { get { return (Orientation)GetValue(OrientationProperty); } set { SetValue(OrientationProperty, value); } }
 		bool IsHorizontal { get { return Orientation == Orientation.Horizontal; } }
+		internal double CellLength { get; private set; }
 		// Cells share the length equally, as AppointmentsPanel assumes when it places appointments by cell index.
 		protected override Size MeasureOverride(Size availableSize) {
 			int count = InternalChildren.Count;
@@ -27,6 +28,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			double cellLength = count == 0 ? 0 : (IsHorizontal ? finalSize.Width : finalSize.Height) / count;
 			for(int i = 0; i < count; i++)
 				InternalChildren[i].Arrange(IsHorizontal ? new Rect(i * cellLength, 0, cellLength, finalSize.Height) : new Rect(0, i * cellLength, finalSize.Width, cellLength));
+			CellLength = cellLength;
 			return finalSize;
 		}
 	}
