@@ -200,11 +200,12 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 				if(BindingOperations.IsDataBound(this, ScrollOffsetProperty))
 					SyncScrollOffset(ScrollOffsetProperty, IsHorizontal, ToPixels, ToItems);
 			}
-			CellsPanel cells = InternalChildren.Count == 0 ? null : FindCellsPanel(InternalChildren[0]);
+			bool cellsBound = BindingOperations.IsDataBound(this, CellsScrollOffsetProperty);
+			CellsPanel cells = InternalChildren.Count != 0 && (cellsBound || BindingOperations.IsDataBound(this, CellSizeProperty)) ? FindCellsPanel(InternalChildren[0]) : null;
 			cellSize = cells != null ? cells.CellLength : 0;
 			if(cellSize > 0 && BindingOperations.IsDataBound(this, CellSizeProperty) && !AreClose(CellSize, cellSize))
 				SetCurrentValue(CellSizeProperty, cellSize);
-			if(scrollViewer != null && !isScrolled && cellSize > 0 && BindingOperations.IsDataBound(this, CellsScrollOffsetProperty)) {
+			if(scrollViewer != null && !isScrolled && cellSize > 0 && cellsBound) {
 				SetCurrentValue(CellsViewportProperty, (IsHorizontal ? scrollViewer.ViewportHeight : scrollViewer.ViewportWidth) / cellSize);
 				SyncScrollOffset(CellsScrollOffsetProperty, !IsHorizontal, x => x * cellSize, x => x / cellSize);
 			}
