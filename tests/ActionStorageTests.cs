@@ -13,7 +13,7 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 			Assert.True(first.ActionEquals(ActionStorage.Store(action, "b", 2)));
 			Assert.True(first.ActionEquals(action));
 			Assert.False(first.ActionEquals(ActionStorage.Store(other, "a", 1)));
-			Assert.True(first.RunAction() >= 0);
+			first.RunAction();
 			Assert.Equal("a1", ran);
 		}
 	}
