@@ -69,15 +69,18 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             ObservableCollection<DateTime> result = new ObservableCollection<DateTime>();
             if(diff > 0) {
                 // Forward case: old days 1..5 and a new start of 3 give 3,4,5, then 6,7 fill the
-                // count.
+                // count. A new start inside a gap leads: days 1,3,5 and a new start of 2 give 2,3,5.
+                if(!oldDays.Contains(newStart))
+                    result.Add(newStart);
                 AppendLargerDays(result, oldDays, newStart);
                 int appendedDaysCount = result.Count;
-                AppendContinuousDays(result, appendedDaysCount == 0 ? newStart : result[appendedDaysCount - 1].AddDays(1), viewDayCount - appendedDaysCount);
+                if(appendedDaysCount < viewDayCount)
+                    AppendContinuousDays(result, appendedDaysCount == 0 ? newStart : result[appendedDaysCount - 1].AddDays(1), viewDayCount - appendedDaysCount);
                 return result;
             }
             // Backward case: old days 10..14 and a new start of 8 give diff -2, so the result is
             // 8,9 followed by 10,11,12.
-            int oldDaysCountToAppend = -diff % days;
+            int oldDaysCountToAppend = Math.Min(-diff % days, viewDayCount);
             AppendContinuousDays(result, newStart, oldDaysCountToAppend);
             AppendDays(result, oldDays.Take(viewDayCount - oldDaysCountToAppend));
             return result;
