@@ -70,6 +70,9 @@ namespace DevExpress.Xpf.Scheduling {
 				TimeSpan duration = Duration;
 				start = value;
 				end = value + duration;
+				// Reminders alert the same time before the new start.
+				foreach(Reminder reminder in innerReminders)
+					reminder.TimeBeforeStart = reminder.TimeBeforeStart;
 				RaiseChanged("Start", "End", "Duration");
 				// The series starts where its pattern starts.
 				if(type == AppointmentType.Pattern && recurrenceInfo != null) {

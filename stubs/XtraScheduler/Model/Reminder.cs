@@ -34,6 +34,8 @@ namespace DevExpress.XtraScheduler {
 		public void Dismiss() {
 			if(Appointment.Type == AppointmentType.Pattern && Appointment.RecurrenceInfo != null && AlertTime != DateTime.MaxValue) {
 				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, AlertTime + TimeBeforeStart);
+				while(next != null && IsDeletedOccurrence(next.Value))
+					next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, next.Value);
 				if(next != null) {
 					AlertTime = next.Value - TimeBeforeStart;
 					return;
@@ -43,6 +45,12 @@ namespace DevExpress.XtraScheduler {
 			if(owner != null)
 				owner.Reminders.Remove(this);
 			AlertTime = DateTime.MaxValue;
+		}
+		bool IsDeletedOccurrence(DateTime start) {
+			foreach(Appointment exception in Appointment.GetExceptions())
+				if(exception.Type == AppointmentType.DeletedOccurrence && OccurrenceCalculator.GetOccurrenceStart(Appointment.RecurrenceInfo, exception.RecurrenceIndex) == start)
+					return true;
+			return false;
 		}
 	}
 	public interface IAppointmentReminders {
