@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -6,12 +7,28 @@ using DevExpress.Xpf.Scheduling.VisualData;
 namespace DevExpress.Xpf.Scheduling.Visual {
 	public abstract class AppointmentControl : ContentControl, IResizableAppointment {
 		const double ResizeAreaSize = 5;
+		static readonly DependencyPropertyKey EditorViewModelPropertyKey = DependencyProperty.RegisterReadOnly("EditorViewModel", typeof(AppointmentInplaceEditorViewModel), typeof(AppointmentControl), new PropertyMetadata(null));
+		public static readonly DependencyProperty EditorViewModelProperty = EditorViewModelPropertyKey.DependencyProperty;
 		public AppointmentViewModel ViewModel { get; private set; }
+		public AppointmentInplaceEditorViewModel EditorViewModel { get { return (AppointmentInplaceEditorViewModel)GetValue(EditorViewModelProperty); } }
 		protected abstract bool IsVertical { get; }
 		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e) {
 			base.OnPropertyChanged(e);
-			if(e.Property == DataContextProperty)
-				ViewModel = DataContext as AppointmentViewModel;
+			if(e.Property != DataContextProperty)
+				return;
+			if(ViewModel != null)
+				ViewModel.PropertyChanged -= OnViewModelPropertyChanged;
+			ViewModel = DataContext as AppointmentViewModel;
+			if(ViewModel != null)
+				ViewModel.PropertyChanged += OnViewModelPropertyChanged;
+			UpdateEditorViewModel();
+		}
+		void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e) {
+			if(e.PropertyName == "EditorViewModel")
+				UpdateEditorViewModel();
+		}
+		void UpdateEditorViewModel() {
+			SetValue(EditorViewModelPropertyKey, ViewModel == null ? null : ViewModel.EditorViewModel);
 		}
 		// An edge resizes only where the appointment really starts or ends, not where it is cut
 		// off by the view.
