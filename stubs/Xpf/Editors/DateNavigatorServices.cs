@@ -20,11 +20,8 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		IList<DateTime> Validate(IList<DateTime> selectedDates);
 	}
 	public interface INavigationCallbackService {
-		void ChangeView(DateNavigatorCalendarView state);
 		void Move(DateTime dateTime);
-		void Scroll(TimeSpan offset);
 		void Select(IList<DateTime> selectedDates);
-		void VisibleDateRangeChanged(bool isScrolling);
 	}
 	public interface IOptionsProviderService {
 		DayOfWeek FirstDayOfWeek { get; }

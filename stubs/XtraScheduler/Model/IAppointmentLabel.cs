@@ -1,8 +1,7 @@
 // Stand-in for the scheduling core's appointment label and user interface object contracts.
 namespace DevExpress.XtraScheduler {
 	public interface IAppointmentLabel {
-		object Id { get; }
-		string Caption { get; set; }
+		string Caption { get; }
 		int ColorValue { get; set; }
 		string NamedColorValue { get; set; }
 	}

@@ -2,6 +2,5 @@
 namespace DevExpress.XtraScheduler {
 	public interface IAppointmentStatus {
 		object Id { get; }
-		AppointmentStatusType Type { get; }
 	}
 }
