@@ -5,8 +5,6 @@ namespace DevExpress.Utils.Design.DataAccess {
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class DataAccessMetadataAttribute : Attribute {
 		public DataAccessMetadataAttribute(string technologies) {
-			Technologies = technologies;
 		}
-		public string Technologies { get; private set; }
 	}
 }

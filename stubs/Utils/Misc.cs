@@ -5,9 +5,7 @@ namespace DevExpress.Utils {
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ToolboxTabNameAttribute : Attribute {
 		public ToolboxTabNameAttribute(string tabName) {
-			TabName = tabName;
 		}
-		public string TabName { get; private set; }
 	}
 	public interface IBatchUpdateable {
 		void BeginUpdate();
@@ -20,7 +18,6 @@ namespace DevExpress.Utils {
 		public double Scale { get; private set; }
 	}
 	public enum DXCollectionUniquenessProviderType {
-		MaximizePerformance,
-		MinimizeMemoryUsage
+		MaximizePerformance
 	}
 }

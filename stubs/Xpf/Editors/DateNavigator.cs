@@ -3,16 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Design;
-using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Utils;
 
 namespace DevExpress.Xpf.Editors.DateNavigator {
 	public enum DateNavigatorCalendarView {
-		Month,
-		Year,
-		Years
+		Month
 	}
 	public class DateNavigator : Control {
 		public static readonly DependencyProperty StyleSettingsProperty = DependencyProperty.Register("StyleSettings", typeof(DateNavigatorStyleSettings), typeof(DateNavigator),
@@ -46,23 +43,8 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		public IList<DateTime> Holidays { get { return holidays; } }
 		public IList<DateTime> ExactWorkdays { get { return exactWorkdays; } }
 		public void CalculateVisibleDateRange(bool wholeWeeks, ref DateTime start, ref DateTime end) {
-			DateTime date = DisplayDate.Date;
-			switch(CalendarView) {
-				case DateNavigatorCalendarView.Year:
-					start = new DateTime(date.Year, 1, 1);
-					end = start.AddYears(1);
-					return;
-				case DateNavigatorCalendarView.Years:
-					start = new DateTime(date.Year - date.Year % 10, 1, 1);
-					end = start.AddYears(10);
-					return;
-			}
-			start = new DateTime(date.Year, date.Month, 1);
+			start = new DateTime(DisplayDate.Year, DisplayDate.Month, 1);
 			end = start.AddMonths(1);
-			if(!wholeWeeks) return;
-			int shift = ((int)start.DayOfWeek - (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
-			start = start.AddDays(-shift);
-			end = start.AddDays(42);
 		}
 		void OnStyleSettingsChanged(DateNavigatorStyleSettings oldValue, DateNavigatorStyleSettings newValue) {
 			if(oldValue != null)
@@ -99,17 +81,15 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 	}
 	public class DateCollection {
 		readonly List<DateTime> dates;
-		readonly HashSet<DateTime> index;
+		readonly HashSet<DateTime> index = new HashSet<DateTime>();
 		public DateCollection(int capacity, DXCollectionUniquenessProviderType uniquenessProviderType) {
 			dates = new List<DateTime>(capacity);
-			if(uniquenessProviderType == DXCollectionUniquenessProviderType.MaximizePerformance)
-				index = new HashSet<DateTime>();
 		}
 		public int Count { get { return dates.Count; } }
 		public DateTime this[int i] { get { return dates[i]; } }
 		public void Add(DateTime date) {
-			if(index != null ? !index.Add(date) : dates.Contains(date)) return;
-			dates.Add(date);
+			if(index.Add(date))
+				dates.Add(date);
 		}
 	}
 }

@@ -22,11 +22,11 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 			}
 			return result;
 		}
-		protected bool CanSynchronize(Appointment apt, _AppointmentItem olApt, SynchronizeOperation operation) {
-			return synchronizer.RaiseSynchronizing(apt, olApt, operation);
+		protected bool CanSynchronize(Appointment apt, SynchronizeOperation operation) {
+			return synchronizer.RaiseSynchronizing(apt, operation);
 		}
-		protected void OnSynchronized(Appointment apt, _AppointmentItem olApt) {
-			synchronizer.RaiseSynchronized(apt, olApt);
+		protected void OnSynchronized(Appointment apt) {
+			synchronizer.RaiseSynchronized(apt);
 		}
 	}
 	public class OutlookImportSynchronizeManager : OutlookExchangeManager {
@@ -48,27 +48,27 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				Appointment apt;
 				if(linked.TryGetValue(olApt.EntryID, out apt)) {
 					linked.Remove(olApt.EntryID);
-					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Replace))
+					if(!CanSynchronize(apt, SynchronizeOperation.Replace))
 						continue;
 					Assign(olApt, apt);
 				} else {
 					apt = synchronizer.CreateAppointment();
 					Assign(olApt, apt);
 					synchronizer.SetAppointmentForeignId(apt, olApt);
-					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Create))
+					if(!CanSynchronize(apt, SynchronizeOperation.Create))
 						continue;
 					appointments.Add(apt);
 				}
-				OnSynchronized(apt, olApt);
+				OnSynchronized(apt);
 			}
 			removed.AddRange(linked.Values);
 			foreach(Appointment apt in removed) {
 				if(IsTerminated)
 					return;
-				if(!CanSynchronize(apt, null, SynchronizeOperation.Delete))
+				if(!CanSynchronize(apt, SynchronizeOperation.Delete))
 					continue;
 				appointments.Remove(apt);
-				OnSynchronized(apt, null);
+				OnSynchronized(apt);
 			}
 		}
 		static void Assign(_AppointmentItem olApt, Appointment apt) {
@@ -101,10 +101,10 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				_AppointmentItem olApt;
 				if(id != null && items.TryGetValue(id, out olApt)) {
 					items.Remove(id);
-					if(!CanSynchronize(apt, olApt, SynchronizeOperation.Replace))
+					if(!CanSynchronize(apt, SynchronizeOperation.Replace))
 						continue;
 				} else {
-					if(!CanSynchronize(apt, null, SynchronizeOperation.Create))
+					if(!CanSynchronize(apt, SynchronizeOperation.Create))
 						continue;
 					olApt = folder.Add();
 					synchronizer.SetAppointmentForeignId(apt, olApt);
@@ -115,17 +115,17 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				olApt.AllDayEvent = apt.AllDay;
 				olApt.Start = apt.Start;
 				olApt.End = apt.End;
-				OnSynchronized(apt, olApt);
+				OnSynchronized(apt);
 			}
 			if(synchronizer.KeepOutlookData)
 				return;
 			foreach(_AppointmentItem olApt in items.Values) {
 				if(IsTerminated)
 					return;
-				if(!CanSynchronize(null, olApt, SynchronizeOperation.Delete))
+				if(!CanSynchronize(null, SynchronizeOperation.Delete))
 					continue;
 				folder.Remove(olApt);
-				OnSynchronized(null, olApt);
+				OnSynchronized(null);
 			}
 		}
 	}

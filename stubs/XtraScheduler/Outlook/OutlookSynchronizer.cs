@@ -10,34 +10,25 @@ namespace DevExpress.XtraScheduler.Outlook {
 	public delegate void AppointmentSynchronizingEventHandler(object sender, AppointmentSynchronizingEventArgs e);
 	public delegate void AppointmentSynchronizedEventHandler(object sender, AppointmentSynchronizedEventArgs e);
 	public class AppointmentSynchronizedEventArgs : EventArgs {
-		public AppointmentSynchronizedEventArgs(Appointment appointment, _AppointmentItem outlookAppointment) {
+		public AppointmentSynchronizedEventArgs(Appointment appointment) {
 			Appointment = appointment;
-			OutlookAppointment = outlookAppointment;
 		}
 		public Appointment Appointment { get; private set; }
-		public _AppointmentItem OutlookAppointment { get; private set; }
 	}
 	public class AppointmentSynchronizingEventArgs : CancelEventArgs {
-		public AppointmentSynchronizingEventArgs(Appointment appointment, _AppointmentItem outlookAppointment, SynchronizeOperation operation) {
+		public AppointmentSynchronizingEventArgs(Appointment appointment, SynchronizeOperation operation) {
 			Appointment = appointment;
-			OutlookAppointment = outlookAppointment;
 			Operation = operation;
 		}
 		public Appointment Appointment { get; private set; }
-		public _AppointmentItem OutlookAppointment { get; private set; }
 		public SynchronizeOperation Operation { get; private set; }
 	}
 	public abstract class OutlookSynchronizer {
 		IList appointments = new AppointmentBaseCollection();
-		OutlookCalendarFolder calendarFolder = OutlookCalendarFolder.Default;
-		string foreignIdFieldName = "OutlookEntryID";
 		bool terminated;
 		public IList Appointments { get { return appointments; } set { appointments = value; } }
-		public OutlookCalendarFolder CalendarFolder {
-			get { return calendarFolder; }
-			set { calendarFolder = value ?? OutlookCalendarFolder.Default; }
-		}
-		public string ForeignIdFieldName { get { return foreignIdFieldName; } set { foreignIdFieldName = value; } }
+		public OutlookCalendarFolder CalendarFolder { get { return OutlookCalendarFolder.Default; } }
+		public string ForeignIdFieldName { get { return "OutlookEntryID"; } }
 		internal bool IsTerminated { get { return terminated; } }
 		public event AppointmentSynchronizingEventHandler AppointmentSynchronizing;
 		public event AppointmentSynchronizedEventHandler AppointmentSynchronized;
@@ -58,17 +49,17 @@ namespace DevExpress.XtraScheduler.Outlook {
 		protected abstract object GetAppointmentForeignIdCore(Appointment apt);
 		protected internal abstract void SetAppointmentForeignId(Appointment apt, _AppointmentItem olApt);
 		protected internal abstract OutlookExchangeManager CreateExchangeManager();
-		internal bool RaiseSynchronizing(Appointment apt, _AppointmentItem olApt, SynchronizeOperation operation) {
+		internal bool RaiseSynchronizing(Appointment apt, SynchronizeOperation operation) {
 			if(terminated)
 				return false;
-			AppointmentSynchronizingEventArgs args = new AppointmentSynchronizingEventArgs(apt, olApt, operation);
+			AppointmentSynchronizingEventArgs args = new AppointmentSynchronizingEventArgs(apt, operation);
 			if(AppointmentSynchronizing != null)
 				AppointmentSynchronizing(this, args);
 			return !args.Cancel && !terminated;
 		}
-		internal void RaiseSynchronized(Appointment apt, _AppointmentItem olApt) {
+		internal void RaiseSynchronized(Appointment apt) {
 			if(AppointmentSynchronized != null)
-				AppointmentSynchronized(this, new AppointmentSynchronizedEventArgs(apt, olApt));
+				AppointmentSynchronized(this, new AppointmentSynchronizedEventArgs(apt));
 		}
 	}
 }

@@ -11,8 +11,6 @@ namespace DevExpress.XtraScheduler {
 		Thursday = 16,
 		Friday = 32,
 		Saturday = 64,
-		WeekendDays = Sunday | Saturday,
-		WorkDays = Monday | Tuesday | Wednesday | Thursday | Friday,
-		EveryDay = WeekendDays | WorkDays
+		WorkDays = Monday | Tuesday | Wednesday | Thursday | Friday
 	}
 }
