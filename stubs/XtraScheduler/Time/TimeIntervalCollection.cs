@@ -38,7 +38,7 @@ namespace DevExpress.XtraScheduler {
 			foreach(TimeInterval interval in source) {
 				int found = IndexOf(interval, index);
 				if(found < 0)
-					InsertItem(index, interval.Clone(true));
+					base.InsertItem(index, interval.Clone(true));
 				else {
 					for(int i = found - 1; i >= index; i--)
 						RemoveAt(i);
