@@ -1,4 +1,4 @@
-// Stand-in for the outside UI library's message box service, the one the scheduler creates by default: a WPF MessageBox.
+// Stand-in for the outside UI library's message box service, the one the scheduler creates by default: the system message box.
 using System.Windows;
 using DevExpress.Mvvm;
 

@@ -1,6 +1,4 @@
-// Stand-in for the outside editors library's date navigator services: the selection, navigation,
-// validation, callback and options services that style settings register, and the default
-// selection service.
+// Stand-in for the outside editors library's date navigator services and its default selection service.
 using System;
 using System.Collections.Generic;
 

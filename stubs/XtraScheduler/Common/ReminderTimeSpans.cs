@@ -1,5 +1,4 @@
-// Stand-in for the scheduling core's standard reminder spans: the times before start a reminder can
-// alert at, and the snooze choices.
+// Stand-in for the scheduling core's standard reminder and snooze time spans.
 using System;
 using System.Linq;
 

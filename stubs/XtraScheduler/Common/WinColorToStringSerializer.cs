@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's parser of color names in the Windows Forms color format.
+// Stand-in for the scheduling core's parser of stored color names and #RRGGBB values.
 using System;
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's event arguments shared by its iCalendar and Outlook exchange.
+// Stand-in for the scheduling core's event arguments shared by its iCalendar and mail-client exchange.
 using System;
 using System.ComponentModel;
 namespace DevExpress.XtraScheduler {

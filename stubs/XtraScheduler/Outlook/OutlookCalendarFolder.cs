@@ -1,4 +1,4 @@
-// Stand-in for Outlook's calendar: an in-memory folder of appointment items, each with its own entry id.
+// Stand-in for the mail client's calendar: an in-memory folder of appointment items, each with its own entry id.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

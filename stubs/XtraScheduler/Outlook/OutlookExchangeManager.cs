@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's Outlook exchange workers (Outlook's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client exchange workers (the client's calendar is an in-memory folder here).
 using System.Collections;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler.Outlook.Interop;

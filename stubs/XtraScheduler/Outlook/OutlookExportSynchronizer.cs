@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's Outlook export synchronizer (Outlook's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client export synchronizer (the client's calendar is an in-memory folder here).
 namespace DevExpress.XtraScheduler.Outlook {
 	public abstract class OutlookExportSynchronizer : OutlookSynchronizer {
 		public abstract bool KeepOutlookData { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's Outlook import synchronizer (Outlook's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client import synchronizer (the client's calendar is an in-memory folder here).
 using System;
 
 namespace DevExpress.XtraScheduler.Outlook {

@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's Outlook synchronizer base and its events (Outlook's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client synchronizer base and its events (the client's calendar is an in-memory folder here).
 using System;
 using System.Collections;
 using System.ComponentModel;

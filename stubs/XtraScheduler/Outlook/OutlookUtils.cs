@@ -1,4 +1,4 @@
-// Stand-in for the scheduling core's Outlook helpers (Outlook's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client helpers.
 using System.Globalization;
 
 namespace DevExpress.XtraScheduler.Outlook.Native {

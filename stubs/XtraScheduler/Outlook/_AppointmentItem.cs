@@ -1,4 +1,4 @@
-// Stand-in for Outlook's appointment item (Outlook's calendar is an in-memory folder here): one item of that folder.
+// Stand-in for the mail client's appointment item: one item of the in-memory calendar folder.
 using System;
 
 namespace DevExpress.XtraScheduler.Outlook.Interop {

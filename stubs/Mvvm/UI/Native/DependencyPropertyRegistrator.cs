@@ -1,4 +1,4 @@
-// Stand-in for the outside MVVM library's fluent registrator of WPF dependency properties.
+// Stand-in for the outside MVVM library's fluent registrator of dependency properties.
 using System;
 using System.Linq.Expressions;
 using System.Windows;
