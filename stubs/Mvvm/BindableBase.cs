@@ -2,15 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using DevExpress.Mvvm.Native;
 
 namespace DevExpress.Mvvm {
 	public abstract class BindableBase : NotifyPropertyChangedBase {
 		public static string GetPropertyName<T>(Expression<Func<T>> expression) {
-			Expression body = expression.Body;
-			UnaryExpression unary = body as UnaryExpression;
-			if(unary != null)
-				body = unary.Operand;
-			return ((MemberExpression)body).Member.Name;
+			return ExpressionHelper.GetMemberName(expression);
 		}
 		readonly Dictionary<string, object> propertyBag = new Dictionary<string, object>();
 		protected T GetProperty<T>(Expression<Func<T>> expression) {

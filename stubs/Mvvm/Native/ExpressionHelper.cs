@@ -5,6 +5,9 @@ using System.Linq.Expressions;
 namespace DevExpress.Mvvm.Native {
 	public static class ExpressionHelper {
 		public static string GetPropertyName<T, TProperty>(Expression<Func<T, TProperty>> expression) {
+			return GetMemberName(expression);
+		}
+		internal static string GetMemberName(LambdaExpression expression) {
 			Expression body = expression.Body;
 			UnaryExpression unary = body as UnaryExpression;
 			if(unary != null)

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace DevExpress.XtraScheduler.Internal {
 	public static class DictionaryExt {
 		public static TValue Get<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key) {
-			TValue value;
-			return dictionary.TryGetValue(key, out value) ? value : default(TValue);
+			return Get(dictionary, key, default(TValue));
 		}
 		public static TValue Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) {
 			TValue value;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler.Data;
+using DevExpress.XtraScheduler.Internal;
 namespace DevExpress.XtraScheduler.Native {
 	public class AppointmentConflictsCalculator {
 		static readonly object[] noResourceIds = { null };
@@ -43,12 +44,12 @@ namespace DevExpress.XtraScheduler.Native {
 			foreach(Appointment apt in appointments) {
 				switch(apt.Type) {
 					case AppointmentType.Pattern:
-						GetSeries(series, apt).Pattern = apt;
+						DictionaryExt.GetOrAdd(series, apt, () => new RecurrentAppointmentInfo()).Pattern = apt;
 						break;
 					case AppointmentType.ChangedOccurrence:
 					case AppointmentType.DeletedOccurrence:
 						if(apt.RecurrencePattern != null)
-							GetSeries(series, apt.RecurrencePattern).AddException(apt);
+							DictionaryExt.GetOrAdd(series, apt.RecurrencePattern, () => new RecurrentAppointmentInfo()).AddException(apt);
 						else if(apt.Type == AppointmentType.ChangedOccurrence)
 							yield return apt;
 						break;
@@ -60,12 +61,6 @@ namespace DevExpress.XtraScheduler.Native {
 			foreach(RecurrentAppointmentInfo info in series.Values)
 				foreach(Appointment occurrence in info.GetOccurrences(interval, null))
 					yield return occurrence;
-		}
-		static RecurrentAppointmentInfo GetSeries(Dictionary<Appointment, RecurrentAppointmentInfo> series, Appointment pattern) {
-			RecurrentAppointmentInfo info;
-			if(!series.TryGetValue(pattern, out info))
-				series[pattern] = info = new RecurrentAppointmentInfo();
-			return info;
 		}
 		static bool ShareResource(IEnumerable<object> first, IEnumerable<object> second) {
 			foreach(object a in Ids(first))

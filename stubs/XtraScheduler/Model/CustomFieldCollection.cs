@@ -1,16 +1,14 @@
 // Stand-in for the scheduling core's named custom field values of an appointment or resource.
 using System.Collections.Generic;
 using System.ComponentModel;
+using DevExpress.XtraScheduler.Internal;
 namespace DevExpress.XtraScheduler {
 	public class CustomFieldCollection : INotifyPropertyChanged {
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public event PropertyChangedEventHandler PropertyChanged;
 		public IEnumerable<string> Names { get { return values.Keys; } }
 		public object this[string name] {
-			get {
-				object value;
-				return values.TryGetValue(name, out value) ? value : null;
-			}
+			get { return DictionaryExt.Get(values, name); }
 			set {
 				object old;
 				if(values.TryGetValue(name, out old) && Equals(old, value))

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 namespace DevExpress.XtraScheduler.Native {
 	public static class OccurrenceCalculator {
-		static readonly WeekDays[] dayFlags = { WeekDays.Sunday, WeekDays.Monday, WeekDays.Tuesday, WeekDays.Wednesday, WeekDays.Thursday, WeekDays.Friday, WeekDays.Saturday };
 		public static List<int> FindOccurrenceIndexes(IRecurrenceInfo info, TimeSpan duration, TimeInterval interval) {
 			List<int> result = new List<int>();
 			int index = 0;
@@ -90,8 +89,8 @@ namespace DevExpress.XtraScheduler.Native {
 					break;
 				case RecurrenceType.Weekly:
 					WeekDays days = info.WeekDays;
-					if(!HasAnyDay(days))
-						days = dayFlags[(int)info.Start.DayOfWeek];
+					if(DateTimeHelper.ToDayOfWeeks(days).Length == 0)
+						days = info.Start.DayOfWeek.ToWeekDays();
 					for(int i = 0; i < 7; i++)
 						if(Contains(days, period.AddDays(i).DayOfWeek))
 							yield return period.AddDays(i) + time;
@@ -128,13 +127,7 @@ namespace DevExpress.XtraScheduler.Native {
 			return n < matching.Count ? matching[n] : (DateTime?)null;
 		}
 		static bool Contains(WeekDays days, DayOfWeek day) {
-			return (days & dayFlags[(int)day]) != 0;
-		}
-		static bool HasAnyDay(WeekDays days) {
-			foreach(WeekDays flag in dayFlags)
-				if((days & flag) != 0)
-					return true;
-			return false;
+			return (days & day.ToWeekDays()) != 0;
 		}
 	}
 }

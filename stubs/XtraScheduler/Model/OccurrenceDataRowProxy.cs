@@ -4,15 +4,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Reflection;
+using DevExpress.XtraScheduler.Internal;
 namespace DevExpress.XtraScheduler.Native {
 	public class OccurrenceDataRowProxy : INotifyPropertyChanged {
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public event PropertyChangedEventHandler PropertyChanged;
 		public object this[string columnName] {
-			get {
-				object value;
-				return values.TryGetValue(columnName, out value) ? value : null;
-			}
+			get { return DictionaryExt.Get(values, columnName); }
 			set {
 				values[columnName] = value;
 				if(PropertyChanged != null)

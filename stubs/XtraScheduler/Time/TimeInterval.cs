@@ -1,5 +1,6 @@
 // Stand-in for the scheduling core's TimeInterval: a mutable [Start, End] span of time.
 using System;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.XtraScheduler {
 	public class TimeInterval {
@@ -12,7 +13,7 @@ namespace DevExpress.XtraScheduler {
 			this.start = start;
 			this.end = end < start ? start : end;
 		}
-		public TimeInterval(DateTime start, TimeSpan duration) : this(start, AddClamped(start, duration)) {
+		public TimeInterval(DateTime start, TimeSpan duration) : this(start, DateTimeHelper.AddTimeSpanWithoutOverfull(start, duration)) {
 		}
 		public static TimeInterval Empty { get { return new TimeInterval(); } }
 		public DateTime Start {
@@ -42,7 +43,7 @@ namespace DevExpress.XtraScheduler {
 				start = start.Date;
 				DateTime endDate = end.Date;
 				if(endDate < end || endDate == start)
-					endDate = AddClamped(endDate, TimeSpan.FromDays(1));
+					endDate = DateTimeHelper.AddTimeSpanWithoutOverfull(endDate, DateTimeHelper.DaySpan);
 				end = endDate;
 			}
 		}
@@ -86,11 +87,6 @@ namespace DevExpress.XtraScheduler {
 		}
 		public override string ToString() {
 			return string.Format("{0} - {1}", start, end);
-		}
-		static DateTime AddClamped(DateTime date, TimeSpan span) {
-			if(span > TimeSpan.Zero && DateTime.MaxValue - date < span)
-				return DateTime.MaxValue;
-			return date + span;
 		}
 	}
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.XtraScheduler {
 	public class TimeIntervalCollection : ObservableCollection<TimeInterval>, ICloneable {
@@ -109,7 +110,7 @@ namespace DevExpress.XtraScheduler {
 			return interval.Start.Date;
 		}
 		protected override DateTime NextStart(DateTime start) {
-			return DateTime.MaxValue - start < TimeSpan.FromDays(1) ? DateTime.MaxValue : start.AddDays(1);
+			return DateTimeHelper.AddTimeSpanWithoutOverfull(start, DateTimeHelper.DaySpan);
 		}
 	}
 	public class WeekIntervalCollection : DiscreteIntervalCollection {
@@ -118,10 +119,10 @@ namespace DevExpress.XtraScheduler {
 		}
 		public DayOfWeek FirstDayOfWeek { get; set; }
 		public override DateTime RoundToStart(TimeInterval interval) {
-			return Native.DateTimeHelper.GetStartOfWeekUI(interval.Start, FirstDayOfWeek);
+			return DateTimeHelper.GetStartOfWeekUI(interval.Start, FirstDayOfWeek);
 		}
 		protected override DateTime NextStart(DateTime start) {
-			return DateTime.MaxValue - start < TimeSpan.FromDays(7) ? DateTime.MaxValue : start.AddDays(7);
+			return DateTimeHelper.AddTimeSpanWithoutOverfull(start, DateTimeHelper.WeekSpan);
 		}
 		protected override void CopyPropertiesTo(TimeIntervalCollection target) {
 			((WeekIntervalCollection)target).FirstDayOfWeek = FirstDayOfWeek;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler.iCalendar.Components;
+using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.XtraScheduler.iCalendar.Native {
@@ -12,8 +13,7 @@ namespace DevExpress.XtraScheduler.iCalendar.Native {
 				patterns[ev.Uid] = pattern;
 		}
 		public Appointment FindPattern(string uid) {
-			Appointment result;
-			return uid != null && patterns.TryGetValue(uid, out result) ? result : null;
+			return uid == null ? null : DictionaryExt.Get(patterns, uid);
 		}
 		protected internal abstract void RegisterException(Appointment pattern, Appointment exception);
 	}

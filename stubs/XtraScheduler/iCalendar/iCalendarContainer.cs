@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.XtraScheduler.iCalendar.Components;
 using DevExpress.XtraScheduler.iCalendar.Native;
+using DevExpress.XtraScheduler.Internal;
 
 namespace DevExpress.XtraScheduler.iCalendar {
 	public class iCalendarContainer : List<VCalendar> {
@@ -19,8 +20,7 @@ namespace DevExpress.XtraScheduler.iCalendar {
 		public Dictionary<string, string> Parameters { get; private set; }
 		public string Text { get { return iCalendarText.Unescape(Value); } }
 		public string GetParameter(string name) {
-			string value;
-			return Parameters.TryGetValue(name, out value) ? value : null;
+			return DictionaryExt.Get(Parameters, name);
 		}
 	}
 	public class iCalendarPropertyCollection : List<iCalendarProperty> {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using DevExpress.XtraScheduler.iCalendar.Components;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.XtraScheduler.iCalendar.Native {
 	public static class iCalendarConvert {
@@ -103,7 +104,7 @@ namespace DevExpress.XtraScheduler.iCalendar.Native {
 					Match m = byDayRegex.Match(day.Trim());
 					if(!m.Success)
 						throw new FormatException("Invalid BYDAY in iCalendar recurrence rule: " + rule);
-					days |= (WeekDays)(1 << Array.IndexOf(dayCodes, m.Groups[2].Value));
+					days |= ((DayOfWeek)Array.IndexOf(dayCodes, m.Groups[2].Value)).ToWeekDays();
 					if(m.Groups[1].Success)
 						position = int.Parse(m.Groups[1].Value, Invariant);
 				}
@@ -113,7 +114,7 @@ namespace DevExpress.XtraScheduler.iCalendar.Native {
 				type = RecurrenceType.Weekly;
 			info.Type = type;
 			info.Periodicity = parts.TryGetValue("INTERVAL", out value) ? Math.Max(1, int.Parse(value, Invariant)) : 1;
-			info.WeekDays = days != 0 ? days : (WeekDays)(1 << (int)info.Start.DayOfWeek);
+			info.WeekDays = days != 0 ? days : info.Start.DayOfWeek.ToWeekDays();
 			info.WeekOfMonth = days == 0 || position == 0 ? WeekOfMonth.None : position < 0 || position > 4 ? WeekOfMonth.Last : (WeekOfMonth)position;
 			info.DayNumber = parts.TryGetValue("BYMONTHDAY", out value) ? int.Parse(value.Split(',')[0], Invariant) : info.Start.Day;
 			info.Month = parts.TryGetValue("BYMONTH", out value) ? int.Parse(value.Split(',')[0], Invariant) : info.Start.Month;
@@ -127,7 +128,7 @@ namespace DevExpress.XtraScheduler.iCalendar.Native {
 				info.Range = RecurrenceRange.NoEndDate;
 		}
 		static string FormatDays(WeekDays days) {
-			return string.Join(",", Enumerable.Range(0, 7).Where(i => ((int)days & (1 << i)) != 0).Select(i => dayCodes[i]));
+			return string.Join(",", DateTimeHelper.ToDayOfWeeks(days).Select(d => dayCodes[(int)d]));
 		}
 		public static iCalendarComponent CreateTimeZone(TimeZoneInfo zone, int year) {
 			iCalendarComponent result = new iCalendarComponent("VTIMEZONE");

@@ -2,6 +2,7 @@
 using System;
 using System.Linq.Expressions;
 using System.Windows;
+using DevExpress.Mvvm.Native;
 
 namespace DevExpress.Mvvm.UI.Native {
 	public class DependencyPropertyRegistrator<T> where T : DependencyObject {
@@ -18,7 +19,7 @@ namespace DevExpress.Mvvm.UI.Native {
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue = default(TProperty), Action<T, TProperty, TProperty> changedCallback = null, Func<T, TProperty, TProperty> coerceCallback = null) {
-			propertyField = DependencyProperty.Register(GetName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, ToCallback(changedCallback), ToCallback(coerceCallback)));
+			propertyField = DependencyProperty.Register(ExpressionHelper.GetPropertyName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, ToCallback(changedCallback), ToCallback(coerceCallback)));
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue, Action<T> changedCallback) {
@@ -28,14 +29,14 @@ namespace DevExpress.Mvvm.UI.Native {
 			return Register(property, out propertyField, defaultValue, null, coerceCallback);
 		}
 		public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> property, out DependencyProperty propertyField, TProperty defaultValue, Action<T, DependencyPropertyChangedEventArgs> changedCallback) {
-			propertyField = DependencyProperty.Register(GetName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, (d, e) => changedCallback((T)d, e), null));
+			propertyField = DependencyProperty.Register(ExpressionHelper.GetPropertyName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, FrameworkPropertyMetadataOptions.None, (d, e) => changedCallback((T)d, e), null));
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> RegisterReadOnly<TProperty>(Expression<Func<T, TProperty>> property, out DependencyPropertyKey propertyKey, out DependencyProperty propertyField, TProperty defaultValue, Action<T, TProperty, TProperty> changedCallback = null) {
 			return RegisterReadOnly(property, out propertyKey, out propertyField, defaultValue, FrameworkPropertyMetadataOptions.None, changedCallback);
 		}
 		public DependencyPropertyRegistrator<T> RegisterReadOnly<TProperty>(Expression<Func<T, TProperty>> property, out DependencyPropertyKey propertyKey, out DependencyProperty propertyField, TProperty defaultValue, FrameworkPropertyMetadataOptions options, Action<T, TProperty, TProperty> changedCallback = null) {
-			propertyKey = DependencyProperty.RegisterReadOnly(GetName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, options, ToCallback(changedCallback), null));
+			propertyKey = DependencyProperty.RegisterReadOnly(ExpressionHelper.GetPropertyName(property), typeof(TProperty), typeof(T), CreateMetadata(defaultValue, options, ToCallback(changedCallback), null));
 			propertyField = propertyKey.DependencyProperty;
 			return this;
 		}
@@ -51,13 +52,6 @@ namespace DevExpress.Mvvm.UI.Native {
 			if(callback == null)
 				return null;
 			return (d, value) => callback((T)d, (TProperty)value);
-		}
-		static string GetName<TProperty>(Expression<Func<T, TProperty>> property) {
-			System.Linq.Expressions.Expression body = property.Body;
-			UnaryExpression unary = body as UnaryExpression;
-			if(unary != null)
-				body = unary.Operand;
-			return ((MemberExpression)body).Member.Name;
 		}
 		sealed class StyleKeyAccess : FrameworkElement {
 			public static DependencyProperty Property { get { return DefaultStyleKeyProperty; } }
