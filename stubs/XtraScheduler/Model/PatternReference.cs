@@ -1,5 +1,4 @@
 // Stand-in for the scheduling core's XML form that a stored occurrence keeps in place of recurrence info: the series id and the occurrence index.
-using System;
 using System.Globalization;
 using System.Xml.Linq;
 namespace DevExpress.XtraScheduler.Xml {
@@ -15,14 +14,8 @@ namespace DevExpress.XtraScheduler.Xml {
 			return new XElement(ElementName, new XAttribute("Id", Id), new XAttribute("RecurrenceIndex", RecurrenceIndex)).ToString(SaveOptions.DisableFormatting);
 		}
 		public static PatternReference FromXml(string xml) {
-			if(string.IsNullOrEmpty(xml))
-				return null;
-			XElement e = XElement.Parse(xml);
-			if(e.Name != ElementName)
-				return null;
-			string id = (string)e.Attribute("Id");
-			Guid guid;
-			return new PatternReference(Guid.TryParse(id, out guid) ? (object)guid : id, int.Parse((string)e.Attribute("RecurrenceIndex"), CultureInfo.InvariantCulture));
+			XElement e = RecurrenceInfo.ParseElement(xml, ElementName);
+			return e == null ? null : new PatternReference(RecurrenceInfo.ParseId(e), int.Parse((string)e.Attribute("RecurrenceIndex"), CultureInfo.InvariantCulture));
 		}
 	}
 }

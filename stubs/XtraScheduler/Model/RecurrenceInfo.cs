@@ -57,14 +57,10 @@ namespace DevExpress.XtraScheduler {
 				new XAttribute("Month", Month)).ToString(SaveOptions.DisableFormatting);
 		}
 		public static RecurrenceInfo FromXml(string xml) {
-			if(string.IsNullOrEmpty(xml))
+			XElement e = ParseElement(xml, ElementName);
+			if(e == null)
 				return null;
-			XElement e = XElement.Parse(xml);
-			if(e.Name != ElementName)
-				return null;
-			string id = (string)e.Attribute("Id");
-			Guid guid;
-			RecurrenceInfo info = new RecurrenceInfo(Guid.TryParse(id, out guid) ? (object)guid : id);
+			RecurrenceInfo info = new RecurrenceInfo(ParseId(e));
 			info.Type = ParseEnum<RecurrenceType>(e, "Type");
 			info.Start = ParseDate(e, "Start");
 			info.End = ParseDate(e, "End");
@@ -76,6 +72,17 @@ namespace DevExpress.XtraScheduler {
 			info.WeekOfMonth = ParseEnum<WeekOfMonth>(e, "WeekOfMonth");
 			info.Month = (int)e.Attribute("Month");
 			return info;
+		}
+		internal static XElement ParseElement(string xml, string name) {
+			if(string.IsNullOrEmpty(xml))
+				return null;
+			XElement e = XElement.Parse(xml);
+			return e.Name == name ? e : null;
+		}
+		internal static object ParseId(XElement e) {
+			string id = (string)e.Attribute("Id");
+			Guid guid;
+			return Guid.TryParse(id, out guid) ? (object)guid : id;
 		}
 		static T ParseEnum<T>(XElement e, string name) {
 			return (T)Enum.Parse(typeof(T), (string)e.Attribute(name));

@@ -82,11 +82,15 @@ namespace DevExpress.XtraScheduler.iCalendar {
 			ImportAppointment(apt, ev);
 		}
 		bool ImportAppointment(Appointment apt, VEvent ev) {
+			if(!RaiseImporting(apt))
+				return false;
+			CommitImport(apt, ev);
+			return true;
+		}
+		bool RaiseImporting(Appointment apt) {
 			AppointmentImportingEventArgs args = new AppointmentImportingEventArgs(apt);
 			if(AppointmentImporting != null)
 				AppointmentImporting(this, args);
-			if(!args.Cancel)
-				CommitImport(apt, ev);
 			return !args.Cancel;
 		}
 		protected internal void AfterImport(Appointment apt, VEvent ev) {
@@ -121,10 +125,7 @@ namespace DevExpress.XtraScheduler.iCalendar {
 			}
 			Appointment exception = exceptionCreator.CreatePatternException(pattern, index, AppointmentType.ChangedOccurrence);
 			FillAppointment(exception, ev);
-			AppointmentImportingEventArgs args = new AppointmentImportingEventArgs(exception);
-			if(AppointmentImporting != null)
-				AppointmentImporting(this, args);
-			if(args.Cancel)
+			if(!RaiseImporting(exception))
 				return;
 			Binder.RegisterException(pattern, exception);
 			RaiseImported(exception, ev);
