@@ -50,7 +50,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			Brush background, leftBorderBrush, bottomBorderBrush;
 			GetSchemaBrushes(out background, out leftBorderBrush, out bottomBorderBrush);
 			Size size = RenderSize;
-			drawingContext.DrawRectangle(background, null, new Rect(size));
+			drawingContext.DrawRectangle(IsSelected ? SystemColors.HighlightBrush : background, null, new Rect(size));
 			// Each cell draws only its left and bottom edges, so neighbouring cells share one line.
 			drawingContext.DrawRectangle(leftBorderBrush, null, new Rect(0, 0, Math.Min(1, size.Width), size.Height));
 			drawingContext.DrawRectangle(bottomBorderBrush, null, new Rect(0, Math.Max(0, size.Height - 1), size.Width, Math.Min(1, size.Height)));
