@@ -10,9 +10,6 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			new PropertyMetadata(0d, (d, e) => ((ResourceScrollBar)d).UpdateRange()));
 		public static readonly DependencyProperty ResourcesPerPageProperty = DependencyProperty.Register("ResourcesPerPage", typeof(double), typeof(ResourceScrollBar),
 			new PropertyMetadata(0d, (d, e) => ((ResourceScrollBar)d).UpdateRange()));
-		static ResourceScrollBar() {
-			DefaultStyleKeyProperty.OverrideMetadata(typeof(ResourceScrollBar), new FrameworkPropertyMetadata(typeof(ScrollBar)));
-		}
 		public ResourceScrollBar() {
 			Orientation = Orientation.Horizontal;
 			SmallChange = 1;
