@@ -36,7 +36,6 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		double lastPixelOffset;
 		double[] starts = new double[0];
 		double[] sizes = new double[0];
-		double cellSize;
 		int[] lanes = new int[0];
 		int[] positions = new int[0];
 		int lanesCount = 1;
@@ -202,7 +201,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			}
 			bool cellsBound = BindingOperations.IsDataBound(this, CellsScrollOffsetProperty);
 			CellsPanel cells = InternalChildren.Count != 0 && (cellsBound || BindingOperations.IsDataBound(this, CellSizeProperty)) ? FindCellsPanel(InternalChildren[0]) : null;
-			cellSize = cells != null ? cells.CellLength : 0;
+			double cellSize = cells != null ? cells.CellLength : 0;
 			if(cellSize > 0 && BindingOperations.IsDataBound(this, CellSizeProperty) && !AreClose(CellSize, cellSize))
 				SetCurrentValue(CellSizeProperty, cellSize);
 			if(scrollViewer != null && !isScrolled && cellSize > 0 && cellsBound) {
