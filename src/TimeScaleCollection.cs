@@ -2,9 +2,6 @@ using System;
 
 namespace DevExpress.Xpf.Scheduling {
 	public class TimeScaleCollection : SchedulerFrameworkComponentCollection<TimeScaleBase> {
-		/// <summary>
-		/// Adds the scales from coarse to fine; only the day scale starts enabled.
-		/// </summary>
 		internal void LoadDefaults() {
 			Add(new TimeScaleYear() { IsEnabled = false });
 			Add(new TimeScaleDay());

@@ -33,9 +33,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			return result;
 		}
-		/// <summary>
-		/// The store is asked once for the span of all new pairs; each pair then takes its share.
-		/// </summary>
 		public void UpdateVisibleAppointmentsCache() {
 			HashSet<IntervalResourcePair> pairs = new HashSet<IntervalResourcePair>(NewViewBasedIntervalResources.Where(p => !cache.ContainsKey(p)));
 			if(pairs.Count != 0) {
@@ -57,9 +54,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			OnAppointmentChanged(appointment);
 			addedAppointments.Remove(appointment);
 		}
-		/// <summary>
-		/// Counts cached entries, so an appointment shown in several intervals counts several times.
-		/// </summary>
 		public int GetAppointmentsByResourceCountApproximately(ResourceItem resource) {
 			return cache.Where(x => x.Key.Resource == resource).Sum(x => x.Value.Count);
 		}
@@ -77,9 +71,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		AppointmentResourcesMatchFilter CreateFilter(ResourceItem resource) {
 			return new AppointmentResourcesMatchFilter() { Resources = new[] { resource }, ResourceSharing = Control != null && Control.ResourceSharing };
 		}
-		/// <summary>
-		/// The layout needs appointments in start order, the longer one first at equal starts.
-		/// </summary>
 		protected virtual IList<AppointmentItem> SelectAppointments(IEnumerable<AppointmentItem> appointments, TimeInterval interval, ResourceItem resource) {
 			AppointmentResourcesMatchFilter filter = CreateFilter(resource);
 			return appointments
@@ -88,9 +79,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				.OrderBy(a => a.Start).ThenByDescending(a => a.End)
 				.ToList();
 		}
-		/// <summary>
-		/// Drops the cached lists the appointment touches and marks its containers for a new layout.
-		/// </summary>
 		void OnAppointmentChanged(AppointmentItem appointment) {
 			TimeInterval interval = appointment.Interval;
 			foreach(IntervalResourcePair key in cache.Keys.Where(k => k.Interval.IntersectsWithExcludingBoundsEx(interval)).ToList())

@@ -7,10 +7,6 @@ using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
-	/// <summary>
-	/// Columns run day by day, and inside each day resource by resource; one date header spans all
-	/// resources of its day.
-	/// </summary>
 	public class DayViewGroupByDateVisualData : DayViewVisualDataBase {
 		IList<DayCellContainerViewModel> cellContainers = new List<DayCellContainerViewModel>();
 		IList<AllDayCellContainerViewModel> allDayCellContainers = new List<AllDayCellContainerViewModel>();
@@ -53,10 +49,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		protected override void UpdateFirstVisibleResourceIndex() {
 			View.SetFirstVisibleResourceIndex(HorizontalScrollOffset);
 		}
-		/// <summary>
-		/// Midnight of the day an actual interval belongs to: with visible time 8:00 to 17:00, the
-		/// interval 3 March 8:00 to 17:00 gives 3 March.
-		/// </summary>
 		internal static DateTime GetBaseDate(IDayView view, TimeInterval interval) {
 			return (interval.Start - view.ActualVisibleTime.Start).Date;
 		}
@@ -65,16 +57,10 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			result.AllDay = true;
 			return result;
 		}
-		/// <summary>
-		/// From the longest to the shortest, so a header takes the first text that fits its width.
-		/// </summary>
 		internal static IEnumerable<string> GetDateHeaderTexts(DateTime date) {
 			CultureInfo culture = CultureInfo.CurrentCulture;
 			return new string[] { "dddd, MMMM d", "dddd, MMM d", "ddd, MMM d", "ddd d", "%d" }.Select(format => date.ToString(format, culture)).ToList();
 		}
-		/// <summary>
-		/// Paging keeps a full page: with 5 resources and 2 per page, index 4 becomes 3.
-		/// </summary>
 		internal static double CoerceFirstVisibleResourceIndex(IViewBase view, double resourcesCount, double index) {
 			double perPage = view.ResourcesPerPage > 0 ? view.ResourcesPerPage : resourcesCount;
 			return Math.Max(0, Math.Min(index, resourcesCount - perPage));

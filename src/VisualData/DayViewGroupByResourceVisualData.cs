@@ -5,10 +5,6 @@ using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
-	/// <summary>
-	/// Columns run resource by resource, and inside each resource day by day; every resource has
-	/// its own date headers and one all-day container across all its days.
-	/// </summary>
 	public class DayViewGroupByResourceVisualData : DayViewVisualDataBase {
 		IList<DayCellContainerViewModel> cellContainers = new List<DayCellContainerViewModel>();
 		IList<AllDayCellContainerViewModel> allDayCellContainers = new List<AllDayCellContainerViewModel>();

@@ -6,11 +6,6 @@ using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
-	/// <summary>
-	/// One container per week and resource over the whole scrollable view interval. Only the weeks
-	/// shown get laid out at once; the rest wait until scrolled into sight. The vertical scroll
-	/// offset counts weeks from the start of the view interval.
-	/// </summary>
 	public class MonthViewVisualData : ViewVisualData {
 		IList<MonthCellContainerViewModel> cellContainers = new List<MonthCellContainerViewModel>();
 		DateTimeRange builtInterval = DateTimeRange.Empty;
@@ -29,10 +24,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		protected override IEnumerable<INavigationControlViewModel> GetNavigationControlViewModels() {
 			return Enumerable.Empty<INavigationControlViewModel>();
 		}
-		/// <summary>
-		/// Containers are kept while the view interval, resources and grouping stay the same, so
-		/// scrolling inside the view interval does not rebuild them.
-		/// </summary>
 		protected override void CreateCellContainers() {
 			UpdateResourcesCount();
 			DateTimeRange viewInterval = View.ViewInterval;
@@ -57,10 +48,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			UpdateCellSelection();
 			SetFirstVisibleResourceIndex();
 		}
-		/// <summary>
-		/// Grouped by date, the resources of a week follow each other; otherwise every resource
-		/// lists all its weeks.
-		/// </summary>
 		IList<MonthCellContainerViewModel> CreateContainers(DateTimeRange viewInterval, IList<ResourceItem> resources, SchedulerGroupType groupType) {
 			List<MonthCellContainerViewModel> result = new List<MonthCellContainerViewModel>();
 			if(viewInterval.IsEmpty)
@@ -91,10 +78,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				isScrollOffsetLocked = false;
 			}
 		}
-		/// <summary>
-		/// The week at the top of the viewport becomes the view start. Close to either end of the
-		/// view interval, the interval is moved so there is room to scroll on.
-		/// </summary>
 		protected override void OnVerticalScrollOffsetChanged() {
 			IList<TimeInterval> visibleIntervals = View.VisibleIntervals;
 			DateTimeRange viewInterval = View.ViewInterval;

@@ -7,9 +7,6 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Scheduling.Internal;
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
-	/// <summary>
-	/// One ruler of the day view: a label per time cell, shown in the ruler's own time zone.
-	/// </summary>
 	public class TimeRulerViewModel : BindableBase {
 		readonly IDayView view;
 		string caption;
@@ -31,10 +28,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			Caption = Ruler.Caption;
 			Cells = CreateCells();
 		}
-		/// <summary>
-		/// Steps through the visible time like the day cells do: 8:00 to 17:00 in 30-minute steps
-		/// gives 18 labels.
-		/// </summary>
 		IList<TimeRulerCellViewModel> CreateCells() {
 			List<TimeRulerCellViewModel> result = new List<TimeRulerCellViewModel>();
 			TimeSpan scale = view.TimeScale;
@@ -54,11 +47,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			return result;
 		}
 	}
-	/// <summary>
-	/// The hour shows at each full hour and on the first cell; beside it goes the time designator
-	/// (when the culture uses one and it is wanted) or "00". Other cells show their minutes only
-	/// when ShowMinutes is set.
-	/// </summary>
 	public class TimeRulerCellViewModel {
 		public TimeRulerCellViewModel(DateTime time, TimeSpan timeScale, bool isFirst, bool twelveHour, bool showMinutes, bool alwaysShowTimeDesignator) {
 			Time = time;
