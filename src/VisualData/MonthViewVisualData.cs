@@ -99,8 +99,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				container.InvalidateMoreButtons();
 		}
 		public override void SetFirstVisibleResourceIndex() {
-			double perPage = View.ResourcesPerPage > 0 ? View.ResourcesPerPage : ResourcesCount;
-			HorizontalScrollOffset = Math.Max(0, Math.Min(View.FirstVisibleResourceIndex, ResourcesCount - perPage));
+			HorizontalScrollOffset = DayViewGroupByDateVisualData.CoerceFirstVisibleResourceIndex(View, ResourcesCount, View.FirstVisibleResourceIndex);
 		}
 		protected override void OnHorizontalScrollOffsetChanged() {
 			View.SetFirstVisibleResourceIndex(HorizontalScrollOffset);

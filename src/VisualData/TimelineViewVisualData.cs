@@ -72,8 +72,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				container.InvalidateMoreButtons();
 		}
 		public override void SetFirstVisibleResourceIndex() {
-			double perPage = View.ResourcesPerPage > 0 ? View.ResourcesPerPage : ResourcesCount;
-			VerticalScrollOffset = Math.Max(0, Math.Min(View.FirstVisibleResourceIndex, ResourcesCount - perPage));
+			VerticalScrollOffset = DayViewGroupByDateVisualData.CoerceFirstVisibleResourceIndex(View, ResourcesCount, View.FirstVisibleResourceIndex);
 		}
 		protected override void OnVerticalScrollOffsetChanged() {
 			View.SetFirstVisibleResourceIndex(VerticalScrollOffset);
