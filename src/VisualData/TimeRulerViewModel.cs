@@ -51,9 +51,8 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		public TimeRulerCellViewModel(DateTime time, TimeSpan timeScale, bool isFirst, bool twelveHour, bool showMinutes, bool alwaysShowTimeDesignator) {
 			Time = time;
 			TimeScale = timeScale;
-			IsHourStart = time.Minute == 0 && time.Second == 0;
 			CultureInfo culture = CultureInfo.CurrentCulture;
-			if(IsHourStart || isFirst) {
+			if((time.Minute == 0 && time.Second == 0) || isFirst) {
 				HourText = time.ToString(twelveHour ? "%h" : "HH", culture);
 				bool showDesignator = twelveHour && (alwaysShowTimeDesignator || isFirst || time.Hour == 0 || time.Hour == 12);
 				MinuteText = time.ToString(showDesignator ? "tt" : "mm", culture);
@@ -64,7 +63,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		}
 		public DateTime Time { get; private set; }
 		public TimeSpan TimeScale { get; private set; }
-		public bool IsHourStart { get; private set; }
 		public string HourText { get; private set; }
 		public string MinuteText { get; private set; }
 	}
