@@ -1,3 +1,4 @@
+using System.Reflection;
 using DevExpress.Mvvm.Native;
 using DevExpress.XtraScheduler;
 
@@ -24,7 +25,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				case "Caption":
 					return new LabelCaptionMapping();
 				case "Color":
-					return new LabelColorMapping(Mappings.ColorSavingType);
+					PropertyInfo property = SourceObjectType == null || Mappings.Color == null ? null : SourceObjectType.GetProperty(Mappings.Color.FieldName);
+					return new LabelColorMapping(Mappings.ColorSavingType, property == null ? null : property.PropertyType);
 				default:
 					return new LabelCustomFieldMapping();
 			}

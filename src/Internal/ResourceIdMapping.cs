@@ -62,8 +62,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	}
 	public class LabelColorMapping : ItemPropertyMapping<AppointmentLabelItem, Color?> {
 		readonly ResourceItemColorMapping colorConverter = new ResourceItemColorMapping();
-		public LabelColorMapping(DXColorSavingType colorSaving) : base("Color", x => x.Color, (x, v) => { if(v.HasValue) x.Color = v.Value; }) {
+		public LabelColorMapping(DXColorSavingType colorSaving, Type sourceType) : base("Color", x => x.Color, (x, v) => { if(v.HasValue) x.Color = v.Value; }) {
 			colorConverter.ColorSaving = colorSaving;
+			colorConverter.SourceType = sourceType;
 		}
 		protected override object ToSource(Color? value) {
 			return colorConverter.GetValueCore(new ResourceItem() { Color = value });
