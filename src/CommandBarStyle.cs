@@ -1,6 +1,5 @@
 namespace DevExpress.Xpf.Scheduling {
 	public enum CommandBarStyle {
-		None,
-		Ribbon
+		None
 	}
 }
