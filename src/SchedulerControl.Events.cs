@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Threading;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Xpf.Scheduling.Internal;
@@ -142,8 +143,9 @@ namespace DevExpress.Xpf.Scheduling {
 			menu.Items.Add(CreateDropMenuItem(SchedulerStringId.MenuCmd_CopyAppointmentsOnDrop, DragDropEffects.Copy));
 			menu.Items.Add(new Separator());
 			menu.Items.Add(CreateDropMenuItem(SchedulerStringId.MenuCmd_CancelDropAppointments, DragDropEffects.None));
-			// Closing without a choice lets the drag restore what it changed.
-			menu.Closed += (s, e) => AppointmentDragBehavior.OnContextMenuClosed();
+			// Closing without a choice lets the drag restore what it changed; a menu item's Click comes
+			// only after the menu has closed, so the check waits for it.
+			menu.Closed += (s, e) => Dispatcher.BeginInvoke(new Action(AppointmentDragBehavior.OnContextMenuClosed), DispatcherPriority.Input);
 			menu.IsOpen = true;
 		}
 		MenuItem CreateDropMenuItem(SchedulerStringId id, DragDropEffects effects) {
