@@ -33,5 +33,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				item.SourceObject = SourceObjectManager.InsertToSource(item.SourceObject, index);
 			});
 		}
+		protected override void RemoveFromSource(AppointmentItem item) {
+			if(item.SourceObject == null)
+				return;
+			SourceObjectManager.Locker.DoLockedAction(() => SourceObjectManager.RemoveFromSource(item.SourceObject));
+			item.Dispose();
+		}
 	}
 }
