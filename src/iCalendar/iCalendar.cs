@@ -441,9 +441,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return scheduler.StatusItems.GetById(statusId).Type;
 		}
 		protected internal override DevExpress.XtraScheduler.IAppointmentLabel GetLabelByIndex(int index) {
-			// Always returns the first label, whatever index is asked for. The label collection
-			// must not be empty.
-			return scheduler.LabelItems[0];
+			return scheduler.LabelItems[index];
 		}
 		protected internal override iCalendarContainer CreateCalendarContainer() {
 			return new ICalendarContainer();
