@@ -15,6 +15,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				Scheduler.QueueApplyChanges(SchedulerChangeType.StorageAppointmentsChanged);
 		}
 		protected override void OnItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+			// Occurrences are made anew from a changed pattern.
+			AppointmentItem item = (AppointmentItem)sender;
+			if(item.Type == AppointmentType.Pattern && item.RecurrenceInfo != null)
+				OccurrenceCache.RemoveOccurrences(item.RecurrenceInfo.Id);
 			// A changed or deleted occurrence joins the stored appointments.
 			if(e.PropertyName == "Exceptions")
 				foreach(AppointmentItem exception in ((Appointment)sender).GetExceptions())

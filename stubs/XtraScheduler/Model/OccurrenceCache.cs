@@ -17,6 +17,10 @@ namespace DevExpress.XtraScheduler {
 			DictionaryExt.GetOrAdd(occurrences, patternId, () => new Dictionary<int, Appointment>())[recurrenceIndex] = occurrence;
 			return occurrence;
 		}
+		public void RemoveOccurrences(object patternId) {
+			if(patternId != null)
+				occurrences.Remove(patternId);
+		}
 		public void RemoveOccurrence(object patternId, int recurrenceIndex) {
 			Dictionary<int, Appointment> series;
 			if(patternId == null || !occurrences.TryGetValue(patternId, out series))
