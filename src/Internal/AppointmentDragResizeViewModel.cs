@@ -39,7 +39,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			isCalculated = false;
 		}
 		internal bool CheckChangeResource(ResourceItem newResource) {
-			return !Equals(sourceResource, newResource);
+			return newResource != ResourceItemEmpty.Resource && !Equals(sourceResource, newResource);
 		}
 		internal void CalculateEditedAppointment() {
 			if(!isCalculated)

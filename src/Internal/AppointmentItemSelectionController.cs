@@ -92,7 +92,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			IEnumerable<object> visibleResourceIds = visibleResources.Select((r) => r.Id);
 			for (int i = this.selectedAppointments.Count - 1; i >= 0; i--) {
 				// An empty visible resource list keeps every appointment.
-				if (visibleResources.Count <= 0 || visibleResourceIds.Contains(this.selectedAppointments[i].ResourceId)) continue;
+				if (visibleResources.Count <= 0 || ResourceItemCollection.InternalMatchIdToResourceIdCollection(visibleResourceIds, this.selectedAppointments[i].ResourceId)) continue;
 				this.selectedAppointments.RemoveAt(i);
 			}
 		}

@@ -45,6 +45,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		public void Clear() {
 			cache.Clear();
+			addedAppointments.RemoveAll(a => Control.AppointmentItems.Contains(a));
 		}
 		public void Add(AppointmentItem appointment) {
 			addedAppointments.Add(appointment);

@@ -28,7 +28,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			appointment.Start = interval.Start;
 			appointment.End = interval.End;
 			appointment.AllDay = allDay || interval.IsAllDayInterval();
-			if(scheduler.SelectedResource != null)
+			if(scheduler.SelectedResource != null && scheduler.SelectedResource != ResourceItemEmpty.Resource)
 				appointment.ResourceId = scheduler.SelectedResource.Id;
 			if(isRecurrent)
 				appointment.Type = AppointmentType.Pattern;
