@@ -7,26 +7,24 @@ using System.Collections.Specialized;
 namespace DevExpress.Mvvm {
 	public static class CollectionBindingHelper {
 		public static IDisposable BindOneWay<TTarget, TSource>(IList<TTarget> target, Func<TSource, TTarget> itemGenerator, IEnumerable<TSource> source, bool useWeakReference, bool syncNow) {
-			return new Binding((IList)target, x => itemGenerator((TSource)x), source, null, useWeakReference, syncNow);
+			return new Binding((IList)target, x => itemGenerator((TSource)x), source, null, syncNow);
 		}
 		public static IDisposable Bind<TTarget, TSource>(IList<TTarget> target, Func<TSource, TTarget> itemGenerator, Func<TTarget, TSource> reverseItemGenerator, IList source, bool useWeakReference, bool syncNow) {
-			return new Binding((IList)target, x => itemGenerator((TSource)x), source, x => reverseItemGenerator((TTarget)x), useWeakReference, syncNow);
+			return new Binding((IList)target, x => itemGenerator((TSource)x), source, x => reverseItemGenerator((TTarget)x), syncNow);
 		}
 		sealed class Binding : IDisposable {
 			readonly IList target;
 			readonly IEnumerable source;
 			readonly Func<object, object> toTarget;
 			readonly Func<object, object> toSource;
-			readonly bool useWeakReference;
 			bool updating;
 			NotifyCollectionChangedEventHandler sourceHandler;
 			NotifyCollectionChangedEventHandler targetHandler;
-			public Binding(IList target, Func<object, object> toTarget, IEnumerable source, Func<object, object> toSource, bool useWeakReference, bool syncNow) {
+			public Binding(IList target, Func<object, object> toTarget, IEnumerable source, Func<object, object> toSource, bool syncNow) {
 				this.target = target;
 				this.source = source;
 				this.toTarget = toTarget;
 				this.toSource = toSource;
-				this.useWeakReference = useWeakReference;
 				if(syncNow)
 					Reset(source, target, toTarget);
 				Subscribe(true);
@@ -49,20 +47,7 @@ namespace DevExpress.Mvvm {
 					collection.CollectionChanged -= handler;
 			}
 			NotifyCollectionChangedEventHandler CreateHandler(bool fromSource) {
-				if(useWeakReference)
-					return CreateWeakHandler(new WeakReference<Binding>(this), fromSource);
 				return (sender, e) => OnChanged(fromSource, e);
-			}
-			static NotifyCollectionChangedEventHandler CreateWeakHandler(WeakReference<Binding> owner, bool fromSource) {
-				NotifyCollectionChangedEventHandler handler = null;
-				handler = (sender, e) => {
-					Binding binding;
-					if(owner.TryGetTarget(out binding))
-						binding.OnChanged(fromSource, e);
-					else
-						((INotifyCollectionChanged)sender).CollectionChanged -= handler;
-				};
-				return handler;
 			}
 			void OnChanged(bool fromSource, NotifyCollectionChangedEventArgs e) {
 				if(fromSource)

@@ -12,10 +12,7 @@ namespace DevExpress.Utils {
 		void CancelUpdate();
 	}
 	public class ZoomGestureEventArgs : EventArgs {
-		public ZoomGestureEventArgs(double scale) {
-			Scale = scale;
-		}
-		public double Scale { get; private set; }
+		public double Scale { get; }
 	}
 	public enum DXCollectionUniquenessProviderType {
 		MaximizePerformance

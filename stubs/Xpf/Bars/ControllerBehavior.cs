@@ -8,9 +8,7 @@ namespace DevExpress.Xpf.Bars {
 	public class ControllerBehavior {
 		readonly ObservableCollection<IControllerAction> actions = new ObservableCollection<IControllerAction>();
 		public ObservableCollection<IControllerAction> Actions { get { return actions; } }
-		public DependencyObject AssociatedObject { get; private set; }
 		public void Attach(DependencyObject associatedObject) {
-			AssociatedObject = associatedObject;
 		}
 	}
 }

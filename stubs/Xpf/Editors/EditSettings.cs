@@ -1,6 +1,5 @@
 // Stand-in for the outside editors library's editor contract, editor settings and settings registry.
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Settings;
@@ -26,11 +25,7 @@ namespace DevExpress.Xpf.Editors.Helpers {
 	public class EditorSettingsProvider {
 		static readonly EditorSettingsProvider defaultProvider = new EditorSettingsProvider();
 		public static EditorSettingsProvider Default { get { return defaultProvider; } }
-		readonly Dictionary<Type, Func<IBaseEdit>> editorCreators = new Dictionary<Type, Func<IBaseEdit>>();
-		readonly Dictionary<Type, Func<BaseEditSettings>> settingsCreators = new Dictionary<Type, Func<BaseEditSettings>>();
 		public void RegisterUserEditor(Type editType, Type settingsType, Func<IBaseEdit> createEditor, Func<BaseEditSettings> createSettings) {
-			editorCreators[settingsType] = createEditor;
-			settingsCreators[editType] = createSettings;
 		}
 	}
 }

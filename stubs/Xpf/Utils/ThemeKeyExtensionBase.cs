@@ -18,8 +18,5 @@ namespace DevExpress.Xpf.Utils.Themes {
 		public override int GetHashCode() {
 			return GetType().GetHashCode() ^ (ResourceKey == null ? 0 : ResourceKey.GetHashCode()) ^ (ThemeName ?? string.Empty).GetHashCode();
 		}
-		public override string ToString() {
-			return GetType().Name + "." + ResourceKey + (string.IsNullOrEmpty(ThemeName) ? string.Empty : " (" + ThemeName + ")");
-		}
 	}
 }

@@ -33,9 +33,6 @@ namespace DevExpress.XtraScheduler.Outlook {
 		public event AppointmentSynchronizingEventHandler AppointmentSynchronizing;
 		public event AppointmentSynchronizedEventHandler AppointmentSynchronized;
 		public abstract void Synchronize();
-		public void Terminate() {
-			terminated = true;
-		}
 		protected void ResetTermination() {
 			terminated = false;
 		}

@@ -28,7 +28,7 @@ namespace DevExpress.Mvvm.UI.Native {
 				return;
 			}
 			ItemsAttachedBehaviorCore<TOwner, TItem> behavior = new ItemsAttachedBehaviorCore<TOwner, TItem>(owner, source, itemTemplateProperty, itemTemplateSelectorProperty, itemStyleProperty,
-				getTarget, createItem, defaultTemplate, linkItem, unlinkItem, itemsUpdated, restoreTargetItems, filter, useSourceItems);
+				getTarget, createItem, restoreTargetItems);
 			owner.SetValue(itemsAttachedBehaviorProperty, behavior);
 			behavior.Attach(replaceTargetItems, savedItems);
 		}
@@ -43,19 +43,12 @@ namespace DevExpress.Mvvm.UI.Native {
 		readonly DependencyProperty itemTemplateProperty, itemTemplateSelectorProperty, itemStyleProperty;
 		readonly Func<TOwner, IList<TItem>> getTarget;
 		readonly Func<TOwner, TItem> createItem;
-		readonly DataTemplate defaultTemplate;
-		readonly Action<TItem, object> linkItem;
-		readonly Action<TItem> unlinkItem;
-		readonly Action<TOwner> itemsUpdated;
 		readonly bool restoreTargetItems;
-		readonly Predicate<object> filter;
-		readonly bool useSourceItems;
 		readonly List<TItem> items = new List<TItem>();
 		List<TItem> savedItems;
 
 		ItemsAttachedBehaviorCore(TOwner owner, IEnumerable source, DependencyProperty itemTemplateProperty, DependencyProperty itemTemplateSelectorProperty, DependencyProperty itemStyleProperty,
-			Func<TOwner, IList<TItem>> getTarget, Func<TOwner, TItem> createItem, DataTemplate defaultTemplate, Action<TItem, object> linkItem, Action<TItem> unlinkItem,
-			Action<TOwner> itemsUpdated, bool restoreTargetItems, Predicate<object> filter, bool useSourceItems) {
+			Func<TOwner, IList<TItem>> getTarget, Func<TOwner, TItem> createItem, bool restoreTargetItems) {
 			this.owner = owner;
 			this.source = source;
 			this.itemTemplateProperty = itemTemplateProperty;
@@ -63,13 +56,7 @@ namespace DevExpress.Mvvm.UI.Native {
 			this.itemStyleProperty = itemStyleProperty;
 			this.getTarget = getTarget;
 			this.createItem = createItem;
-			this.defaultTemplate = defaultTemplate;
-			this.linkItem = linkItem;
-			this.unlinkItem = unlinkItem;
-			this.itemsUpdated = itemsUpdated;
 			this.restoreTargetItems = restoreTargetItems;
-			this.filter = filter;
-			this.useSourceItems = useSourceItems;
 		}
 		IList<TItem> Target { get { return getTarget(owner); } }
 
@@ -94,7 +81,6 @@ namespace DevExpress.Mvvm.UI.Native {
 					Target.Add(item);
 				savedItems = null;
 			}
-			RaiseItemsUpdated();
 		}
 		void Regenerate() {
 			RemoveItems(0, items.Count);
@@ -105,7 +91,6 @@ namespace DevExpress.Mvvm.UI.Native {
 			foreach(object obj in source)
 				objects.Add(obj);
 			InsertItems(0, objects, null);
-			RaiseItemsUpdated();
 		}
 		void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
 			switch(e.Action) {
@@ -129,14 +114,13 @@ namespace DevExpress.Mvvm.UI.Native {
 					if(e.OldStartingIndex < 0 || e.NewStartingIndex < 0)
 						goto default;
 					List<TItem> moved = items.GetRange(e.OldStartingIndex, e.OldItems.Count);
-					RemoveItems(e.OldStartingIndex, moved.Count, false);
+					RemoveItems(e.OldStartingIndex, moved.Count);
 					InsertItems(e.NewStartingIndex, e.OldItems, moved);
 					break;
 				default:
 					Regenerate();
 					return;
 			}
-			RaiseItemsUpdated();
 		}
 		void InsertItems(int index, IList objects, List<TItem> reused) {
 			IList<TItem> target = Target;
@@ -144,21 +128,17 @@ namespace DevExpress.Mvvm.UI.Native {
 			for(int i = 0; i < objects.Count; i++) {
 				TItem item = reused != null ? reused[i] : CreateItem(objects[i]);
 				items.Insert(index + i, item);
-				if(item != null && target != null)
+				if(target != null)
 					target.Insert(Math.Min(targetIndex++, target.Count), item);
 			}
 		}
-		void RemoveItems(int index, int count, bool unlink = true) {
+		void RemoveItems(int index, int count) {
 			IList<TItem> target = Target;
 			for(int i = index + count - 1; i >= index; i--) {
 				TItem item = items[i];
 				items.RemoveAt(i);
-				if(item == null)
-					continue;
 				if(target != null)
 					target.Remove(item);
-				if(unlink && unlinkItem != null)
-					unlinkItem(item);
 			}
 		}
 		int GetTargetIndex(int index) {
@@ -168,8 +148,6 @@ namespace DevExpress.Mvvm.UI.Native {
 			int start = -1;
 			int before = 0;
 			for(int i = 0; i < items.Count; i++) {
-				if(items[i] == null)
-					continue;
 				if(start < 0)
 					start = target.IndexOf(items[i]);
 				if(i < index)
@@ -178,19 +156,14 @@ namespace DevExpress.Mvvm.UI.Native {
 			return (start < 0 ? target.Count : start) + before;
 		}
 		TItem CreateItem(object obj) {
-			if(filter != null && !filter(obj))
-				return null;
-			if(useSourceItems && obj is TItem)
+			if(obj is TItem)
 				return (TItem)obj;
 			DataTemplate template = GetTemplate(obj);
 			TItem item = (template != null ? template.LoadContent() as TItem : null) ?? createItem(owner);
 			Style style = itemStyleProperty != null ? owner.GetValue(itemStyleProperty) as Style : null;
 			if(style != null)
 				SetItemValue(item, FrameworkElement.StyleProperty, FrameworkContentElement.StyleProperty, style);
-			if(linkItem != null)
-				linkItem(item, obj);
-			else
-				SetItemValue(item, FrameworkElement.DataContextProperty, FrameworkContentElement.DataContextProperty, obj);
+			SetItemValue(item, FrameworkElement.DataContextProperty, FrameworkContentElement.DataContextProperty, obj);
 			return item;
 		}
 		DataTemplate GetTemplate(object obj) {
@@ -198,17 +171,13 @@ namespace DevExpress.Mvvm.UI.Native {
 			DataTemplateSelector selector = itemTemplateSelectorProperty != null ? owner.GetValue(itemTemplateSelectorProperty) as DataTemplateSelector : null;
 			if(template == null && selector != null)
 				template = selector.SelectTemplate(obj, owner);
-			return template ?? defaultTemplate;
+			return template;
 		}
 		static void SetItemValue(TItem item, DependencyProperty elementProperty, DependencyProperty contentElementProperty, object value) {
 			if(item is FrameworkElement)
 				((FrameworkElement)(object)item).SetValue(elementProperty, value);
 			else if(item is FrameworkContentElement)
 				((FrameworkContentElement)(object)item).SetValue(contentElementProperty, value);
-		}
-		void RaiseItemsUpdated() {
-			if(itemsUpdated != null)
-				itemsUpdated(owner);
 		}
 	}
 }
