@@ -37,11 +37,11 @@ namespace DevExpress.Xpf.Scheduling {
 			}
 		}
 		public override void OnApplyTemplate() {
-			if(schedulerRoot != null)
+			if (schedulerRoot != null)
 				UnsubscribeMouseEvents(schedulerRoot);
 			base.OnApplyTemplate();
 			schedulerRoot = GetTemplateChild("PART_Root") as FrameworkElement;
-			if(schedulerRoot != null)
+			if (schedulerRoot != null)
 				SubscribeMouseEvents(schedulerRoot);
 		}
 		internal void SchedulerRootCaptureMouse() {
@@ -525,19 +525,19 @@ namespace DevExpress.Xpf.Scheduling {
 			RaiseWorkTimeChanged();
 		}
 		void RaiseActiveViewChanged() {
-			if(ActiveViewChanged != null)
+			if (ActiveViewChanged != null)
 				ActiveViewChanged(this, EventArgs.Empty);
 		}
 		void RaiseFirstDayOfWeekChanged() {
-			if(FirstDayOfWeekChanged != null)
+			if (FirstDayOfWeekChanged != null)
 				FirstDayOfWeekChanged(this, EventArgs.Empty);
 		}
 		void RaiseWorkDaysChanged() {
-			if(WorkDaysChanged != null)
+			if (WorkDaysChanged != null)
 				WorkDaysChanged(this, EventArgs.Empty);
 		}
 		void RaiseWorkTimeChanged() {
-			if(WorkTimeChanged != null)
+			if (WorkTimeChanged != null)
 				WorkTimeChanged(this, EventArgs.Empty);
 		}
 	}

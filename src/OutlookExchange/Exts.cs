@@ -12,12 +12,12 @@ namespace DevExpress.Xpf.Scheduling.OutlookExchange {
 			synchronizer.Appointments = scheduler.AppointmentItems;
 			synchronizer.AppointmentSynchronizing += (s, e) => {
 				var args = new AppointmentItemSynchronizingEventArgs((AppointmentItem)e.Appointment) { Operation = (SynchronizeOperation)e.Operation };
-				if(synchronizing() != null)
+				if (synchronizing() != null)
 					synchronizing()(s, args);
 				e.Cancel = args.Cancel;
 			};
 			synchronizer.AppointmentSynchronized += (s, e) => {
-				if(synchronized() != null)
+				if (synchronized() != null)
 					synchronized()(s, new AppointmentItemSynchronizedEventArgs((AppointmentItem)e.Appointment));
 			};
 		}
