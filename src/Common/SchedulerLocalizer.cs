@@ -20,6 +20,14 @@ namespace DevExpress.Xpf.Scheduling.Common {
 				case SchedulerStringId.RecurrenceWindow_Title: return "Appointment Recurrence";
 				case SchedulerStringId.RemindersWindow_Now: return "Now";
 				case SchedulerStringId.RemindersWindow_OverdueTimeBeforeAppointmentStart: return "{0} overdue";
+				case SchedulerStringId.MenuCmd_OpenAppointment: return "Open";
+				case SchedulerStringId.MenuCmd_NewAppointment: return "New Appointment";
+				case SchedulerStringId.MenuCmd_CustomizeTimeRuler: return "Customize Time Ruler...";
+				case SchedulerStringId.Caption_DayView: return "Day View";
+				case SchedulerStringId.Caption_WorkWeekView: return "Work Week View";
+				case SchedulerStringId.Caption_WeekView: return "Week View";
+				case SchedulerStringId.Caption_MonthView: return "Month View";
+				case SchedulerStringId.Caption_TimelineView: return "Timeline View";
 				case SchedulerStringId.MenuCmd_MoveAppointmentsOnDrop: return "Move";
 				case SchedulerStringId.MenuCmd_CopyAppointmentsOnDrop: return "Copy";
 				case SchedulerStringId.MenuCmd_CancelDropAppointments: return "Cancel";

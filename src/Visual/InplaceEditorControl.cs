@@ -6,7 +6,7 @@ using DevExpress.Xpf.Scheduling.VisualData;
 namespace DevExpress.Xpf.Scheduling.Visual {
 	public class InplaceEditorControl : TextBox {
 		public InplaceEditorControl() {
-			Loaded += (s, e) => {
+			IsVisibleChanged += (s, e) => {
 				Focus();
 				CaretIndex = Text.Length;
 			};
