@@ -122,6 +122,10 @@ namespace DevExpress.Xpf.Scheduling {
 			set {
 				if(resourceIds.Count == 1 && object.Equals(resourceIds[0], value))
 					return;
+				if(resourceIds.Count == 1 && value != null) {
+					resourceIds[0] = value;
+					return;
+				}
 				resourceIds.Clear();
 				if(value != null)
 					resourceIds.Add(value);
@@ -178,7 +182,6 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		public AppointmentItem Copy() {
 			AppointmentItem result = CopyCore(type, start);
-			result.id = id;
 			result.recurrenceInfo = recurrenceInfo == null ? null : RecurrenceInfo.FromXml(recurrenceInfo.ToXml());
 			result.recurrenceInfoId = recurrenceInfoId;
 			result.inner.pattern = inner.pattern;

@@ -120,8 +120,8 @@ namespace DevExpress.Xpf.Scheduling {
 			if(target.IsBase) {
 				if(recurrence != null)
 					recurrence.Start = Start;
-				target.RecurrenceInfo = RecurrenceInfo.FromXml(ToXml(recurrence));
 				target.Type = recurrence != null ? AppointmentType.Pattern : AppointmentType.Normal;
+				target.RecurrenceInfo = RecurrenceInfo.FromXml(ToXml(recurrence));
 			}
 			target.Subject = Subject;
 			target.Location = Location;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DevExpress.Xpf.Scheduling.VisualData;
 
 using DevExpress.Xpf.Scheduling.Internal;
@@ -23,10 +24,11 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		/// <summary>
 		/// An EmptyResourceId on either side matches any id, so it acts as a wildcard; otherwise
-		/// ids must be equal by object.Equals.
+		/// ids must be equal by object.Equals, or by their text when one of them is text (shared ids are stored as text).
 		/// </summary>
 		internal static bool InternalMatchIds(object id1, object id2) {
-			return IsEmptyResourceId(id1) || IsEmptyResourceId(id2) || object.Equals(id1, id2);
+			return IsEmptyResourceId(id1) || IsEmptyResourceId(id2) || object.Equals(id1, id2)
+				|| (id1 is string || id2 is string) && id1 != null && id2 != null && Convert.ToString(id1, CultureInfo.InvariantCulture) == Convert.ToString(id2, CultureInfo.InvariantCulture);
 		}
 		internal static bool IsEmptyResourceId(object id) {
 			return id is EmptyResourceId;

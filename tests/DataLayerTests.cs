@@ -6,6 +6,7 @@ using System.Linq;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Data;
+using DevExpress.XtraScheduler.Native;
 using Xunit;
 
 namespace DevExpress.Xpf.Scheduling.Tests {
@@ -95,6 +96,49 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 			Assert.Equal("REVIEW", table.Rows[0]["Subject"]);
 			Assert.Equal(14, table.Rows[0]["Room"]);
 			Assert.Equal("1", table.Rows[0]["Type"]);
+		}
+
+		[Fact]
+		public void CopyReachesKeyedTableAsNewRowWithNulls() {
+			var table = new DataTable();
+			DataColumn id = table.Columns.Add("Id", typeof(int));
+			id.AutoIncrement = true;
+			table.PrimaryKey = new[] { id };
+			table.Columns.Add("Start", typeof(DateTime));
+			table.Columns.Add("End", typeof(DateTime));
+			table.Columns.Add("LabelId", typeof(int));
+			table.Rows.Add(null, Nine, Nine.AddHours(1), null);
+			var mappings = Map(new AppointmentIdMapping(), new AppointmentStartMapping(Mode), new AppointmentEndMapping(Mode), new AppointmentLabelMapping());
+			AppointmentItem copy = Load(mappings, table.DefaultView[0]).Copy();
+			var view = (DataRowView)ReflectionUtils.CreateInstance(typeof(DataRowView), table.DefaultView, table.NewRow());
+			mappings.FillDataObject(view, copy);
+			table.Rows.Add(view.Row);
+			Assert.Equal(1, table.Rows[1]["Id"]);
+			Assert.Equal(DBNull.Value, table.Rows[1]["LabelId"]);
+		}
+
+		[Fact]
+		public void StartChangedInSourceKeepsSourceEnd() {
+			var table = new DataTable();
+			table.Columns.Add("Start", typeof(DateTime));
+			table.Columns.Add("End", typeof(DateTime));
+			table.Rows.Add(Nine, Nine.AddHours(1));
+			AppointmentItem item = Load(Map(new AppointmentStartMapping(Mode), new AppointmentEndMapping(Mode)), table.DefaultView[0]);
+			table.Rows[0]["Start"] = Nine.AddMinutes(30);
+			Assert.Equal(Nine.AddMinutes(30), item.Start);
+			Assert.Equal(Nine.AddHours(1), item.End);
+		}
+
+		[Fact]
+		public void SharedNumericResourcesMatchAndMoveWithoutEmptyStep() {
+			AppointmentItem item = Load(Map(new AppointmentSharedResourceIdMapping()), new Row { ResourceId = "1, 2" });
+			var filter = new AppointmentResourcesMatchFilter { Resources = new[] { new ResourceItem { Id = 2 } }, ResourceSharing = true };
+			Assert.True(filter.Calculate(item));
+			var moved = new AppointmentItem { ResourceId = 1 };
+			var written = new List<object>();
+			moved.PropertyChanged += (s, e) => { if(e.PropertyName == "ResourceId") written.Add(moved.ResourceId); };
+			moved.ResourceId = 2;
+			Assert.Equal(new object[] { 2 }, written);
 		}
 
 		[Fact]

@@ -9,7 +9,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public AppointmentIdMapping() : base("Id", x => x.Id, (x, v) => x.Id = v) { }
 	}
 	public class AppointmentStartMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
-		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => x.Start, (x, v) => x.Start = v) { }
+		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => x.Start, (x, v) => { DateTime end = x.End; x.Start = v; x.End = end < v ? v : end; }) { }
 	}
 	public class AppointmentEndMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
 		public AppointmentEndMapping(DateTimeSavingMode mode) : base("End", x => x.End, (x, v) => x.End = v < x.Start ? x.Start : v) { }

@@ -444,9 +444,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public void FillDataObject(object dataObject, object item) {
 			foreach (MappingBase mapping in this) {
 				DataRowView rowView = dataObject as DataRowView;
-				if (rowView != null)
-					rowView[mapping.Member] = mapping.GetValue(item);
-				else {
+				if (rowView != null) {
+					object value = mapping.GetValue(item);
+					if (value != null || !rowView.Row.Table.Columns[mapping.Member].AutoIncrement)
+						rowView[mapping.Member] = value ?? DBNull.Value;
+				} else {
 					OccurrenceDataRowProxy proxy = dataObject as OccurrenceDataRowProxy;
 					if (proxy != null)
 						proxy[mapping.Member] = mapping.GetValue(item);

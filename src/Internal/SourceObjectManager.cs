@@ -278,6 +278,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					if(e.PropertyDescriptor == null)
 						ReplaceObject(list[e.NewIndex], e.NewIndex);
 					break;
+				case ListChangedType.ItemMoved:
+					Items.Move(e.OldIndex, e.NewIndex);
+					break;
 				case ListChangedType.PropertyDescriptorAdded:
 				case ListChangedType.PropertyDescriptorDeleted:
 				case ListChangedType.PropertyDescriptorChanged:

@@ -29,6 +29,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					PropertyInfo property = SourceObjectType == null || Mappings.Brush == null ? null : SourceObjectType.GetProperty(Mappings.Brush.FieldName);
 					if(property != null)
 						brushMapping.SourceType = property.PropertyType;
+					if(DataTable != null && Mappings.Brush != null && DataTable.Columns.Contains(Mappings.Brush.FieldName))
+						brushMapping.SourceType = DataTable.Columns[Mappings.Brush.FieldName].DataType;
 					return brushMapping;
 				default:
 					return new StatusCustomFieldMapping();
