@@ -440,8 +440,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		protected internal override DevExpress.XtraScheduler.AppointmentStatusType GetStatusTypeById(object statusId) {
 			return scheduler.StatusItems.GetById(statusId).Type;
 		}
-		protected internal override DevExpress.XtraScheduler.IAppointmentLabel GetLabelByIndex(int index) {
-			return scheduler.LabelItems[index];
+		protected internal override DevExpress.XtraScheduler.IAppointmentLabel GetLabelById(object labelId) {
+			return scheduler.LabelItems.GetById(labelId);
 		}
 		protected internal override iCalendarContainer CreateCalendarContainer() {
 			return new ICalendarContainer();

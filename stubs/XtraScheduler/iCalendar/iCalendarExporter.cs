@@ -22,7 +22,7 @@ namespace DevExpress.XtraScheduler.iCalendar {
 		public event AppointmentExportedEventHandler AppointmentExported;
 		protected internal abstract int CalculateSourceObjectCount();
 		protected internal abstract AppointmentStatusType GetStatusTypeById(object statusId);
-		protected internal abstract IAppointmentLabel GetLabelByIndex(int index);
+		protected internal abstract IAppointmentLabel GetLabelById(object labelId);
 		public void Export(string path) {
 			using(FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
 				Export(stream);
@@ -104,11 +104,9 @@ namespace DevExpress.XtraScheduler.iCalendar {
 				p.Add(helper.GetPropertyName("STATUS"), status.ToString());
 			}
 			if(apt.LabelId != null) {
-				if(apt.LabelId is int) {
-					IAppointmentLabel label = GetLabelByIndex((int)apt.LabelId);
-					if(label != null)
-						p.AddText("CATEGORIES", label.Caption);
-				}
+				IAppointmentLabel label = GetLabelById(apt.LabelId);
+				if(label != null)
+					p.AddText("CATEGORIES", label.Caption);
 				p.AddText(helper.GetPropertyName("LABEL"), Convert.ToString(apt.LabelId, CultureInfo.InvariantCulture));
 			}
 			string[] resourceIds = apt.ResourceIds.Where(id => id != null && id != ResourceEmpty.Id).Select(id => iCalendarText.Escape(Convert.ToString(id, CultureInfo.InvariantCulture))).ToArray();
