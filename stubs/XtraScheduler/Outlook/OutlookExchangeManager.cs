@@ -1,6 +1,8 @@
-// Stand-in for the scheduling core's mail-client exchange workers (the client's calendar is an in-memory folder here).
+// Stand-in for the scheduling core's mail-client exchange workers (the client's calendar is an in-memory folder here); a series goes with its changed and deleted occurrences.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using DevExpress.XtraScheduler.Native;
 using DevExpress.XtraScheduler.Outlook.Interop;
 
 namespace DevExpress.XtraScheduler.Outlook.Native {
@@ -14,7 +16,7 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 		protected Dictionary<string, Appointment> GetLinkedAppointments() {
 			Dictionary<string, Appointment> result = new Dictionary<string, Appointment>();
 			foreach(Appointment apt in synchronizer.Appointments) {
-				if(apt.Type != AppointmentType.Normal)
+				if(!apt.IsBase)
 					continue;
 				string id = synchronizer.GetAppointmentForeignId(apt);
 				if(id != null && !result.ContainsKey(id))
@@ -28,6 +30,18 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 		protected void OnSynchronized(Appointment apt) {
 			synchronizer.RaiseSynchronized(apt);
 		}
+		protected static void AssignRule(IRecurrenceInfo source, IRecurrenceInfo target) {
+			target.Type = source.Type;
+			target.Start = source.Start;
+			target.End = source.End;
+			target.Range = source.Range;
+			target.OccurrenceCount = source.OccurrenceCount;
+			target.Periodicity = source.Periodicity;
+			target.WeekDays = source.WeekDays;
+			target.DayNumber = source.DayNumber;
+			target.WeekOfMonth = source.WeekOfMonth;
+			target.Month = source.Month;
+		}
 	}
 	public class OutlookImportSynchronizeManager : OutlookExchangeManager {
 		readonly OutlookImportSynchronizer synchronizer;
@@ -40,7 +54,7 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 			List<Appointment> removed = new List<Appointment>();
 			if(!synchronizer.KeepSchedulerData)
 				foreach(Appointment apt in appointments)
-					if(apt.Type == AppointmentType.Normal && synchronizer.GetAppointmentForeignId(apt) == null)
+					if(apt.IsBase && synchronizer.GetAppointmentForeignId(apt) == null)
 						removed.Add(apt);
 			foreach(_AppointmentItem olApt in new List<_AppointmentItem>(synchronizer.CalendarFolder.Items)) {
 				if(IsTerminated)
@@ -59,6 +73,8 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 						continue;
 					appointments.Add(apt);
 				}
+				if(olApt.IsRecurring)
+					ImportExceptions(olApt, apt, appointments);
 				OnSynchronized(apt);
 			}
 			removed.AddRange(linked.Values);
@@ -67,17 +83,38 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 					return;
 				if(!CanSynchronize(apt, SynchronizeOperation.Delete))
 					continue;
+				foreach(Appointment exception in apt.GetExceptions())
+					appointments.Remove(exception);
 				appointments.Remove(apt);
 				OnSynchronized(apt);
 			}
 		}
+		void ImportExceptions(_AppointmentItem olApt, Appointment pattern, IList appointments) {
+			RecurrencePattern olPattern = olApt.GetRecurrencePattern();
+			foreach(RecurrenceException olException in olPattern.Exceptions) {
+				List<int> indexes = OccurrenceCalculator.FindOccurrenceIndexes(olPattern, TimeSpan.Zero, new TimeInterval(olException.OriginalDate, olException.OriginalDate.AddTicks(1)));
+				if(indexes.Count == 0)
+					continue;
+				Appointment exception = pattern.GetExceptions().Find(x => x.RecurrenceIndex == indexes[0]) ?? pattern.CreateOccurrence(indexes[0]);
+				if(olException.AppointmentItem != null)
+					Assign(olException.AppointmentItem, exception);
+				exception.Type = olException.AppointmentItem != null ? AppointmentType.ChangedOccurrence : AppointmentType.DeletedOccurrence;
+				synchronizer.SetAppointmentForeignId(exception, olApt);
+				if(!appointments.Contains(exception))
+					appointments.Add(exception);
+			}
+		}
 		static void Assign(_AppointmentItem olApt, Appointment apt) {
+			if(apt.IsBase)
+				apt.Type = olApt.IsRecurring ? AppointmentType.Pattern : AppointmentType.Normal;
 			apt.Subject = olApt.Subject;
 			apt.Location = olApt.Location;
 			apt.Description = olApt.Body;
 			apt.AllDay = olApt.AllDayEvent;
 			apt.Start = olApt.Start;
 			apt.End = olApt.End;
+			if(olApt.IsRecurring)
+				AssignRule(olApt.GetRecurrencePattern(), apt.RecurrenceInfo);
 		}
 	}
 	public class OutlookExportSynchronizeManager : OutlookExchangeManager {
@@ -92,7 +129,7 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 				items[olApt.EntryID] = olApt;
 			List<Appointment> source = new List<Appointment>(synchronizer.CalculateSourceObjectCount());
 			foreach(Appointment apt in synchronizer.Appointments)
-				if(apt.Type == AppointmentType.Normal)
+				if(apt.IsBase)
 					source.Add(apt);
 			foreach(Appointment apt in source) {
 				if(IsTerminated)
@@ -109,12 +146,7 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 					olApt = folder.Add();
 					synchronizer.SetAppointmentForeignId(apt, olApt);
 				}
-				olApt.Subject = apt.Subject;
-				olApt.Location = apt.Location;
-				olApt.Body = apt.Description;
-				olApt.AllDayEvent = apt.AllDay;
-				olApt.Start = apt.Start;
-				olApt.End = apt.End;
+				Assign(apt, olApt);
 				OnSynchronized(apt);
 			}
 			if(synchronizer.KeepOutlookData)
@@ -126,6 +158,30 @@ namespace DevExpress.XtraScheduler.Outlook.Native {
 					continue;
 				folder.Remove(olApt);
 				OnSynchronized(null);
+			}
+		}
+		void Assign(Appointment apt, _AppointmentItem olApt) {
+			olApt.Subject = apt.Subject;
+			olApt.Location = apt.Location;
+			olApt.Body = apt.Description;
+			olApt.AllDayEvent = apt.AllDay;
+			olApt.Start = apt.Start;
+			olApt.End = apt.End;
+			if(apt.Type != AppointmentType.Pattern) {
+				olApt.ClearRecurrencePattern();
+				return;
+			}
+			RecurrencePattern olPattern = olApt.GetRecurrencePattern();
+			AssignRule(apt.RecurrenceInfo, olPattern);
+			olPattern.Exceptions.Clear();
+			foreach(Appointment exception in apt.GetExceptions()) {
+				_AppointmentItem changed = null;
+				if(exception.Type == AppointmentType.ChangedOccurrence) {
+					changed = new _AppointmentItem(olApt.EntryID);
+					Assign(exception, changed);
+				}
+				olPattern.Exceptions.Add(new RecurrenceException(OccurrenceCalculator.GetOccurrenceStart(apt.RecurrenceInfo, exception.RecurrenceIndex), changed));
+				synchronizer.SetAppointmentForeignId(exception, olApt);
 			}
 		}
 	}
