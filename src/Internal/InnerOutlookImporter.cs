@@ -18,7 +18,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public InnerOutlookImporter(SchedulerControl scheduler) {
 			this.scheduler = scheduler;
 			OutlookExchangeHelper.Join(this, scheduler, () => AppointmentItemSynchronizing, () => AppointmentItemSynchronized);
-			AppointmentFactory = () => new AppointmentItem();
+			AppointmentFactory = () => SchedulerAppointmentCrudHelper.CreateNewAppointmentItem(scheduler);
 		}
 		public event AppointmentItemSynchronizingEventHandler AppointmentItemSynchronizing;
 		public event AppointmentItemSynchronizedEventHandler AppointmentItemSynchronized;
