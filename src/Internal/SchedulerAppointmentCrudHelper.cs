@@ -45,6 +45,12 @@ namespace DevExpress.Xpf.Scheduling.Internal
 				appointment.Type = XtraScheduler.AppointmentType.DeletedOccurrence;
 				return;
 			}
+			if(appointment.Type == XtraScheduler.AppointmentType.Pattern)
+				foreach(AppointmentItem exception in ((XtraScheduler.Appointment)appointment).GetExceptions())
+					RemoveStoredAppointment(scheduler, exception);
+			RemoveStoredAppointment(scheduler, appointment);
+		}
+		static void RemoveStoredAppointment(SchedulerControl scheduler, AppointmentItem appointment) {
 			if(!scheduler.AppointmentItems.IsBound) {
 				scheduler.AppointmentItems.Remove(appointment);
 				return;
