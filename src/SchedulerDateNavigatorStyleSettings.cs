@@ -158,6 +158,8 @@ namespace DevExpress.Xpf.Scheduling {
 			RegisterService(typeof(IOptionsProviderService), new SchedulerOptionsProviderService(this));
 			optionsProvider = GetService<IOptionsProviderService>();
 			navigationService = GetService<INavigationService>();
+			if(Scheduler != null)
+				OnSchedulerChanged(null, Scheduler);
 		}
 
 		#endregion
@@ -170,6 +172,8 @@ namespace DevExpress.Xpf.Scheduling {
 		/// it has them.
 		/// </summary>
 		private void OnSchedulerChanged(SchedulerControl oldValue, SchedulerControl newValue) {
+			// Without a navigator there are no services yet; attaching to one wires the scheduler set before.
+			if(Navigator == null) return;
 			if(oldValue != null) {
 				oldValue.VisibleIntervalsChanged -= VisibleIntervalsChanged;
 				oldValue.AppointmentDatesChanged -= AppointmentDatesChanged;

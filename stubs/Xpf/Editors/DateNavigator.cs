@@ -3,8 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using DevExpress.Utils;
 
 namespace DevExpress.Xpf.Editors.DateNavigator {
@@ -20,6 +22,14 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		public static readonly DependencyProperty MaxSelectionLengthProperty = DependencyProperty.Register("MaxSelectionLength", typeof(int), typeof(DateNavigator), new PropertyMetadata(int.MaxValue));
 		readonly ObservableCollection<DateTime> holidays = new ObservableCollection<DateTime>();
 		readonly ObservableCollection<DateTime> exactWorkdays = new ObservableCollection<DateTime>();
+		// The template is a plain calendar showing DisplayDate's month; the days picked on it go to the style settings.
+		static DateNavigator() {
+			FrameworkElementFactory calendar = new FrameworkElementFactory(typeof(Calendar));
+			calendar.SetValue(Calendar.SelectionModeProperty, CalendarSelectionMode.MultipleRange);
+			calendar.SetBinding(Calendar.DisplayDateProperty, new Binding("DisplayDate") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+			calendar.AddHandler(Calendar.SelectedDatesChangedEvent, new EventHandler<SelectionChangedEventArgs>(OnCalendarSelectedDatesChanged));
+			TemplateProperty.OverrideMetadata(typeof(DateNavigator), new FrameworkPropertyMetadata(new ControlTemplate(typeof(DateNavigator)) { VisualTree = calendar }));
+		}
 		public DateNavigatorStyleSettings StyleSettings {
 			get { return (DateNavigatorStyleSettings)GetValue(StyleSettingsProperty); }
 			set { SetValue(StyleSettingsProperty, value); }
@@ -46,6 +56,12 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 			start = new DateTime(DisplayDate.Year, DisplayDate.Month, 1);
 			end = start.AddMonths(1);
 		}
+		static void OnCalendarSelectedDatesChanged(object sender, SelectionChangedEventArgs e) {
+			Calendar calendar = (Calendar)sender;
+			DateNavigatorStyleSettings settings = ((DateNavigator)calendar.TemplatedParent).StyleSettings;
+			if(settings != null)
+				settings.Select(calendar.SelectedDates.OrderBy(d => d).ToList());
+		}
 		void OnStyleSettingsChanged(DateNavigatorStyleSettings oldValue, DateNavigatorStyleSettings newValue) {
 			if(oldValue != null)
 				oldValue.Detach();
@@ -64,6 +80,11 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		internal void Detach() {
 			Navigator = null;
 			ServiceContainer = null;
+		}
+		internal void Select(IList<DateTime> selectedDates) {
+			INavigationService navigation = ServiceContainer.GetService(typeof(INavigationService)) as INavigationService;
+			if(navigation != null)
+				navigation.Select(selectedDates, true);
 		}
 		protected virtual void RegisterDefaultServices() {
 			RegisterService(typeof(IValueEditingService), new ValueEditingService(Navigator, ServiceContainer.GetService));
