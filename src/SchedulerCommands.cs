@@ -12,11 +12,15 @@ namespace DevExpress.Xpf.Scheduling {
 			ShowNewAppointmentWindowCommand = new SchedulerCommand(this, s => s.AppointmentOperationHelper.CanCreateAppointment(false, false), s => s.ShowNewAppointmentWindow());
 			ShowRemindersWindowCommand = new SchedulerCommand(this, s => s.AreRemindersAvailable && s.TriggeredReminders.Count > 0, s => s.ShowRemindersWindow());
 			ShowTimeRulerWindowCommand = new SchedulerCommand(this, s => s.HitTimeRuler != null, s => s.WindowsBehavior.ShowTimeRulerWindow(s.HitTimeRuler));
+			NavigateTodayCommand = new SchedulerCommand(this, s => s.ActiveView != null, s => s.ActiveView.NavigateToday());
+			ShowGotoDateWindowCommand = new SchedulerCommand(this, s => true, s => s.ShowGotoDateWindow());
 		}
 		public ICommand ShowAppointmentWindowCommand { get; private set; }
 		public ICommand ShowNewAppointmentWindowCommand { get; private set; }
 		public ICommand ShowRemindersWindowCommand { get; private set; }
 		public ICommand ShowTimeRulerWindowCommand { get; private set; }
+		public ICommand NavigateTodayCommand { get; private set; }
+		public ICommand ShowGotoDateWindowCommand { get; private set; }
 		SchedulerControl Scheduler { get { return Owner as SchedulerControl; } }
 
 		class SchedulerCommand : ICommand {

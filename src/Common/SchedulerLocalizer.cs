@@ -23,6 +23,8 @@ namespace DevExpress.Xpf.Scheduling.Common {
 				case SchedulerStringId.MenuCmd_MoveAppointmentsOnDrop: return "Move";
 				case SchedulerStringId.MenuCmd_CopyAppointmentsOnDrop: return "Copy";
 				case SchedulerStringId.MenuCmd_CancelDropAppointments: return "Cancel";
+				case SchedulerStringId.MenuCmd_GotoToday: return "Go to Today";
+				case SchedulerStringId.MenuCmd_GotoDate: return "Go to Date...";
 				case SchedulerStringId.TextRecurrenceTypeDaily: return "Daily";
 				case SchedulerStringId.TextRecurrenceTypeWeekly: return "Weekly";
 				case SchedulerStringId.TextRecurrenceTypeMonthly: return "Monthly";
