@@ -68,7 +68,7 @@ namespace DevExpress.Xpf.Scheduling {
 		static AppointmentItem GetAlertedAppointment(AppointmentItem owner, Reminder reminder) {
 			if(owner.Type != AppointmentType.Pattern || reminder.Appointment == null || reminder.Appointment.RecurrenceInfo == null)
 				return owner;
-			DateTime start = reminder.AlertTime + reminder.TimeBeforeStart;
+			DateTime start = reminder.AlertedStart;
 			List<int> indexes = OccurrenceCalculator.FindOccurrenceIndexes(reminder.Appointment.RecurrenceInfo, TimeSpan.Zero, new TimeInterval(start, start.AddTicks(1)));
 			AppointmentItem occurrence = indexes.Count > 0 ? owner.GetOccurrence(indexes[0]) : null;
 			return occurrence ?? owner;

@@ -9,15 +9,16 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 	// The reminders controller holds the WPF scheduler control; these tests check reminders with a
 	// given time and drop the ones no longer due, as the controller does when a reminder changes.
 	public class RemindersTests {
-		static readonly DateTime Nine = new DateTime(2024, 1, 1, 9, 0, 0);
+		// A dismissed series steps to occurrences still to come, so these series lie ahead.
+		static readonly DateTime Nine = new DateTime(2100, 1, 1, 9, 0, 0);
 		static Reminder AddReminder(AppointmentItem apt, int minutesBefore) {
 			var reminder = new Reminder(apt) { TimeBeforeStart = TimeSpan.FromMinutes(minutesBefore) };
 			((IAppointmentReminders)apt).Reminders.Add(reminder);
 			return reminder;
 		}
-		static AppointmentItem Series(int count) {
-			var pattern = new AppointmentItem(AppointmentType.Pattern) { Start = Nine, Duration = TimeSpan.FromHours(1) };
-			pattern.RecurrenceInfo = new RecurrenceInfo { Type = RecurrenceType.Daily, Start = Nine, Range = RecurrenceRange.OccurrenceCount, OccurrenceCount = count };
+		static AppointmentItem Series(int count, DateTime start) {
+			var pattern = new AppointmentItem(AppointmentType.Pattern) { Start = start, Duration = TimeSpan.FromHours(1) };
+			pattern.RecurrenceInfo = new RecurrenceInfo { Type = RecurrenceType.Daily, Start = start, Range = RecurrenceRange.OccurrenceCount, OccurrenceCount = count };
 			return pattern;
 		}
 		static void DropNotDue(ObservableCollection<TriggeredReminder> triggered, DateTime now) {
@@ -62,7 +63,7 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 
 		[Fact]
 		public void SeriesReminderAlertsEachOccurrence() {
-			AppointmentItem pattern = Series(3);
+			AppointmentItem pattern = Series(3, Nine);
 			Reminder reminder = AddReminder(pattern, 15);
 			var triggered = new ObservableCollection<TriggeredReminder>();
 			TriggeredReminder.CheckReminders(triggered, new[] { pattern }, Nine.AddMinutes(-10));
@@ -76,17 +77,37 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 			Assert.Empty(triggered);
 			TriggeredReminder.CheckReminders(triggered, new[] { pattern }, Nine.AddDays(1).AddMinutes(-10));
 			Assert.Equal(Nine.AddDays(1), Assert.Single(triggered).Appointment.Start);
+			reminder.Snooze(TimeSpan.FromMinutes(-5));
+			Assert.Equal(Nine.AddDays(1).AddMinutes(-5), reminder.AlertTime);
+			DropNotDue(triggered, Nine.AddDays(1).AddMinutes(-10));
+			TriggeredReminder.CheckReminders(triggered, new[] { pattern }, Nine.AddDays(1).AddMinutes(-5));
+			Assert.Equal(Nine.AddDays(1), Assert.Single(triggered).Appointment.Start);
 		}
 
 		[Fact]
-		public void DeletedOccurrenceOfASeriesIsNotReminded() {
-			AppointmentItem pattern = Series(3);
+		public void DismissedSeriesAlertsNextForTheFirstOccurrenceToCome() {
+			DateTime inAnHour = DateTime.Now.AddHours(1);
+			AppointmentItem pattern = Series(20, inAnHour.AddDays(-10));
+			Reminder reminder = AddReminder(pattern, 10);
+			reminder.Dismiss();
+			Assert.Equal(inAnHour.AddMinutes(-10), reminder.AlertTime);
+		}
+
+		[Fact]
+		public void SeriesReminderSkipsDeletedAndMovedOccurrences() {
+			AppointmentItem pattern = Series(4, Nine);
 			Reminder reminder = AddReminder(pattern, 15);
 			pattern.GetOccurrence(1).Type = AppointmentType.DeletedOccurrence;
+			AppointmentItem moved = pattern.GetOccurrence(2);
+			moved.Type = AppointmentType.ChangedOccurrence;
+			moved.Start = moved.Start.AddHours(3);
 			reminder.Dismiss();
 			var triggered = new ObservableCollection<TriggeredReminder>();
-			TriggeredReminder.CheckReminders(triggered, new[] { pattern }, Nine.AddDays(1).AddMinutes(-10));
+			var appointments = new[] { pattern, moved };
+			TriggeredReminder.CheckReminders(triggered, appointments, Nine.AddDays(2).AddMinutes(-10));
 			Assert.Empty(triggered);
+			TriggeredReminder.CheckReminders(triggered, appointments, Nine.AddDays(2).AddHours(3).AddMinutes(-10));
+			Assert.Same(moved, Assert.Single(triggered).Appointment);
 		}
 
 		[Fact]

@@ -28,6 +28,12 @@ namespace DevExpress.XtraScheduler.Native {
 					return start;
 			return null;
 		}
+		internal static DateTime? FindLastStartUntil(IRecurrenceInfo info, DateTime until) {
+			DateTime? result = null;
+			foreach(DateTime start in EnumerateStarts(info, until))
+				result = start;
+			return result;
+		}
 		internal static bool Intersects(DateTime start, DateTime end, DateTime intervalStart, DateTime intervalEnd) {
 			if(start == end)
 				return start >= intervalStart && start < intervalEnd;

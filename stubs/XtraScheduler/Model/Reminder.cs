@@ -29,12 +29,12 @@ namespace DevExpress.XtraScheduler {
 		}
 		public event EventHandler AlertTimeChanged;
 		public void Snooze(TimeSpan span) {
-			AlertTime = span.Ticks <= 0 ? Appointment.Start + span : DateTime.Now + span;
+			AlertTime = span.Ticks <= 0 ? AlertedStart + span : DateTime.Now + span;
 		}
 		public void Dismiss() {
 			if(Appointment.Type == AppointmentType.Pattern && Appointment.RecurrenceInfo != null && AlertTime != DateTime.MaxValue) {
-				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, AlertTime + TimeBeforeStart);
-				while(next != null && IsDeletedOccurrence(next.Value))
+				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, DateTimeHelper.Max(AlertedStart, DateTime.Now));
+				while(next != null && IsException(next.Value))
 					next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, next.Value);
 				if(next != null) {
 					AlertTime = next.Value - TimeBeforeStart;
@@ -46,9 +46,18 @@ namespace DevExpress.XtraScheduler {
 				owner.Reminders.Remove(this);
 			AlertTime = DateTime.MaxValue;
 		}
-		bool IsDeletedOccurrence(DateTime start) {
+		// The start of the occurrence that the alert is for: the last one that starts by the alert
+		// time plus the time before start, where a snooze leaves it.
+		internal DateTime AlertedStart {
+			get {
+				if(Appointment.Type != AppointmentType.Pattern || Appointment.RecurrenceInfo == null)
+					return Appointment.Start;
+				return OccurrenceCalculator.FindLastStartUntil(Appointment.RecurrenceInfo, AlertTime + TimeBeforeStart) ?? Appointment.Start;
+			}
+		}
+		bool IsException(DateTime start) {
 			foreach(Appointment exception in Appointment.GetExceptions())
-				if(exception.Type == AppointmentType.DeletedOccurrence && OccurrenceCalculator.GetOccurrenceStart(Appointment.RecurrenceInfo, exception.RecurrenceIndex) == start)
+				if(OccurrenceCalculator.GetOccurrenceStart(Appointment.RecurrenceInfo, exception.RecurrenceIndex) == start)
 					return true;
 			return false;
 		}
