@@ -78,9 +78,9 @@ namespace DevExpress.Xpf.Scheduling
 			if (!base.Scheduler.HasLimitInterval)
 			{
 				// With no limit interval the move is free; cell selection shifts by the same
-				// distance as the first visible day, e.g. from the 3rd to the 10th shifts
+				// whole days as the first visible day, e.g. from the 3rd to the 10th shifts
 				// selection by 7 days.
-				SetDaysAndShiftCellSelection(newDays, newDays[0] - base.Scheduler.VisibleIntervals[0].Start);
+				SetDaysAndShiftCellSelection(newDays, newDays[0] - base.Scheduler.VisibleIntervals[0].Start.Date);
 				return;
 			}
 			DayLimitIntervalCalculator dayLimitIntervalCalculator = new DayLimitIntervalCalculator(this);

@@ -454,12 +454,12 @@ namespace DevExpress.Xpf.Scheduling {
 		internal void ShiftStartAndCellSelectionCore(DateTime start) {
 			ActionQueue.Batch(() => {
 				using (ActiveView.LockSelectionIntersectionWithVisibleInterval()) {
-					// The shift is the distance between the old and new visible starts, not
+					// The shift is the whole days between the old and new visible starts, not
 					// between the requested dates. This keeps the selection at the same spot in
 					// the view after the view rounds the start.
-					DateTime lastStart = VisibleIntervals.First().Start;
+					DateTime lastStart = VisibleIntervals.First().Start.Date;
 					UpdateStart(start);
-					UpdateCellSelection(CreateShiftedSelectionRange(ActiveView.CalculateVisibleInterval(start).Start - lastStart));
+					UpdateCellSelection(CreateShiftedSelectionRange(ActiveView.CalculateVisibleInterval(start).Start.Date - lastStart));
 				}
 			});
 		}

@@ -6,6 +6,7 @@ using System.Linq;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Data;
+using DevExpress.XtraScheduler.Native;
 using Xunit;
 
 namespace DevExpress.Xpf.Scheduling.Tests {
@@ -24,6 +25,7 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 			public string RecurrenceInfo { get; set; }
 			public string ResourceId { get; set; }
 			public string Reminders { get; set; }
+			public string TimeZoneId { get; set; }
 			public string Subject {
 				get { return subject; }
 				set {
@@ -48,8 +50,9 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 			}
 			return result;
 		}
-		static AppointmentItem Load(AppointmentActualMappingCollection mappings, object row) {
+		static AppointmentItem Load(AppointmentActualMappingCollection mappings, object row, TimeZoneInfo schedulerZone = null) {
 			AppointmentItem item = new AppointmentItem();
+			((IInternalAppointment)item).TimeZoneEngine = new TimeZoneEngine { OperationTimeZone = schedulerZone };
 			mappings.FillRecurrenceEssential(item, row);
 			mappings.FillPersistentObject(item, row, FillKind.AfterRecurrenceEssentials);
 			item.ActualMappings = mappings;
@@ -122,6 +125,22 @@ namespace DevExpress.Xpf.Scheduling.Tests {
 				series.AddException(exception);
 			var starts = series.GetOccurrences(new TimeInterval(Nine.Date.AddDays(1), Nine.Date.AddDays(6)), new OccurrenceCache()).Select(x => x.Start).OrderBy(x => x);
 			Assert.Equal(new[] { Nine.AddDays(1), Nine.AddDays(2).AddHours(3), Nine.AddDays(4) }, starts);
+		}
+
+		[Fact]
+		public void TimesAreReadInTheAppointmentsOwnZoneAndWrittenBackToIt() {
+			var mappings = Map(new AppointmentTimeZoneInfoMapping(), new AppointmentStartMapping(Mode), new AppointmentEndMapping(Mode), new AppointmentItemTypeMapping(), new AppointmentRecurrenceInfoMapping(Mode));
+			var info = new RecurrenceInfo { Type = RecurrenceType.Daily, Start = Nine };
+			var row = new Row { TimeZoneId = "UTC", Start = Nine, End = Nine.AddHours(1), Type = (int)AppointmentType.Pattern, RecurrenceInfo = info.ToXml() };
+			AppointmentItem pattern = Load(mappings, row, TimeZoneInfo.CreateCustomTimeZone("UTC+9", TimeSpan.FromHours(9), "UTC+9", "UTC+9"));
+			Assert.Equal(Nine.AddHours(9), pattern.Start);
+			Assert.Equal(Nine.AddHours(10), pattern.End);
+			Assert.Equal(Nine.AddHours(9), pattern.RecurrenceInfo.Start);
+			pattern.Start = pattern.Start.AddHours(1);
+			mappings.FillDataObject(row, pattern);
+			Assert.Equal(Nine.AddHours(1), row.Start);
+			Assert.Equal(Nine.AddHours(2), row.End);
+			Assert.Equal(Nine.AddHours(1), RecurrenceInfo.FromXml(row.RecurrenceInfo).Start);
 		}
 
 		[Fact]

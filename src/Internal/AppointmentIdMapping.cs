@@ -2,17 +2,28 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Native;
 using DevExpress.XtraScheduler.Xml;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	public class AppointmentIdMapping : ItemPropertyMapping<AppointmentItem, object> {
 		public AppointmentIdMapping() : base("Id", x => x.Id, (x, v) => x.Id = v) { }
 	}
+	// The source holds Start, End and a pattern's recurrence start in the appointment's own time
+	// zone; the appointment holds them in the scheduler's, through its time zone engine.
+	static class AppointmentTime {
+		public static DateTime ToOperationTime(AppointmentItem apt, DateTime value) {
+			return ((IInternalAppointment)apt).TimeZoneEngine.ToOperationTime(value, apt.TimeZoneId);
+		}
+		public static DateTime FromOperationTime(AppointmentItem apt, DateTime value) {
+			return ((IInternalAppointment)apt).TimeZoneEngine.FromOperationTime(value, apt.TimeZoneId);
+		}
+	}
 	public class AppointmentStartMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
-		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => x.Start, (x, v) => x.Start = v) { }
+		public AppointmentStartMapping(DateTimeSavingMode mode) : base("Start", x => AppointmentTime.FromOperationTime(x, x.Start), (x, v) => x.Start = AppointmentTime.ToOperationTime(x, v)) { }
 	}
 	public class AppointmentEndMapping : ItemPropertyMapping<AppointmentItem, DateTime> {
-		public AppointmentEndMapping(DateTimeSavingMode mode) : base("End", x => x.End, (x, v) => x.End = v < x.Start ? x.Start : v) { }
+		public AppointmentEndMapping(DateTimeSavingMode mode) : base("End", x => AppointmentTime.FromOperationTime(x, x.End), (x, v) => x.End = DateTimeHelper.Max(x.Start, AppointmentTime.ToOperationTime(x, v))) { }
 	}
 	public class AppointmentAllDayMapping : ItemPropertyMapping<AppointmentItem, bool> {
 		public AppointmentAllDayMapping() : base("AllDay", x => x.AllDay, (x, v) => x.AllDay = v) { }
@@ -56,13 +67,19 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	public class AppointmentRecurrenceInfoMapping : ItemPropertyMapping<AppointmentItem, string> {
 		public AppointmentRecurrenceInfoMapping(DateTimeSavingMode mode) : base("RecurrenceInfo", GetXml, SetXml) { }
 		static string GetXml(AppointmentItem apt) {
-			if(apt.Type == AppointmentType.Pattern)
-				return apt.RecurrenceInfo == null ? null : apt.RecurrenceInfo.ToXml();
+			if(apt.Type == AppointmentType.Pattern) {
+				if(apt.RecurrenceInfo == null)
+					return null;
+				RecurrenceInfo info = RecurrenceInfo.FromXml(apt.RecurrenceInfo.ToXml());
+				info.Start = AppointmentTime.FromOperationTime(apt, info.Start);
+				return info.ToXml();
+			}
 			return apt.IsException && apt.RecurrenceInfoId != null ? new PatternReference(apt.RecurrenceInfoId, apt.RecurrenceIndex).ToXml() : null;
 		}
 		static void SetXml(AppointmentItem apt, string xml) {
 			RecurrenceInfo info = RecurrenceInfo.FromXml(xml);
 			if(info != null) {
+				info.Start = AppointmentTime.ToOperationTime(apt, info.Start);
 				apt.RecurrenceInfo = info;
 				return;
 			}

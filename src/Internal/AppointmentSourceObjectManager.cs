@@ -46,6 +46,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if (!IsReady)
 				return;
 			object sourceObject = CreateSourceObject(apt);
+			((IInternalAppointment)apt).TimeZoneEngine = Scheduler.TimeZoneEngine;
 			ActualMappings.FillDataObject(sourceObject, apt);
 			apt.SourceObject = sourceObject;
 		}
@@ -160,6 +161,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		protected override void CreateActualMappings() {
 			AppointmentActualMappings = new AppointmentActualMappingCollection();
 			ActualMappings = AppointmentActualMappings;
+			// The appointment's time zone is read first: Start and End are converted from it.
+			Mappings.TimeZoneId.Do(m => AddMapping(AppointmentActualMappings, "TimeZoneId", m));
 			AddMapping(AppointmentActualMappings, "Start", Mappings.Start);
 			AddMapping(AppointmentActualMappings, "End", Mappings.End);
 			Mappings.Id.Do(m => AddMapping(AppointmentActualMappings, "Id", m));
@@ -176,7 +179,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			Mappings.RecurrenceInfo.Do(m => AddMapping(AppointmentActualMappings, "RecurrenceInfo", m));
 			Mappings.Reminder.Do(m => AddMapping(AppointmentActualMappings, "Reminders", m));
 			Mappings.Type.Do(m => AddMapping(AppointmentActualMappings, "Type", m));
-			Mappings.TimeZoneId.Do(m => AddMapping(AppointmentActualMappings, "TimeZoneId", m));
 			foreach (CustomFieldMapping mapping in Mappings.CustomFieldMappings) {
 				AddMapping(AppointmentActualMappings, mapping.Name, mapping.Mapping);
 			}
@@ -496,6 +498,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					throw new MappingException(typeMapping.Name, e);
 				}
 			}
+			// The appointment's time zone comes before RecurrenceInfo, whose start is converted from it.
+			MappingBase timeZoneMapping = this["TimeZoneId"];
+			if (timeZoneMapping != null)
+				timeZoneMapping.SetValue(item, rowView != null ? rowView[timeZoneMapping.Member] : ReflectionUtils.GetPropertyValue(dataObject, timeZoneMapping.Member));
 			AppointmentRecurrenceInfoMapping recurrenceInfoMapping = this["RecurrenceInfo"] as AppointmentRecurrenceInfoMapping;
 			if (recurrenceInfoMapping != null) {
 				try {

@@ -72,13 +72,14 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			}
 		}
 		/// <summary>
-		/// Today's date plus the view's visible time range, so it can exceed one day; callers
-		/// compare it for exact equality.
+		/// Today in the scheduler's time zone plus the view's visible time range, so it can exceed
+		/// one day; callers compare it for exact equality.
 		/// </summary>
 		TimeInterval TodayInterval {
 			get {
 				TimeSpanRange visibleTime = this.View.ActualVisibleTime;
-				return new TimeInterval(DateTime.Today + visibleTime.Start, DateTime.Today + visibleTime.End);
+				DateTime today = TimeZoneEngineBase.ConvertTime(DateTime.Now, TimeZoneEngine.Local, View.TimeZone).Date;
+				return new TimeInterval(today + visibleTime.Start, today + visibleTime.End);
 			}
 		}
 		#endregion

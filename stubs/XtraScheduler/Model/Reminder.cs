@@ -29,11 +29,11 @@ namespace DevExpress.XtraScheduler {
 		}
 		public event EventHandler AlertTimeChanged;
 		public void Snooze(TimeSpan span) {
-			AlertTime = span.Ticks <= 0 ? AlertedStart + span : DateTime.Now + span;
+			AlertTime = span.Ticks <= 0 ? AlertedStart + span : OperationNow + span;
 		}
 		public void Dismiss() {
 			if(Appointment.Type == AppointmentType.Pattern && Appointment.RecurrenceInfo != null && AlertTime != DateTime.MaxValue) {
-				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, DateTimeHelper.Max(AlertedStart, DateTime.Now));
+				DateTime? next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, DateTimeHelper.Max(AlertedStart, OperationNow));
 				while(next != null && IsException(next.Value))
 					next = OccurrenceCalculator.FindStartAfter(Appointment.RecurrenceInfo, next.Value);
 				if(next != null) {
@@ -45,6 +45,13 @@ namespace DevExpress.XtraScheduler {
 			if(owner != null)
 				owner.Reminders.Remove(this);
 			AlertTime = DateTime.MaxValue;
+		}
+		// Now in the scheduler's time zone, that of the engine the appointment works in.
+		DateTime OperationNow {
+			get {
+				TimeZoneEngine engine = ((IInternalAppointment)Appointment).TimeZoneEngine;
+				return engine == null ? DateTime.Now : engine.ToOperationTime(DateTime.Now, null);
+			}
 		}
 		// The start of the occurrence that the alert is for: the last one that starts by the alert
 		// time plus the time before start, where a snooze leaves it.

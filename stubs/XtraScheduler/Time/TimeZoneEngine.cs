@@ -30,6 +30,9 @@ namespace DevExpress.XtraScheduler.Native {
 		public DateTime FromOperationTime(DateTime dateTime, string timeZoneId) {
 			return ConvertTime(dateTime, operationTimeZone, FindTimeZone(timeZoneId));
 		}
+		public DateTime ToOperationTime(DateTime dateTime, string timeZoneId) {
+			return ConvertTime(dateTime, FindTimeZone(timeZoneId), operationTimeZone);
+		}
 		static TimeZoneInfo FindTimeZone(string timeZoneId) {
 			if(string.IsNullOrEmpty(timeZoneId))
 				return Local;
