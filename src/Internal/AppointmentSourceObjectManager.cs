@@ -255,7 +255,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if (Mappings.SupportsRecurrence) {
 				object recurrenceInfoObject = null;
 				try {
-					// Only Type and RecurrenceInfo are read here; the pattern lookups below need
+					// Only Type, TimeZoneId and RecurrenceInfo are read here; the pattern lookups below need
 					// them before the rest of the fields are filled.
 					recurrenceInfoObject= AppointmentActualMappings.FillRecurrenceEssential(newItem, sourceObject);
 				} catch {
@@ -290,8 +290,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				}
 			}
 			try {
-				// When recurrence is supported, RecurrenceInfo was already applied above and is
-				// skipped here so it is not applied a second time.
+				// When recurrence is supported, TimeZoneId and RecurrenceInfo were already applied above and
+				// are skipped here so they are not applied a second time.
 				AppointmentActualMappings.FillPersistentObject(newItem, sourceObject, Mappings.SupportsRecurrence? FillKind.AfterRecurrenceEssentials:FillKind.All);
 			} catch {
 				throw;
@@ -543,7 +543,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			foreach (MappingBase mapping in this) {
 				if (mapping.Name == "Type")
 					continue;
-				if (fillKind == FillKind.AfterRecurrenceEssentials && mapping.Name == "RecurrenceInfo")
+				if (fillKind == FillKind.AfterRecurrenceEssentials && (mapping.Name == "RecurrenceInfo" || mapping.Name == "TimeZoneId"))
 					continue;
 				try {
 					mapping.SetRowDataContext(dataObject);
