@@ -89,10 +89,10 @@ namespace DevExpress.Xpf.Scheduling {
 			set {
 				if (namedColorValue == value)
 					return;
-				namedColorValue = value;
-				// StringToColor can throw for a short hex string. In that case namedColorValue has
-				// already changed while color and colorValue keep their old values.
+				// StringToColor can throw for a short hex string. In that case namedColorValue, color
+				// and colorValue all keep their old values.
 				this.color = WpfColorToStringSerializer.StringToColor(value);
+				namedColorValue = value;
 				this.colorValue = color.ToArgb();
 				RaisePropertyChanged("Color");
 			}

@@ -190,9 +190,6 @@ namespace DevExpress.Xpf.Scheduling {
 			Background = BrushesCache.GetBrush(darkCell);
 			LightBorderBrush = BrushesCache.GetBrush(darkCell_lightBorder);
 			DarkBorderBrush = BrushesCache.GetBrush(darkCell_darkBorder);
-			// The instance freezes itself once its brushes are derived, so no property, including
-			// BaseColor, can be set again afterwards.
-			Freeze();
 		}
 	}
 	public class CellBrushSchemaExtension : MarkupExtension {

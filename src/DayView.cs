@@ -168,13 +168,11 @@ namespace DevExpress.Xpf.Scheduling
 		{
 			IEnumerable<DateTime> actualDays = GetActualDays(base.Scheduler.Start);
 			ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.TryShiftToNextDay(actualDays);
-			// With HasLimitInterval, the shifted days go to CheckValidDays unchecked for null,
-			// which indexes them.
 			if (actualDays != null)
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (CheckValidDays(observableCollection))
+					if (observableCollection != null && CheckValidDays(observableCollection))
 					{
 						Days = observableCollection;
 					}
@@ -207,7 +205,7 @@ namespace DevExpress.Xpf.Scheduling
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (CheckValidDays(observableCollection))
+					if (observableCollection != null && CheckValidDays(observableCollection))
 					{
 						Days = observableCollection;
 					}

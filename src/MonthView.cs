@@ -221,12 +221,6 @@ namespace DevExpress.Xpf.Scheduling {
 			WeekDaysWorkDay workDay = new WeekDaysWorkDay(Scheduler.WorkDays);
 			return workDay.CheckDate(dateTime) == DateCheckResult.Workday;
 		}
-		internal override void UpdateVisibleIntervalsOnlyCore(TimeIntervalCollection visibleIntervals) {
-			base.UpdateVisibleIntervalsOnlyCore(visibleIntervals);
-			// Any change to the visible intervals makes the visual data scroll back to its start.
-			if (MonthViewVisualData != null)
-				MonthViewVisualData.ShouldScrollToStart = true;
-		}
 		internal override ILimitIntervalCalculator CreateLimitIntervalCalculator() {
 			return new MonthLimitIntervalCalculator(this);
 		}

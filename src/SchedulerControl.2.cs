@@ -243,13 +243,13 @@ namespace DevExpress.Xpf.Scheduling {
 				if (ActiveView == null) return;
 				// Coercion only runs when no coercion is already under way; assigning the
 				// corrected Start re-enters this handler, which the locker ignores, so the
-				// remaining steps run once with the original newValue.
+				// remaining steps run once with the corrected Start.
 				if (HasLimitInterval && LimitIntervalCalculator == null) {
 					DateTime correctStart = CoerceStart(Start);
 					if (newValue != correctStart)
 						Start = correctStart;
 				}
-				ActiveView.OnStartChanged(newValue);
+				ActiveView.OnStartChanged(Start);
 				// The calculator is cleared before the interval update so later Start or
 				// LimitInterval changes build a new one from the current view.
 				LimitIntervalCalculator = null;

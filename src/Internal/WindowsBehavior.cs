@@ -97,6 +97,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			viewModel.CancelCommand = new DelegateCommand(() => { cancel.Execute(null); window.DialogResult = false; });
 			if(scheduler.RaiseTimeRulerWindowShowing(window))
 				window.ShowDialog();
+			// A window closed from its frame, or never shown, drops the edits too.
+			if(window.DialogResult == null)
+				cancel.Execute(null);
 		}
 		internal void ShowRemindersWindow() {
 			if(remindersWindow != null) {

@@ -84,8 +84,11 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			}
 		}
 		public void Update(IList<TimeInterval> actualVisibleIntervals) {
-			// Update ignores its argument and simply rebuilds the cells and appointments, or flags
+			// Takes copies of the new intervals, then rebuilds the cells and appointments, or flags
 			// them while the column is hidden.
+			this.actualVisibleIntervals = new List<TimeInterval>();
+			foreach (var item in actualVisibleIntervals)
+				this.actualVisibleIntervals.Add(item.Clone(true));
 			InvalidateCells();
 			InvalidateAppointments();
 		}
@@ -93,10 +96,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			SchedulerObservableCollection<AllDayCellViewModel> newCells = new SchedulerObservableCollection<AllDayCellViewModel>();
 			var brushSchema = View.FindResourceBrushSchema(Resource);
 			var cellDuration = TimeSpan.FromDays(1);
-			var visibleIntervals = View.VisibleIntervals;
-			// One whole-day cell is made for each of the view's visible intervals, starting at the
-			// date part of each interval.
-			foreach (var item in visibleIntervals)
+			// One whole-day cell is made for each of the container's visible intervals, starting at
+			// the date part of each interval.
+			foreach (var item in actualVisibleIntervals)
 				newCells.Add(CreateCellViewModel(item.Start.Date, cellDuration, brushSchema));
 			Cells = newCells;
 		}

@@ -332,6 +332,8 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				firstCellContainer.ForceCreateCells();
 				cells = firstCellContainer.Cells;
 			}
+			if (cells.Count == 0)
+				return TimeSpan.Zero;
 			// Bottom edge is offset plus viewport height; the cell index is capped at the last
 			// cell and the fraction adds a share of that cell.
 			double index = VerticalScrollOffset + ViewportHeight;

@@ -43,8 +43,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				if(visibleIntervals.Any(x => x.IntersectsWithExcludingBounds(container.Interval)))
 					((ICellContainerViewModel)container).State = ContainerState.Dirty;
 			}
-			if(rebuild || ShouldScrollToStart)
-				ScrollToStart();
+			ScrollToStart(rebuild || ShouldScrollToStart);
 			UpdateCellSelection();
 			SetFirstVisibleResourceIndex();
 		}
@@ -66,14 +65,18 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			}
 			return result;
 		}
-		void ScrollToStart() {
+		void ScrollToStart(bool force) {
 			ShouldScrollToStart = false;
 			IList<TimeInterval> visibleIntervals = View.VisibleIntervals;
 			if(visibleIntervals.Count == 0 || View.ViewInterval.IsEmpty)
 				return;
+			int startWeek = Math.Max(0, (visibleIntervals[0].Start - View.ViewInterval.Start).Days / 7);
+			// An offset inside the start's week already shows the start, so a scroll there is kept.
+			if(!force && (int)Math.Floor(VerticalScrollOffset) == startWeek)
+				return;
 			isScrollOffsetLocked = true;
 			try {
-				VerticalScrollOffset = Math.Max(0, (visibleIntervals[0].Start - View.ViewInterval.Start).Days / 7);
+				VerticalScrollOffset = startWeek;
 			} finally {
 				isScrollOffsetLocked = false;
 			}

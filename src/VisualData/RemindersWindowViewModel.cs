@@ -219,8 +219,8 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			index = Math.Min(index, TriggeredReminders.Count - 1);
 			if (index < 0)
 				return;
-			// Only reselects when dismissing emptied the selection.
-			if (SelectedReminders.Count == 0) {
+			// Only reselects when no selected reminder is still triggered.
+			if (!SelectedReminders.Any(x => TriggeredReminders.Contains(x as TriggeredReminder))) {
 				SelectedReminders = new List<object> { TriggeredReminders[index] };
 			}
 		}

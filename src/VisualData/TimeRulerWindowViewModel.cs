@@ -19,7 +19,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			// A ruler without its own zone shows the default zone, and saving will then write that
 			// zone to the ruler.
 			TimeZone = timeRuler.TimeZone ?? defaultTimeZone;
-			// CurrentTime is refreshed once a minute; the timer is never stopped here.
+			// CurrentTime is refreshed once a minute until Save or Cancel stops the timer.
 			timer = new System.Windows.Threading.DispatcherTimer() { Interval = TimeSpan.FromMinutes(1) };
 			timer.Tick += OnTimerTick;
 			timer.Start();
@@ -55,10 +55,12 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		}
 
 		protected virtual void Save() {
+			timer.Stop();
 			timeRuler.Caption = Caption;
 			timeRuler.TimeZone = TimeZone;
 		}
 		protected virtual void Cancel() {
+			timer.Stop();
 		}
 		void UpdateCurrentTime() {
 			if (TimeZone == null)

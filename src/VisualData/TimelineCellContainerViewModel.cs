@@ -112,10 +112,13 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
             SchedulerObservableCollection<IntervalResourcePair> pairs = new SchedulerObservableCollection<IntervalResourcePair>();
 
             // Each scale interval becomes one pair, in scale order; this order must match
-            // CreateCells so indices line up with MaxIndexPositionByCells.
-            foreach (TimeScaleIntervalInfo info in TimelineView.ScaleController.MainScaleInfo.IntervalInfos) {
-                IntervalResourcePair intervalResource = new IntervalResourcePair(DateTimeRangeHelper.ToTimeInterval(info.Interval), Resource);
-                pairs.Add(intervalResource);
+            // CreateCells so indices line up with MaxIndexPositionByCells. Without a main scale
+            // there are no pairs.
+            if (TimelineView.ScaleController.MainScaleInfo != null) {
+                foreach (TimeScaleIntervalInfo info in TimelineView.ScaleController.MainScaleInfo.IntervalInfos) {
+                    IntervalResourcePair intervalResource = new IntervalResourcePair(DateTimeRangeHelper.ToTimeInterval(info.Interval), Resource);
+                    pairs.Add(intervalResource);
+                }
             }
             IntervalResources = pairs;
         }
