@@ -8,9 +8,11 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		const double speedFactor = 0.02;
 		public bool IsScrollStopped(OfficeScrollInfo info) {
 			SchedulerScrollViewer viewer = info.Viewer;
-			// Reports stopped at either end of the range, including at the very top while the
-			// pointer is near the bottom.
-			return !(viewer.VerticalOffset > 0 && viewer.VerticalOffset < viewer.ScrollableHeight);
+			// Reports stopped at the end the step heads for: the top for a negative step, the
+			// bottom for a positive one.
+			if (info.Offset < 0)
+				return !(viewer.VerticalOffset > 0);
+			return !(viewer.VerticalOffset < viewer.ScrollableHeight);
 		}
 		public void Run(OfficeScrollInfo info) {
 			double offset = info.Offset * speedFactor;

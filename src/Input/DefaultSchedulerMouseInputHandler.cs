@@ -60,6 +60,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		internal IMouseButtonStateService Mouse { get; set; }
 		internal DragEventArgs CurrentDragEventArgs { get; set; }
 		internal Point CurrentDragDropPosition { get; set; }
+		internal DragDropKeyStates CurrentDragDropKeyStates { get; set; }
 		internal DragDropEffects? CurrentDragDropEffects { get; set; }
 		internal bool IsMultipleSelection { 
 			get { return this.IsCtrlPressed || this.IsShiftPressed; } 
@@ -166,9 +167,8 @@ namespace DevExpress.Xpf.Scheduling.Input {
 				officeScroller.Continue();
 			}
 			else {
-				// CurrentDragEventArgs was set to e just before, so the key-state comparison is
-				// always equal and only the position change triggers the handler.
-				if (CurrentMousePosition != CurrentDragDropPosition || e.KeyStates != CurrentDragEventArgs.KeyStates) {
+				// The position and the key states are compared with those cached at the last run.
+				if (CurrentMousePosition != CurrentDragDropPosition || e.KeyStates != CurrentDragDropKeyStates) {
 					officeScroller.End();
 					CacheCurrentDragPosition();
 					CalculateCurrentHitInfos();
@@ -183,6 +183,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		}
 		internal void CacheCurrentDragPosition() {
 			CurrentDragDropPosition = CurrentMousePosition;
+			CurrentDragDropKeyStates = CurrentDragEventArgs.KeyStates;
 		}
 		/// <summary>
 		/// Resetting the cached position lets the next DragEnter start a new drag instead of being

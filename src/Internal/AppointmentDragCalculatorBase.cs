@@ -101,9 +101,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				ResourceItem sourceResource = viewModel.SourceResource;
 				resourceCalculatorContext.CurrentResource = sourceResource;
 				ResourceItem actualResource = this.resourceCalculator.CreateResource();
-				// With dragging between resources off, every secondary must land on the primary's
-				// new resource.
-				if(!context.AllowDragBetweenResources && !actualResource.Equals(actualPrimaryResource))
+				// With dragging between resources off, every secondary must keep its own resource.
+				if(!context.AllowDragBetweenResources && viewModel.CheckChangeResource(actualResource))
 					return false;
 				viewModel.Resource = actualResource;
 				ChangeSecondaryViewModelTime(context, baseTimeScale, viewModel);

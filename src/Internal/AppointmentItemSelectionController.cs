@@ -184,8 +184,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				XtraScheduler.Native.Exceptions.ThrowArgumentException("appointment", appointment);
 		}
 		void RemoveAppointmentFromSelection(AppointmentItem appointment) {
-			if(IndexOfSelectedAppointment(appointment) != -1)
-				this.selectedAppointments.Remove(appointment);
+			int index = IndexOfSelectedAppointment(appointment);
+			if(index != -1)
+				this.selectedAppointments.RemoveAt(index);
 			// Removing a pattern also clears its occurrences, even when the pattern itself was not
 			// selected.
 			if(appointment.Type == AppointmentType.Pattern)

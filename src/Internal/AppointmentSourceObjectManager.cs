@@ -330,11 +330,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				DataRow row = DataTable.NewRow();
 				return ReflectionUtils.CreateInstance(typeof(DataRowView), DataTable.DefaultView, row);
 			} else {
-				try {
-					// If the type can't be built, for example when it has no default constructor,
-					// the result stays null.
-					result = ReflectionUtils.CreateInstance(SourceObjectType);
-				} catch { }
+				// If the type can't be built, for example when it has no default constructor, the
+				// error reaches the caller.
+				result = ReflectionUtils.CreateInstance(SourceObjectType);
 			}
 			return result;
 		}

@@ -127,7 +127,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				viewModel.ShowRecurrenceImage = editedType == AppointmentType.Occurrence;
 			}
 			if (current.HasConflicts)
-				viewModel.DragDropEffects = DragDropEffects.Move;
+				viewModel.DragDropEffects = DragDropEffects.None;
 		}
 		void CalculateIntermediateViewInfo(AppointmentViewModel viewModel, IContinuousCells cellsContainer, int minFirstCellIndex) {
 			AppointmentItem appointment = viewModel.Appointment;

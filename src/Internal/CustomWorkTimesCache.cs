@@ -8,19 +8,19 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	/// grows to cover every range added since the last Clear.
 	/// </summary>
 	public abstract class CustomWorkTimesCacheBase {
-		readonly Dictionary<int, List<DevExpress.Mvvm.TimeSpanRange>> innerTable = new Dictionary<int, List<DevExpress.Mvvm.TimeSpanRange>>();
+		readonly Dictionary<object, List<DevExpress.Mvvm.TimeSpanRange>> innerTable = new Dictionary<object, List<DevExpress.Mvvm.TimeSpanRange>>();
 		DevExpress.Mvvm.TimeSpanRange totalRange = DevExpress.Mvvm.TimeSpanRange.Zero;
-		protected abstract int CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource);
+		protected abstract object CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource);
 		public bool IsEmpty { get { return innerTable.Count == 0; } }
 		public DevExpress.Mvvm.TimeSpanRange TotalRange { get { return totalRange; } }
-		protected Dictionary<int, List<DevExpress.Mvvm.TimeSpanRange>> InnerTable {
+		protected Dictionary<object, List<DevExpress.Mvvm.TimeSpanRange>> InnerTable {
 			get { return innerTable; }
 		}
 		public List<DevExpress.Mvvm.TimeSpanRange> FindRanges(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource) {
 			// Null means there is no entry; an empty list is never stored.
 			if (IsEmpty || resource == null)
 				return null;
-			int key = CreateUniqueKey(interval, resource);
+			object key = CreateUniqueKey(interval, resource);
 			List<DevExpress.Mvvm.TimeSpanRange> result;
 			if (innerTable.TryGetValue(key, out result))
 				return result;
@@ -32,7 +32,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			List<DevExpress.Mvvm.TimeSpanRange> unionedRanges = UnionRanges(ranges);
 			if (unionedRanges.Count == 0)
 				return;
-			int key = CreateUniqueKey(interval, resource);
+			object key = CreateUniqueKey(interval, resource);
 			// Add throws if the key already exists, so each interval and resource pair may be
 			// added once until Clear.
 			innerTable.Add(key, unionedRanges);
@@ -56,6 +56,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					if (range.IsZero)
 						addZero = true;
 					else {
+						addZero = false;
 						unionRanges.Add(range);
 						if (totalRange.IsZero)
 							totalRange = range;
@@ -97,22 +98,22 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	}
 	#endregion
 	public class CustomDayWorkTimesCache : CustomWorkTimesCacheBase {
-		protected override int CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource) {
-			// Keys are hash combinations, so two different date and resource pairs can collide.
+		protected override object CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource) {
+			// Keys hold the date and the resource id themselves, so different pairs never share one.
 			object key = resource.Id;
 			if (key != null)
-				return interval.Start.Date.GetHashCode() ^ key.GetHashCode();
+				return Tuple.Create(interval.Start.Date, key);
 			else
-				return interval.Start.Date.GetHashCode();
+				return interval.Start.Date;
 		}
 	}
 	public class CustomTimelineWorkTimesCache : CustomWorkTimesCacheBase {
-		protected override int CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource) {
+		protected override object CreateUniqueKey(DevExpress.Mvvm.DateTimeRange interval, ResourceItem resource) {
 			object key = resource.Id;
 			if (key != null)
-				return interval.GetHashCode() ^ key.GetHashCode();
+				return Tuple.Create(interval, key);
 			else
-				return interval.GetHashCode();
+				return interval;
 		}
 	}
 }

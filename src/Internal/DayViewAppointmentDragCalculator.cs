@@ -90,7 +90,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 						DateTime primaryAppointmentStart = primaryAppointment.Start;
 						// While the primary stays on its original day, a short secondary keeps its
 						// own times.
-						if (primaryAppointmentStart.Day == primaryViewModel.Start.Day) {
+						if (primaryAppointmentStart.Date == primaryViewModel.Start.Date) {
 							secondaryViewModel.Start = secondaryAppointment.Start;
 							secondaryViewModel.End = secondaryAppointment.End;
 							secondaryViewModel.AllDay = false;

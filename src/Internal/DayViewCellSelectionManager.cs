@@ -190,7 +190,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			// If the step would leave the column, the selection stays on the current cell rather
 			// than wrapping into another column.
 			if (Math.Abs(newSelectedColumnIndex - currentColumnIndex) > Math.Abs(selectedColumnIndex - currentColumnIndex))
-				selectAfertResource.Interval = new DateTimeRange(TimeCellScale.GetPrevTimeRange(SelectionEnd).End, TimeCellScale.GetNextTimeRange(SelectionEnd).Start);
+				selectAfertResource.Interval = new DateTimeRange(TimeCellScale.GetPrevTimeRange(selectionEnd).End, TimeCellScale.GetNextTimeRange(selectionEnd).Start);
 			if (IsAllDaySelection) {
 				if (!moveUp && !continueSelection) {
 					// Down from an all-day selection enters the first time cell of that day

@@ -37,11 +37,12 @@ namespace DevExpress.Xpf.Scheduling.Internal
             CancelIfOpen();
             if (!Scheduler.AppointmentOperationHelper.CanCreateAppointment(false, false)) return;
             var newAppointment = Scheduler.WindowsBehavior.CreateNewAppointmentItem(false, false);
+            // The new appointment is assigned to the resource of the cell the editor is placed on,
+            // before its conflicts are checked.
+            newAppointment.ResourceId = cellViewModel.Resource.Id;
             if (!CanShow(newAppointment)) return;
             if (!IsConflictResolved(newAppointment))
                 return;
-            // The new appointment is assigned to the resource of the cell the editor is placed on.
-            newAppointment.ResourceId = cellViewModel.Resource.Id;
             InplaceEditorViewModel = CreateEditorViewModel(newAppointment);
             cellViewModel.EditorViewModel = InplaceEditorViewModel;
         }

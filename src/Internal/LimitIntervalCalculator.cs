@@ -309,12 +309,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             var limEnd = LimitedRange.End;
             var newActualEnd = GetActualEnd(limEnd);
             // A shifted selection that fits is kept. One that starts before the end runs to the
-            // limit end. Otherwise the scale range before the new start is used.
+            // limit end. Otherwise the scale range before the limit end is used.
             if(newEnd <= newActualEnd)
                 return new DateTimeRange(newStart, newEnd);
-            if(newStart < newActualEnd)
+            if(newStart < limEnd)
                 return new DateTimeRange(newStart, limEnd);
-            return View.ScaleController.MainScaleInfo.Scale.GetPrevTimeRange(newStart);
+            return View.ScaleController.MainScaleInfo.Scale.GetPrevTimeRange(limEnd);
         }
         protected override DateTime CoerceStartCore(DateTime start) {
             DateTime limitedStart = LimitedRange.Start;

@@ -148,8 +148,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			int days = (date - Scheduler.VisibleIntervals[0].Start).Days;
 			int result = days / 7;
 			// Integer division truncates toward zero, so dates before the first visible day are
-			// moved one week further back. For example, −3 days gives week −1, not week 0.
-			if (days < 0)
+			// moved one week further back unless they are whole weeks before it. For example, −3
+			// days gives week −1, not week 0, and −7 days stays week −1.
+			if (days < 0 && days % 7 != 0)
 				result--;
 			return result;
 		}

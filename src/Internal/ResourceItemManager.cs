@@ -21,9 +21,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
         }
         protected override void OnItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
             base.OnItemPropertyChanged(sender, e);
-            // Only Visible changes refresh the view, but every property change queues a storage
-            // update.
-            if (e.PropertyName == "Visible")
+            // Only Visible changes refresh the view, when one is active, but every property change
+            // queues a storage update.
+            if (e.PropertyName == "Visible" && Scheduler.ActiveView != null)
                 Scheduler.ActiveView.Update(UpdateActions.UpdateResources);
             Scheduler.QueueApplyChanges(SchedulerChangeType.StorageResourcesChanged);
         }
