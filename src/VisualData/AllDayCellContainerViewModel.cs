@@ -78,6 +78,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			: base(view, interval, resource) {
 			// The given intervals are copied with Clone so that later changes to the caller's list
 			// or its items do not reach this container.
+			CopyActualVisibleIntervals(actualVisibleIntervals);
+		}
+		void CopyActualVisibleIntervals(IList<TimeInterval> actualVisibleIntervals) {
 			this.actualVisibleIntervals = new List<TimeInterval>();
 			foreach (var item in actualVisibleIntervals) {
 				this.actualVisibleIntervals.Add(item.Clone(true));
@@ -86,9 +89,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		public void Update(IList<TimeInterval> actualVisibleIntervals) {
 			// Takes copies of the new intervals, then rebuilds the cells and appointments, or flags
 			// them while the column is hidden.
-			this.actualVisibleIntervals = new List<TimeInterval>();
-			foreach (var item in actualVisibleIntervals)
-				this.actualVisibleIntervals.Add(item.Clone(true));
+			CopyActualVisibleIntervals(actualVisibleIntervals);
 			InvalidateCells();
 			InvalidateAppointments();
 		}
