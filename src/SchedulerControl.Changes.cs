@@ -130,7 +130,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		internal void CalculateWorkTimes(CustomWorkTimesCacheBase cache, TimeIntervalCollection visibleIntervals, ResourceItemCollection visibleResources) {
 			cache.Clear();
-			EventHandler<CustomWorkTimeEventArgs> handler = awr;
+			EventHandler<CustomWorkTimeEventArgs> handler = customWorkTime;
 			if(handler == null || visibleIntervals == null || visibleResources == null)
 				return;
 			foreach(TimeInterval interval in visibleIntervals) {

@@ -22,11 +22,11 @@ namespace DevExpress.Xpf.Scheduling {
 		[Category("Events")]
 		public event EventHandler<CustomWorkTimeEventArgs> CustomWorkTime {
 			add {
-				awr += value;
+				customWorkTime += value;
 				OnCustomWorkTimeChanged();
 			}
 			remove {
-				awr -= value;
+				customWorkTime -= value;
 				OnCustomWorkTimeChanged();
 			}
 		}

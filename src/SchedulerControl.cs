@@ -150,7 +150,7 @@ namespace DevExpress.Xpf.Scheduling {
 		FrameworkElement schedulerRoot;
 		ControllerBehavior controllerBehavior;
 		Dictionary<object, AppointmentItem> newWindowAppointmentCache;
-		EventHandler<CustomWorkTimeEventArgs> awr;
+		EventHandler<CustomWorkTimeEventArgs> customWorkTime;
 		bool isActualDragLeave;
 		bool lockViewsCollectionChanged;
 		bool lockActiveViewChanged;
@@ -374,7 +374,7 @@ namespace DevExpress.Xpf.Scheduling {
 		internal SchedulerHitInfoBuilder HitInfoBuilder { get { return hitInfoBuilder; } }
 		Locker startChangedLocker = new Locker();
 		internal Locker StartChangedLocker { get { return startChangedLocker; } }
-		internal bool IsCustomWorkTime { get { return awr != null; } }
+		internal bool IsCustomWorkTime { get { return customWorkTime != null; } }
 		FlyoutControl IAppointmentFlyoutProvider.Flyout { get { return GetTemplateChild("PART_FlyoutControl") as FlyoutControl; } }
 		public DataTemplate OptionsDefaultContextMenuTemplate { get { return (DataTemplate)GetValue(OptionsDefaultContextMenuTemplateProperty); } set { SetValue(OptionsDefaultContextMenuTemplateProperty, value); } }
 		internal OptionsContextMenu OptionsDefaultContextMenu { get { return (OptionsContextMenu)GetValue(OptionsDefaultContextMenuProperty); } set { SetValue(OptionsDefaultContextMenuProperty, value); } }
