@@ -95,15 +95,15 @@ namespace DevExpress.Xpf.Scheduling {
 		/// continuous.
 		/// </summary>
 		bool IsContinuousDays(IList<DateTime> days) {
-			int days_count = days.Count;
-			if(days_count <= 1)
+			int daysCount = days.Count;
+			if(daysCount <= 1)
 				return true;
 			DateTime day = days[0];
-			for(int i = 1; i < days_count; i++) {
-				DateTime cur_day = days[i];
-				if(cur_day != day.AddDays(1))
+			for(int i = 1; i < daysCount; i++) {
+				DateTime currentDay = days[i];
+				if(currentDay != day.AddDays(1))
 					return false;
-				day = cur_day;
+				day = currentDay;
 			}
 			return true;
 		}
