@@ -155,10 +155,9 @@ namespace DevExpress.Xpf.Scheduling
 			foreach (DateTime day in actualDays)
 			{
 				DateTime date = day.Date;
-				DateTime dateTime = System.DateTime.MaxValue;
 				// The last representable day cannot take AddDays(1) without overflow, so its
 				// interval ends at DateTime.MaxValue instead.
-				DateTime end = (!(date == dateTime.Date)) ? day.AddDays(1.0) : System.DateTime.MaxValue;
+				DateTime end = (!(date == System.DateTime.MaxValue.Date)) ? day.AddDays(1.0) : System.DateTime.MaxValue;
 				timeIntervalCollection.Add(new TimeInterval(day, end));
 			}
 			return timeIntervalCollection;
@@ -189,10 +188,9 @@ namespace DevExpress.Xpf.Scheduling
 			DateTimeRange limitInterval = base.Scheduler.LimitInterval;
 			if (days[0] >= limitInterval.Start)
 			{
-				DateTimeRange dateTimeRange = limitInterval;
 				// The last day must fall strictly before the final tick of the limit, so a day at
 				// or after End minus one tick is rejected.
-				return days[days.Count - 1] < dateTimeRange.End.AddTicks(-1L);
+				return days[days.Count - 1] < limitInterval.End.AddTicks(-1L);
 			}
 			return false;
 		}
