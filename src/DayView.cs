@@ -301,15 +301,15 @@ namespace DevExpress.Xpf.Scheduling
 		{
 			// The handler moves from the old collection to the new one so that in-place edits of
 			// the current Days are still seen and the old collection no longer calls back.
-			INotifyCollectionChanged notifyCollectionChanged = oldValue as INotifyCollectionChanged;
-			INotifyCollectionChanged notifyCollectionChanged2 = newValue as INotifyCollectionChanged;
-			if (notifyCollectionChanged != null)
+			INotifyCollectionChanged oldCollection = oldValue as INotifyCollectionChanged;
+			INotifyCollectionChanged newCollection = newValue as INotifyCollectionChanged;
+			if (oldCollection != null)
 			{
-				notifyCollectionChanged.CollectionChanged -= OnDaysCollectionChanged;
+				oldCollection.CollectionChanged -= OnDaysCollectionChanged;
 			}
-			if (notifyCollectionChanged2 != null)
+			if (newCollection != null)
 			{
-				notifyCollectionChanged2.CollectionChanged += OnDaysCollectionChanged;
+				newCollection.CollectionChanged += OnDaysCollectionChanged;
 			}
 			OnDaysCollectionChangedCore();
 		}
