@@ -247,8 +247,8 @@ namespace DevExpress.Xpf.Scheduling {
 		protected override DateTimeRange CreateDefaultSelectedInterval() {
 			DateTime start = GetVisibleRange().Start;
 			ITimeScale scale = GetBaseTimeScale();
-			bool roundStart;
-			return scale.GetTimeRange(start, out roundStart);
+			bool visible;
+			return scale.GetTimeRange(start, out visible);
 		}
 		readonly Locker weekCountChangedLocker = new Locker();
 		protected override DateTimeRange IntersectWithVisibleIntervalsCore(DateTimeRange selection) {

@@ -302,12 +302,12 @@ namespace DevExpress.Xpf.Scheduling {
 			if (scaleInfo == null)
 				return interval;
 			ITimeScale scale = scaleInfo.Scale;
-			bool res = true;
-			// res is false when interval.End does not fall on a valid cell of the main scale. The
+			bool isValid = true;
+			// isValid is false when interval.End does not fall on a valid cell of the main scale. The
 			// end is then snapped back to the end of the previous valid range instead of being
 			// rounded up.
-			DateTimeRange range = scale.GetTimeRange(interval.End, out res);
-			return new DateTimeRange(scale.Floor(interval.Start), res ? scale.Ceil(interval.End) : scale.GetPrevTimeRange(range.Start).End);
+			DateTimeRange range = scale.GetTimeRange(interval.End, out isValid);
+			return new DateTimeRange(scale.Floor(interval.Start), isValid ? scale.Ceil(interval.End) : scale.GetPrevTimeRange(range.Start).End);
 		}
 		public override void EnsureResourceVisible(ResourceItem resource) {
 			int selectedResourceIndex = VisibleResources.IndexOf(resource);
@@ -469,11 +469,11 @@ namespace DevExpress.Xpf.Scheduling {
 			return new TimeIntervalCollection();
 		}
 		internal override System.DateTime GetValidTodayStart(System.DateTime start, out DateTimeRange selectedRange) {
-			bool res;
+			bool isValid;
 			// A start that already falls in a valid cell is kept. Otherwise the previous range is
 			// tried, and the next range is used only when no previous range exists.
-			selectedRange = GetBaseTimeScale().GetTimeRange(start, out res);
-			if (res)
+			selectedRange = GetBaseTimeScale().GetTimeRange(start, out isValid);
+			if (isValid)
 				return start;
 			selectedRange = scaleController.GetPrevTimeRange(start);
 			if (selectedRange.IsEmpty)
