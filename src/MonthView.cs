@@ -337,14 +337,14 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		void ApplyLimitIntervalToViewInterval(DateTimeRange weekRoundedLimitInterval) {
 			viewInterval = viewInterval.Intersect(weekRoundedLimitInterval);
-			// Despite the name, this counts whole weeks in the interval. A 20-day interval gives
+			// This counts whole weeks in the interval. A 20-day interval gives
 			// 20 / 7 = 2 weeks.
-			int daysInViewInterval = viewInterval.GetDuration().Days / 7;
+			int weeksInViewInterval = viewInterval.GetDuration().Days / 7;
 			// After clipping to the limit, the interval may hold fewer weeks than WeekCount. The
 			// end is extended so the view can still fill WeekCount rows. With WeekCount 4 and 2
 			// weeks left, 14 days are added.
-			if (daysInViewInterval < WeekCount) {
-				int missingDays = (WeekCount - daysInViewInterval) * 7;
+			if (weeksInViewInterval < WeekCount) {
+				int missingDays = (WeekCount - weeksInViewInterval) * 7;
 				viewInterval = new DateTimeRange(viewInterval.Start, viewInterval.End.AddDays(missingDays));
 			}
 		}
