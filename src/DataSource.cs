@@ -26,8 +26,8 @@ namespace DevExpress.Xpf.Scheduling {
 		/// once a scheduler is attached.
 		/// </summary>
 		static DataSource() {
-			var staticConstructor = Mvvm.UI.Native.DependencyPropertyRegistrator<DataSource>.New().OverrideDefaultStyleKey();
-			staticConstructor.Register(ds => ds.AppointmentsSource, out AppointmentsSourceProperty, null, (ds, oldValue, newValue) => ds.OnAppointmentsSourceChanged(oldValue, newValue))
+			var registrator = Mvvm.UI.Native.DependencyPropertyRegistrator<DataSource>.New().OverrideDefaultStyleKey();
+			registrator.Register(ds => ds.AppointmentsSource, out AppointmentsSourceProperty, null, (ds, oldValue, newValue) => ds.OnAppointmentsSourceChanged(oldValue, newValue))
 				.Register(ds => ds.AppointmentMappings, out AppointmentMappingsProperty, null, (ds, value) => ds.CoerceAppointmentMappings(value))
 				.Register(ds => ds.AppointmentLabelsSource, out AppointmentLabelsSourceProperty, null, (ds, oldValue, newValue) => ds.OnAppointmentLabelsSourceChanged(oldValue, newValue))
 				.Register(ds => ds.AppointmentLabelMappings, out AppointmentLabelMappingsProperty, null, (ds, value) => ds.CoerceLabelMappings(value))
