@@ -21,7 +21,7 @@ namespace DevExpress.Xpf.Scheduling {
 
         static TimeRuler() {
             // Defaults: empty caption, null time zone, and both flags false.
-            var dependencyPropertyRegistrator = DependencyPropertyRegistrator<TimeRuler>.New()
+            DependencyPropertyRegistrator<TimeRuler>.New()
             .Register(x => x.Caption, out CaptionProperty, string.Empty, (x, oldValue, newValue) => x.OnCaptionChanged())
             .Register(x => x.TimeZone, out TimeZoneProperty, (TimeZoneInfo)null,
                 (x, oldValue, newValue) => x.OnTimeZoneChanged())
