@@ -142,12 +142,12 @@ namespace DevExpress.Xpf.Scheduling {
         /// The key names the BrushSavingType property, not the field, and it must match that
         /// property name for change notification to reach listeners.
         /// </summary>
-        static readonly string ColorSavingTypeName = DevExpress.Mvvm.BindableBase.GetPropertyName(() => default(AppointmentStatusMappings).BrushSavingType);
+        static readonly string BrushSavingTypeName = DevExpress.Mvvm.BindableBase.GetPropertyName(() => default(AppointmentStatusMappings).BrushSavingType);
         static readonly string IdName = DevExpress.Mvvm.BindableBase.GetPropertyName(() => default(AppointmentStatusMappings).Id);
         static readonly string CaptionName = DevExpress.Mvvm.BindableBase.GetPropertyName(() => default(AppointmentStatusMappings).Caption);
         static readonly string BrushName = DevExpress.Mvvm.BindableBase.GetPropertyName(() => default(AppointmentStatusMappings).Brush);
 
-        BrushSavingType colorSavingType;
+        BrushSavingType brushSavingType;
         Mapping id;
         Mapping caption;
         Mapping brush;
@@ -157,7 +157,7 @@ namespace DevExpress.Xpf.Scheduling {
         /// the field.
         /// </summary>
         [System.ComponentModel.DefaultValue(BrushSavingType.Auto)]
-        public BrushSavingType BrushSavingType { get { return colorSavingType; } set { SetProperty(ref colorSavingType, value, ColorSavingTypeName); } }
+        public BrushSavingType BrushSavingType { get { return brushSavingType; } set { SetProperty(ref brushSavingType, value, BrushSavingTypeName); } }
         [System.ComponentModel.TypeConverter(typeof(global::DevExpress.Xpf.Scheduling.Common.MappingConverter))]
         public Mapping Id { get { return id; } set { SetProperty(ref id, value, IdName); } }
         [System.ComponentModel.TypeConverter(typeof(global::DevExpress.Xpf.Scheduling.Common.MappingConverter))]
