@@ -251,7 +251,7 @@ namespace DevExpress.Xpf.Scheduling {
 			return result;
 		}
 		/// <summary>
-		/// Appointments are taken as sorted by start. "now" marks the end of days already added, so
+		/// Appointments are taken as sorted by start. addedUntil marks the end of days already added, so
 		/// overlapping appointments don't add a day twice and the loop stops once the visible end
 		/// is reached.
 		/// </summary>
@@ -260,17 +260,17 @@ namespace DevExpress.Xpf.Scheduling {
 			if(Scheduler == null)
 				return dates;
 			var appointments = Scheduler.GetAppointments(new Range(interval.Start, interval.End));
-			DateTime now = interval.Start;
+			DateTime addedUntil = interval.Start;
 			foreach(Appointment appt in appointments) {
 				// An end at exact midnight is exclusive; any other end time rounds up to the next
 				// midnight. Example: 10:00 to 14:00 on one day covers that single day.
 				TimeInterval intervalUI = new TimeIntervalWrapper(new TimeInterval(appt.Start.Date, appt.End.TimeOfDay == TimeSpan.Zero ? appt.End : appt.End.Date.AddDays(1)));
-				if(now > intervalUI.End) continue;
-				DateTime start = DateTimeHelper.Max(now, intervalUI.Start);
+				if(addedUntil > intervalUI.End) continue;
+				DateTime start = DateTimeHelper.Max(addedUntil, intervalUI.Start);
 				for(DateTime d = start, finish = DateTimeHelper.Min(interval.End, intervalUI.End); d < finish; d = d.AddDays(1))
 					dates.Add(d);
-				now = intervalUI.End;
-				if(now >= interval.End) break;
+				addedUntil = intervalUI.End;
+				if(addedUntil >= interval.End) break;
 			}
 			return dates;
 		}
