@@ -4,7 +4,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Mvvm;
 
 namespace DevExpress.Xpf.Scheduling {
-	#region IISelectableInterval
+	#region ISelectableInterval
 	/// <summary>
 	/// A selectable interval is identified by both its time range and its resource, so equal ranges
 	/// on different resources are distinct.
@@ -14,7 +14,7 @@ namespace DevExpress.Xpf.Scheduling {
 		ResourceItem Resource { get; }
 		bool IsSelected { get; }
 	}
-	#endregion #IISelectableInterval
+	#endregion #ISelectableInterval
 	#region ISourceObjectContainer
 	public interface ISourceObjectContainer {
 		object Id { get; set; }
