@@ -166,19 +166,19 @@ namespace DevExpress.Xpf.Scheduling
 		internal override void NavigateNextInterval()
 		{
 			IEnumerable<DateTime> actualDays = GetActualDays(base.Scheduler.Start);
-			ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.TryShiftToNextDay(actualDays);
+			ObservableCollection<DateTime> newDays = DayViewDaysCalculator.TryShiftToNextDay(actualDays);
 			if (actualDays != null)
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (observableCollection != null && CheckValidDays(observableCollection))
+					if (newDays != null && CheckValidDays(newDays))
 					{
-						Days = observableCollection;
+						Days = newDays;
 					}
 				}
-				else if (observableCollection != null)
+				else if (newDays != null)
 				{
-					Days = observableCollection;
+					Days = newDays;
 				}
 			}
 		}
@@ -198,19 +198,19 @@ namespace DevExpress.Xpf.Scheduling
 		internal override void NavigatePrevInterval()
 		{
 			IEnumerable<DateTime> actualDays = GetActualDays(base.Scheduler.Start);
-			ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.TryShiftToPrevDay(actualDays);
+			ObservableCollection<DateTime> newDays = DayViewDaysCalculator.TryShiftToPrevDay(actualDays);
 			if (actualDays != null)
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (observableCollection != null && CheckValidDays(observableCollection))
+					if (newDays != null && CheckValidDays(newDays))
 					{
-						Days = observableCollection;
+						Days = newDays;
 					}
 				}
-				else if (observableCollection != null)
+				else if (newDays != null)
 				{
-					Days = observableCollection;
+					Days = newDays;
 				}
 			}
 		}
@@ -282,9 +282,9 @@ namespace DevExpress.Xpf.Scheduling
 			{
 				daysChangedLocker.DoLockedActionIfNotLocked(delegate
 				{
-					ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.CreateContinuousDays(base.Scheduler.Start, DayCount);
-					Days = observableCollection;
-					int count = observableCollection.Count;
+					ObservableCollection<DateTime> newDays = DayViewDaysCalculator.CreateContinuousDays(base.Scheduler.Start, DayCount);
+					Days = newDays;
+					int count = newDays.Count;
 					// The calculator may return fewer days than asked for, so DayCount is written
 					// back to match what was actually created.
 					if (newValue != count)
