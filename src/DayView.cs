@@ -155,10 +155,9 @@ namespace DevExpress.Xpf.Scheduling
 			foreach (DateTime day in actualDays)
 			{
 				DateTime date = day.Date;
-				DateTime dateTime = System.DateTime.MaxValue;
 				// The last representable day cannot take AddDays(1) without overflow, so its
 				// interval ends at DateTime.MaxValue instead.
-				DateTime end = (!(date == dateTime.Date)) ? day.AddDays(1.0) : System.DateTime.MaxValue;
+				DateTime end = (!(date == System.DateTime.MaxValue.Date)) ? day.AddDays(1.0) : System.DateTime.MaxValue;
 				timeIntervalCollection.Add(new TimeInterval(day, end));
 			}
 			return timeIntervalCollection;
@@ -167,19 +166,19 @@ namespace DevExpress.Xpf.Scheduling
 		internal override void NavigateNextInterval()
 		{
 			IEnumerable<DateTime> actualDays = GetActualDays(base.Scheduler.Start);
-			ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.TryShiftToNextDay(actualDays);
+			ObservableCollection<DateTime> newDays = DayViewDaysCalculator.TryShiftToNextDay(actualDays);
 			if (actualDays != null)
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (observableCollection != null && CheckValidDays(observableCollection))
+					if (newDays != null && CheckValidDays(newDays))
 					{
-						Days = observableCollection;
+						Days = newDays;
 					}
 				}
-				else if (observableCollection != null)
+				else if (newDays != null)
 				{
-					Days = observableCollection;
+					Days = newDays;
 				}
 			}
 		}
@@ -189,10 +188,9 @@ namespace DevExpress.Xpf.Scheduling
 			DateTimeRange limitInterval = base.Scheduler.LimitInterval;
 			if (days[0] >= limitInterval.Start)
 			{
-				DateTimeRange dateTimeRange = limitInterval;
 				// The last day must fall strictly before the final tick of the limit, so a day at
 				// or after End minus one tick is rejected.
-				return days[days.Count - 1] < dateTimeRange.End.AddTicks(-1L);
+				return days[days.Count - 1] < limitInterval.End.AddTicks(-1L);
 			}
 			return false;
 		}
@@ -200,19 +198,19 @@ namespace DevExpress.Xpf.Scheduling
 		internal override void NavigatePrevInterval()
 		{
 			IEnumerable<DateTime> actualDays = GetActualDays(base.Scheduler.Start);
-			ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.TryShiftToPrevDay(actualDays);
+			ObservableCollection<DateTime> newDays = DayViewDaysCalculator.TryShiftToPrevDay(actualDays);
 			if (actualDays != null)
 			{
 				if (base.Scheduler.HasLimitInterval)
 				{
-					if (observableCollection != null && CheckValidDays(observableCollection))
+					if (newDays != null && CheckValidDays(newDays))
 					{
-						Days = observableCollection;
+						Days = newDays;
 					}
 				}
-				else if (observableCollection != null)
+				else if (newDays != null)
 				{
-					Days = observableCollection;
+					Days = newDays;
 				}
 			}
 		}
@@ -284,9 +282,9 @@ namespace DevExpress.Xpf.Scheduling
 			{
 				daysChangedLocker.DoLockedActionIfNotLocked(delegate
 				{
-					ObservableCollection<DateTime> observableCollection = DayViewDaysCalculator.CreateContinuousDays(base.Scheduler.Start, DayCount);
-					Days = observableCollection;
-					int count = observableCollection.Count;
+					ObservableCollection<DateTime> newDays = DayViewDaysCalculator.CreateContinuousDays(base.Scheduler.Start, DayCount);
+					Days = newDays;
+					int count = newDays.Count;
 					// The calculator may return fewer days than asked for, so DayCount is written
 					// back to match what was actually created.
 					if (newValue != count)
@@ -303,15 +301,15 @@ namespace DevExpress.Xpf.Scheduling
 		{
 			// The handler moves from the old collection to the new one so that in-place edits of
 			// the current Days are still seen and the old collection no longer calls back.
-			INotifyCollectionChanged notifyCollectionChanged = oldValue as INotifyCollectionChanged;
-			INotifyCollectionChanged notifyCollectionChanged2 = newValue as INotifyCollectionChanged;
-			if (notifyCollectionChanged != null)
+			INotifyCollectionChanged oldCollection = oldValue as INotifyCollectionChanged;
+			INotifyCollectionChanged newCollection = newValue as INotifyCollectionChanged;
+			if (oldCollection != null)
 			{
-				notifyCollectionChanged.CollectionChanged -= OnDaysCollectionChanged;
+				oldCollection.CollectionChanged -= OnDaysCollectionChanged;
 			}
-			if (notifyCollectionChanged2 != null)
+			if (newCollection != null)
 			{
-				notifyCollectionChanged2.CollectionChanged += OnDaysCollectionChanged;
+				newCollection.CollectionChanged += OnDaysCollectionChanged;
 			}
 			OnDaysCollectionChangedCore();
 		}
