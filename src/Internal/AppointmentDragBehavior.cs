@@ -168,7 +168,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 
             // For an internal drag, the source appointments are marked again only when the effect
             // changes, for example when switching from Move to Copy.
-            DragDropEffects previusEffects = context.CurrentEffects;
+            DragDropEffects previousEffects = context.CurrentEffects;
             CacheDragDropEffects(continueEffects);
             canDrag = CanContinue(cellHitInfo);
             if (!canDrag) {
@@ -177,7 +177,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
                 AbortDragDrop();
                 return true;
             }
-            if (!context.IsExternalDragDrop && previusEffects != context.CurrentEffects)
+            if (!context.IsExternalDragDrop && previousEffects != context.CurrentEffects)
                 MarkAppointmentsForDrag(context.CurrentEffects);
 
             UpdateLayoutContext(layoutContext);
