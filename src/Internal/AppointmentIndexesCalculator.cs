@@ -46,12 +46,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				IList<TimeInterval> busyIntervalsPerIndex = BusyIntervals[index];
 				TimeInterval last = busyIntervalsPerIndex.Last();
 				DateTime lastEnd = last.End;
-				bool test = start < lastEnd;
-				if (!test) {
+				bool overlapsLast = start < lastEnd;
+				if (!overlapsLast) {
 					// Two zero-length appointments at the same moment are kept in different
 					// columns, so they do not overlap into one column.
-					bool lastAndCurrrentAreEvents = start == lastEnd && start == end;
-					if (!lastAndCurrrentAreEvents) {
+					bool lastAndCurrentAreEvents = start == lastEnd && start == end;
+					if (!lastAndCurrentAreEvents) {
 						// A gap opens a new busy interval; an exact touch extends the last one
 						// instead of adding a second entry.
 						if (start > lastEnd)
