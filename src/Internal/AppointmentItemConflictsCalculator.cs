@@ -25,9 +25,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			// A null list is rejected before it reaches the core calculator.
 			if (appointments == null)
 				Exceptions.ThrowArgumentException("appointments", appointments);
-			var appoitmensCollection = new AppointmentBaseCollection();
-			appoitmensCollection.AddRange(appointments.Select(apt => (Appointment)apt).ToList());
-			calculator = new AppointmentConflictsCalculator(appoitmensCollection);
+			var appointmentsCollection = new AppointmentBaseCollection();
+			appointmentsCollection.AddRange(appointments.Select(apt => (Appointment)apt).ToList());
+			calculator = new AppointmentConflictsCalculator(appointmentsCollection);
 		}
 		public virtual List<AppointmentItem> CalculateConflicts(AppointmentItem appointment, TimeInterval interval) {
 			return Convert(calculator.CalculateConflicts(appointment, interval));
