@@ -118,8 +118,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return AppointmentCollection.CalcPatternInterval(appointment);
 		}
 		AppointmentItemConflictsCalculator CreateConflictsCalculator() {
-			AppointmentItemConflictsCalculator calculator = new AppointmentItemConflictsCalculator(scheduler.AppointmentItems);
-			return calculator;
+			return new AppointmentItemConflictsCalculator(scheduler.AppointmentItems);
 		}
 		public bool CanEditAppointment(AppointmentItem apt) {
 			return CanPerformOperation(apt, scheduler.AllowAppointmentEdit, (e)=> scheduler.RaiseCustomAllowAppointmentEdit(e));

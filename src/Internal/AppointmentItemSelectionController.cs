@@ -134,8 +134,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return this.scheduler.ActiveView.VisualData.AllAppointments;
 		}
 		AppointmentItem ConvertToSelectedAppointmentItem(object arg) {
-			AppointmentItem res = this.scheduler.GetAppointmentItemBySourceObject(arg);
-			return res;
+			return this.scheduler.GetAppointmentItemBySourceObject(arg);
 		}
 		object ConvertBackSelectedAppointmentItem(AppointmentItem arg) {
 			return arg.SourceObject;
