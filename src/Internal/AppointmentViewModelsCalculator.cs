@@ -189,7 +189,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				return interval;
 			// Minimum height in cell units, at most one cell; for example, a 10 minimum over 40
 			// high cells gives 0.25.
-			double minHeight = Math.Min(1.0, (double)this.AppointmentMinHeight / (double)this.CellHeight);
+			double minHeight = Math.Min(1.0, this.AppointmentMinHeight / this.CellHeight);
 			double height = intermediateInfo.LastCellIndex + endOffset - intermediateInfo.FirstCellIndex - startOffset;
 			if (height >= minHeight)
 				return interval;
