@@ -10,43 +10,43 @@ namespace DevExpress.Xpf.Scheduling.Internal
 	{
 		internal static Dictionary<SchedulerChangeType, SchedulerChangeActions> CreateChangeActionsTable()
 		{
-			var de = new Dictionary<SchedulerChangeType, SchedulerChangeActions>();
-			de[SchedulerChangeType.None] = SchedulerChangeActions.None;
-			de[SchedulerChangeType.NavigationButtonsChanged] = SchedulerChangeActions.UpdateNavigationButtons;
-			de[SchedulerChangeType.MoreButtonsChanged] = SchedulerChangeActions.UpdateMoreButtons;
+			var table = new Dictionary<SchedulerChangeType, SchedulerChangeActions>();
+			table[SchedulerChangeType.None] = SchedulerChangeActions.None;
+			table[SchedulerChangeType.NavigationButtonsChanged] = SchedulerChangeActions.UpdateNavigationButtons;
+			table[SchedulerChangeType.MoreButtonsChanged] = SchedulerChangeActions.UpdateMoreButtons;
 			// Switching views rebuilds the view info, so the cached layout context must be cleared
 			// as well; otherwise appointments would be laid out against the old view.
-			de[SchedulerChangeType.ActiveViewChanged] = 
+			table[SchedulerChangeType.ActiveViewChanged] = 
 				SchedulerChangeActions.RecreateViewInfo | 
 				SchedulerChangeActions.UpdateVisibleIntervals | 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.ClearLayoutContext |
 				SchedulerChangeActions.UpdateNavigationButtons;
-			de[SchedulerChangeType.ControlStartChanged] = 
+			table[SchedulerChangeType.ControlStartChanged] = 
 				SchedulerChangeActions.UpdateVisibleIntervals | 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.UpdateNavigationButtons |
 				SchedulerChangeActions.UpdateCellSelection;
-			de[SchedulerChangeType.VisibleIntervalsChanged] = 
+			table[SchedulerChangeType.VisibleIntervalsChanged] = 
 				SchedulerChangeActions.UpdateVisibleIntervals | 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.UpdateNavigationButtons |
 				SchedulerChangeActions.UpdateCellSelection;
 			// Storage and resource changes clear the layout context, but related-data changes only
 			// recalculate, so a cached layout survives those.
-			de[SchedulerChangeType.StorageAppointmentsChanged] = 
+			table[SchedulerChangeType.StorageAppointmentsChanged] = 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.ClearLayoutContext |
 				SchedulerChangeActions.UpdateNavigationButtons |
 				SchedulerChangeActions.UpdateAppointmentDates;
-			de[SchedulerChangeType.AppointmentRelatedDataChanged] = 
+			table[SchedulerChangeType.AppointmentRelatedDataChanged] = 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.UpdateNavigationButtons |
 				SchedulerChangeActions.UpdateAppointmentDates;
-			de[SchedulerChangeType.CellSelectionChanged] = SchedulerChangeActions.UpdateCellSelection;
-			de[SchedulerChangeType.StorageLabelsChanged] = SchedulerChangeActions.UpdateAppointmentLabelColors;
-			de[SchedulerChangeType.StorageStatusChanged] = SchedulerChangeActions.UpdateAppointmentStatusBrushes;
-			de[SchedulerChangeType.StorageResourcesChanged] = 
+			table[SchedulerChangeType.CellSelectionChanged] = SchedulerChangeActions.UpdateCellSelection;
+			table[SchedulerChangeType.StorageLabelsChanged] = SchedulerChangeActions.UpdateAppointmentLabelColors;
+			table[SchedulerChangeType.StorageStatusChanged] = SchedulerChangeActions.UpdateAppointmentStatusBrushes;
+			table[SchedulerChangeType.StorageResourcesChanged] = 
 				SchedulerChangeActions.RecalculateAppointments | 
 				SchedulerChangeActions.ClearLayoutContext |
 				SchedulerChangeActions.UpdateVisibleResources | 
@@ -54,10 +54,10 @@ namespace DevExpress.Xpf.Scheduling.Internal
 				SchedulerChangeActions.UpdateAppointmentDates;
 			// In-place editing recalculates appointments without raising the appointments-updated
 			// event, so an edit in progress does not trigger its own update notification.
-			de[SchedulerChangeType.InplaceEditor] =
+			table[SchedulerChangeType.InplaceEditor] =
 				SchedulerChangeActions.RecalculateAppointments |
 				SchedulerChangeActions.SuppressAppointmentsUpdatedEvent;
-			return de;
+			return table;
 		}
 		public static SchedulerChangeActions CalculateActions(SchedulerChangeType change)
 		{
