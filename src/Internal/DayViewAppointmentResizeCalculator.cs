@@ -40,10 +40,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 						FrameworkElement element = hitInfo.Element;
 						Point point = primaryViewModel.Scheduler.TranslatePoint(hitInfo.HitPoint, element);
 						DateTime date = primaryViewModel.Appointment.Start;
-						DateTime? t = DragResizeLayoutTimeCalculator.TryVerticalCreate(timeRulerCellViewModel.Time, timeRulerCellViewModel.TimeScale, 
+						DateTime? rulerTime = DragResizeLayoutTimeCalculator.TryVerticalCreate(timeRulerCellViewModel.Time, timeRulerCellViewModel.TimeScale, 
 																					   point, element.RenderSize);
-						if (t != null)
-							return new DateTime?(date.Date + ((DateTime)t).TimeOfDay);
+						if (rulerTime != null)
+							return new DateTime?(date.Date + ((DateTime)rulerTime).TimeOfDay);
 					}
 					break;
 				}
