@@ -89,11 +89,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				return DateTimeRange.Empty;
 			ITimeScale visibleTimeScale = View.GetBaseTimeScale();
 			DateTimeRange actualSelectedInterval = Scheduler.SelectedInterval;
-			TimeSpan visibleTimeLenth = View.BottomRowTime - View.TopRowTime;
+			TimeSpan visibleTimeLength = View.BottomRowTime - View.TopRowTime;
 			// The new start is one visible page further, measured as an offset from the column's
 			// date. For example, a 9:00 start with 8:00 to 12:00 on screen gives an offset of
 			// 13:00.
-			TimeSpan newSelectionStartOffset = actualSelectedInterval.Start + visibleTimeLenth - actualBaseColumnDate;
+			TimeSpan newSelectionStartOffset = actualSelectedInterval.Start + visibleTimeLength - actualBaseColumnDate;
 			if (!DateTimeRangeHelper.IsAllDayInterval(Scheduler.SelectedInterval)) {
 				// Snaps to a cell boundary, then clamps to the last full cell before the end of
 				// visible time so the page never leaves the day.
@@ -104,12 +104,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			else newSelectionStartOffset = View.ActualVisibleTime.Start;
 			DateTime newSelectionDate = actualBaseColumnDate + newSelectionStartOffset;
-			TimeSpan newTopRowTimeOffset = View.ActualVisibleTime.End - visibleTimeLenth;
+			TimeSpan newTopRowTimeOffset = View.ActualVisibleTime.End - visibleTimeLength;
 			// Scrolls by the same amount the selection moved, but never so far that the top row
 			// would pass the last full page.
 			TimeSpan topRowByScroll = DateTimeHelper.Min(newTopRowTimeOffset, View.TopRowTime + (newSelectionDate - Scheduler.SelectedInterval.Start));
 			// If the new cell would still be off screen, scroll so that it becomes the top row.
-			if (newSelectionStartOffset < topRowByScroll || newSelectionStartOffset > topRowByScroll + visibleTimeLenth)
+			if (newSelectionStartOffset < topRowByScroll || newSelectionStartOffset > topRowByScroll + visibleTimeLength)
 				topRowByScroll = newSelectionStartOffset;
 			View.TopRowTime = topRowByScroll;
 			return new DateTimeRange(newSelectionDate, visibleTimeScale.GetNextTimeRange(newSelectionDate).Start);
@@ -123,15 +123,15 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				return DateTimeRange.Empty;
 			ITimeScale visibleTimeScale = View.GetBaseTimeScale();
 			DateTimeRange actualSelectedInterval = Scheduler.SelectedInterval;
-			TimeSpan visibleTimeLenth = View.BottomRowTime - View.TopRowTime;
-			TimeSpan newSelectionStartOffset = actualSelectedInterval.Start - visibleTimeLenth - actualBaseColumnDate;
+			TimeSpan visibleTimeLength = View.BottomRowTime - View.TopRowTime;
+			TimeSpan newSelectionStartOffset = actualSelectedInterval.Start - visibleTimeLength - actualBaseColumnDate;
 			newSelectionStartOffset = visibleTimeScale.Floor(actualBaseColumnDate + newSelectionStartOffset) - actualBaseColumnDate;
 			// Clamps to the first visible row instead of crossing into the previous day.
 			if (newSelectionStartOffset < View.ActualVisibleTime.Start)
 				newSelectionStartOffset = View.ActualVisibleTime.Start;
 			DateTime newSelectionDate = actualBaseColumnDate + newSelectionStartOffset;
 			TimeSpan topRowByScroll = View.TopRowTime + (newSelectionDate - Scheduler.SelectedInterval.Start);
-			if (newSelectionStartOffset < topRowByScroll || newSelectionStartOffset > topRowByScroll + visibleTimeLenth)
+			if (newSelectionStartOffset < topRowByScroll || newSelectionStartOffset > topRowByScroll + visibleTimeLength)
 				topRowByScroll = newSelectionStartOffset;
 			View.TopRowTime = topRowByScroll;
 			return new DateTimeRange(newSelectionDate, visibleTimeScale.GetNextTimeRange(newSelectionDate).Start);
@@ -184,20 +184,20 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			int resourceIndex = Scheduler.InnerVisibleResources.FindIndex(x => x == SelectedResource);
 			int currentColumnIndex = CalculateColumnIndex(selectionStart, resourceIndex);
 			int selectedColumnIndex = CalculateColumnIndex(selectionEnd, resourceIndex);
-			DateTimeRange selectAfert = moveUp ? TimeCellScale.GetPrevTimeRange(selectionEnd) : TimeCellScale.GetNextTimeRange(selectionEnd);
-			DateTimeRangeResource selectAfertResource = new DateTimeRangeResource(selectAfert, SelectedResource);
-			int newSelectedColumnIndex = CalculateColumnIndex(selectAfertResource.Interval.Start, resourceIndex);
+			DateTimeRange selectAfter = moveUp ? TimeCellScale.GetPrevTimeRange(selectionEnd) : TimeCellScale.GetNextTimeRange(selectionEnd);
+			DateTimeRangeResource selectAfterResource = new DateTimeRangeResource(selectAfter, SelectedResource);
+			int newSelectedColumnIndex = CalculateColumnIndex(selectAfterResource.Interval.Start, resourceIndex);
 			// If the step would leave the column, the selection stays on the current cell rather
 			// than wrapping into another column.
 			if (Math.Abs(newSelectedColumnIndex - currentColumnIndex) > Math.Abs(selectedColumnIndex - currentColumnIndex))
-				selectAfertResource.Interval = new DateTimeRange(TimeCellScale.GetPrevTimeRange(selectionEnd).End, TimeCellScale.GetNextTimeRange(selectionEnd).Start);
+				selectAfterResource.Interval = new DateTimeRange(TimeCellScale.GetPrevTimeRange(selectionEnd).End, TimeCellScale.GetNextTimeRange(selectionEnd).Start);
 			if (IsAllDaySelection) {
 				if (!moveUp && !continueSelection) {
 					// Down from an all-day selection enters the first time cell of that day
 					// column.
 					DateTime v = View.InnerActualVisibleIntervals[CalculateIntervalIndex(selectedColumnIndex)].Start;
 					bool dummy;
-					selectAfertResource.Interval = View.GetBaseTimeScale().GetTimeRange(v, out dummy);
+					selectAfterResource.Interval = View.GetBaseTimeScale().GetTimeRange(v, out dummy);
 				}
 			}
 			else {
@@ -205,9 +205,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				// Up from the top cell of a single-cell selection moves into the day's all-day
 				// cell, but only when that area is shown.
 				if (moveUp && !continueSelection && SelectionEnd == SelectionStart && SelectionEnd == View.InnerActualVisibleIntervals[afterIntervalIndex].Start && View.ShowAllDayArea)
-					selectAfertResource.Interval = new DateTimeRange(Scheduler.InnerVisibleIntervals[afterIntervalIndex].Start, Scheduler.InnerVisibleIntervals[afterIntervalIndex].Start.AddDays(1));
+					selectAfterResource.Interval = new DateTimeRange(Scheduler.InnerVisibleIntervals[afterIntervalIndex].Start, Scheduler.InnerVisibleIntervals[afterIntervalIndex].Start.AddDays(1));
 			}
-			return selectAfertResource;
+			return selectAfterResource;
 		}
 		protected DateTimeRangeResource TryChangeSelectionColumn(bool moveLeft, bool continueSelection) {
 			if (Scheduler.HasLimitInterval)
