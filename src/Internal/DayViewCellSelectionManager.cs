@@ -195,9 +195,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				if (!moveUp && !continueSelection) {
 					// Down from an all-day selection enters the first time cell of that day
 					// column.
-					DateTime v = View.InnerActualVisibleIntervals[CalculateIntervalIndex(selectedColumnIndex)].Start;
+					DateTime columnStart = View.InnerActualVisibleIntervals[CalculateIntervalIndex(selectedColumnIndex)].Start;
 					bool dummy;
-					selectAfterResource.Interval = View.GetBaseTimeScale().GetTimeRange(v, out dummy);
+					selectAfterResource.Interval = View.GetBaseTimeScale().GetTimeRange(columnStart, out dummy);
 				}
 			}
 			else {
