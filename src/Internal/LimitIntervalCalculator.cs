@@ -285,11 +285,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             ITimeScale scale = View.ScaleController.MainScaleInfo.Scale;
             DateTime limitedStart = LimitedRange.Start;
             if(interval.IsEmpty || !interval.IsValid || LimitedRangeHasZeroDuration) {
-                bool result;
-                DateTimeRange range = scale.GetTimeRange(limitedStart, out result);
+                bool fullInterval;
+                DateTimeRange range = scale.GetTimeRange(limitedStart, out fullInterval);
                 // If the scale range at the limit start is not a full interval, the next range is
                 // used.
-                return result ? range : View.ScaleController.GetNextTimeRange(limitedStart);
+                return fullInterval ? range : View.ScaleController.GetNextTimeRange(limitedStart);
             }
             DateTime actualLimitedEnd = GetActualEnd(LimitedRange.End);
             DateTimeRange actualRange = new DateTimeRange(limitedStart, actualLimitedEnd).Intersect(new DateTimeRange(interval.Start, GetActualEnd(interval.End)));
