@@ -18,7 +18,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			IList<DateTimeRange> visibleIntervals = Scheduler.VisibleIntervals;
 			IList<ResourceItem> visibleResources = Scheduler.VisibleResources;
 			GetWeekNumber(SelectionEnd);
-			int resourceindex = visibleResources.IndexOf(Scheduler.SelectedResource);
+			int resourceIndex = visibleResources.IndexOf(Scheduler.SelectedResource);
 			DateTime visibleIntervalsStart = visibleIntervals.First().Start.Date;
 			DateTime visibleIntervalsEnd = visibleIntervals.Last().End.Date;
 			DateTime result;
@@ -27,9 +27,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				// When the selection is being extended, the resource never changes, and the date
 				// may leave the visible range.
 				if ((result < visibleIntervalsStart || visibleIntervalsEnd < result) && !continueSelection) {
-					int resIdx = resourceindex + sign;
+					int resIdx = resourceIndex + sign;
 					if (resIdx >= 0 && resIdx < visibleResources.Count) {
-						resourceindex = resIdx;
+						resourceIndex = resIdx;
 						// Wrapping right lands on the first valid visible day, and wrapping left
 						// on the last one, of the next resource.
 						result = sign > 0
@@ -46,9 +46,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					result = GetValidDate(selectionEnd.AddDays(sign), sign);
 					if (result < visibleIntervalsStart || visibleIntervalsEnd < result) {
 						if (!continueSelection) {
-							var resIdx = resourceindex + sign;
+							var resIdx = resourceIndex + sign;
 							if (resIdx >= 0 && resIdx < visibleResources.Count) {
-								resourceindex = resIdx;
+								resourceIndex = resIdx;
 								result = sign > 0
 									? GetValidDate(visibleIntervalsStart, 1)
 									: GetValidDate(TimeCellScale.GetPrevTimeRange(visibleIntervalsEnd).Start, -1);
@@ -67,13 +67,13 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					selectionEnd = result;
 				}
 			}
-			return CreateMovedSelection(visibleIntervalsStart, visibleIntervalsEnd, result, visibleResources[resourceindex]);
+			return CreateMovedSelection(visibleIntervalsStart, visibleIntervalsEnd, result, visibleResources[resourceIndex]);
 		}
 		protected override DateTimeRangeResource MoveSelectionUpDown(SelectionAction direction, bool continueSelection) {
 			int sign = direction == SelectionAction.Down ? 1 : -1;
 			IList<DateTimeRange> visibleIntervals = Scheduler.VisibleIntervals;
 			IList<ResourceItem> visibleResources = Scheduler.VisibleResources;
-			int resourceindex = visibleResources.IndexOf(Scheduler.SelectedResource);
+			int resourceIndex = visibleResources.IndexOf(Scheduler.SelectedResource);
 			DateTime visibleIntervalsStart = visibleIntervals.First().Start.Date;
 			DateTime visibleIntervalsEnd = visibleIntervals.Last().End.Date;
 			DateTime result;
@@ -81,9 +81,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				result = SelectionEnd.AddDays(7 * sign);
 				// Unlike horizontal moves, a date on the end day also counts as outside.
 				if ((result < visibleIntervalsStart || visibleIntervalsEnd <= result) && !continueSelection) {
-					int resIdx = resourceindex + sign;
+					int resIdx = resourceIndex + sign;
 					if (resIdx >= 0 && resIdx < visibleResources.Count) {
-						resourceindex = resIdx;
+						resourceIndex = resIdx;
 						// Wraps back to the same weekday: with 6 visible intervals, moving down
 						// jumps 35 days earlier, in the next resource.
 						result = SelectionEnd.AddDays(-sign * (visibleIntervals.Count - 1) * 7);
@@ -96,9 +96,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					result = selectionEnd.AddDays(7 * sign);
 					if (result < visibleIntervalsStart || visibleIntervalsEnd <= result) {
 						if (!continueSelection) {
-							var resIdx = resourceindex + sign;
+							var resIdx = resourceIndex + sign;
 							if (resIdx >= 0 && resIdx < visibleResources.Count) {
-								resourceindex = resIdx;
+								resourceIndex = resIdx;
 								result = selectionEnd.AddDays(-sign * (visibleIntervals.Count - 1) * 7);
 							}
 							else if (!LimitIntervalCalculator.CheckValidDate(result)) {
@@ -113,7 +113,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					selectionEnd = result;
 				}
 			}
-			return CreateMovedSelection(visibleIntervalsStart, visibleIntervalsEnd, result, visibleResources[resourceindex]);
+			return CreateMovedSelection(visibleIntervalsStart, visibleIntervalsEnd, result, visibleResources[resourceIndex]);
 		}
 	}
 }

@@ -17,16 +17,16 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			IList<ResourceItem> visibleResources = Scheduler.VisibleResources;
 			IList<DateTimeRange> visibleIntervals = Scheduler.VisibleIntervals;
 			int weekNumber = GetWeekNumber(SelectionEnd);
-			int resourceindex = visibleResources.IndexOf(Scheduler.SelectedResource);
+			int resourceIndex = visibleResources.IndexOf(Scheduler.SelectedResource);
 			DateTime result;
 			if (LimitIntervalCalculator == null) {
 				result = GetValidDate(SelectionEnd.AddDays(sign), sign);
 				// Crossing into another week, rather than leaving the visible range, triggers the
 				// wrap.
 				if ((weekNumber != GetWeekNumber(result)) && !continueSelection) {
-					int resIdx = resourceindex + sign;
+					int resIdx = resourceIndex + sign;
 					if (resIdx >= 0 && resIdx < visibleResources.Count) {
-						resourceindex = resIdx;
+						resourceIndex = resIdx;
 						// The wrap keeps the same week: right goes to its start, left to its end.
 						result = sign > 0 ? GetStartOfWeek(SelectionEnd) : GetEndOfWeek(SelectionEnd);
 					}
@@ -37,9 +37,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				while (true) {
 					result = GetValidDate(selectionEnd.AddDays(sign), sign);
 					if (weekNumber != GetWeekNumber(result) && !continueSelection) {
-						var resIdx = resourceindex + sign;
+						var resIdx = resourceIndex + sign;
 						if (resIdx >= 0 && resIdx < visibleResources.Count) {
-							resourceindex = resIdx;
+							resourceIndex = resIdx;
 							result = sign > 0 ? GetStartOfWeek(selectionEnd) : GetEndOfWeek(selectionEnd);
 						}
 						else if (!LimitIntervalCalculator.CheckValidDate(result)) {
@@ -53,7 +53,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					selectionEnd = result;
 				}
 			}
-			return CreateMovedSelection(visibleIntervals.First().Start.Date, visibleIntervals.Last().End.Date, result, visibleResources[resourceindex]);
+			return CreateMovedSelection(visibleIntervals.First().Start.Date, visibleIntervals.Last().End.Date, result, visibleResources[resourceIndex]);
 		}
 		protected override DateTimeRangeResource MoveSelectionUpDown(SelectionAction direction, bool continueSelection) {
 			// Here sign is the day offset itself: one week down or up.
