@@ -9,19 +9,19 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// 1st, 2nd and 3rd at 08:00; the start is always added, even for an empty interval.
 		/// </summary>
 		internal static ObservableCollection<DateTime> ToDateTimeCollection(this TimeIntervalCollection intervals) {
-			ObservableCollection<DateTime> timeIntervals = new ObservableCollection<DateTime>();
+			ObservableCollection<DateTime> dates = new ObservableCollection<DateTime>();
 			foreach (TimeInterval timeInterval in intervals) {
 				DateTime time = timeInterval.Start;
-				timeIntervals.Add(time);
+				dates.Add(time);
 				// This check stops AddDays from overflowing past DateTime.MaxValue.
 				while (time.Date != DateTime.MaxValue.Date) {
 					time = time.AddDays(1);
 					if (time >= timeInterval.End)
 						break;
-					timeIntervals.Add(time);
+					dates.Add(time);
 				}
 			}
-			return timeIntervals;
+			return dates;
 		}
 	}
 }
