@@ -21,9 +21,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             // An empty product name also falls through to the entry assembly.
             if(name.Length == 0) {
                 try {
-                    Assembly assemb = Assembly.GetEntryAssembly();
-                    if(assemb != null)
-                        name = assemb.GetName().Name;
+                    Assembly assembly = Assembly.GetEntryAssembly();
+                    if(assembly != null)
+                        name = assembly.GetName().Name;
                 } catch {
                 }
             }
