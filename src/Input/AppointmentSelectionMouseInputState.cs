@@ -76,14 +76,14 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		protected virtual ResizedSide? TryGetResizedSide() {
 			if (pressedHitInfo == null)
 				return null;
-			IResizableAppointment resizabe = pressedHitInfo.Element as IResizableAppointment;
-			if (resizabe == null)
+			IResizableAppointment resizable = pressedHitInfo.Element as IResizableAppointment;
+			if (resizable == null)
 				return null;
 			// Left and top edges both map to Start, so one rule serves horizontal and vertical
 			// layouts.
-			if (resizabe.IsMouseOverLeftArea() || resizabe.IsMouseOverTopArea())
+			if (resizable.IsMouseOverLeftArea() || resizable.IsMouseOverTopArea())
 				return ResizedSide.Start;
-			if (resizabe.IsMouseOverRightArea() || resizabe.IsMouseOverBottomArea())
+			if (resizable.IsMouseOverRightArea() || resizable.IsMouseOverBottomArea())
 				return ResizedSide.End;
 			return null;
 		}

@@ -16,14 +16,14 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		public override void OnMouseWheel(MouseWheelEventArgs e) {
 			IMonthView innerActiveView = Scheduler.ActiveView as IMonthView;
 			if (innerActiveView == null) return;
-			DevExpress.XtraScheduler.TimeInterval afterScrollV = Scheduler.InnerVisibleIntervals.Interval;
+			DevExpress.XtraScheduler.TimeInterval visibleInterval = Scheduler.InnerVisibleIntervals.Interval;
 			if (e.Delta < 0) {
-				if (afterScrollV.End == innerActiveView.ViewInterval.End) {
+				if (visibleInterval.End == innerActiveView.ViewInterval.End) {
 					innerActiveView.UpdateStartOnScroll(Scheduler.Start.AddDays(7));
 				}
 			}
 			if (e.Delta > 0) {
-				if (afterScrollV.Start == innerActiveView.ViewInterval.Start) {
+				if (visibleInterval.Start == innerActiveView.ViewInterval.Start) {
 					innerActiveView.UpdateStartOnScroll(Scheduler.Start.AddDays(-7));
 				}
 			}
