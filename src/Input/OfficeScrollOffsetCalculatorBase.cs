@@ -11,7 +11,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 	public abstract class OfficeScrollOffsetCalculatorBase : IOfficeScrollOffsetCalculator {
 		const double MaxAbsScrollOffset = 25;
 		const double defaultHotZoneSize = 25;
-		double HotZoneSize { get { return 25; } }
+		double HotZoneSize { get { return defaultHotZoneSize; } }
 		public double CreateOffset(ScrollPanelPresenter presenter, Point position) {
 			double relativePosition = GetRelativePosition(presenter, position, HotZoneSize);
 			// Positions outside the hot zone give 0, which callers read as no scrolling.
