@@ -88,12 +88,12 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				(workTimes != null && workTimes.Count() == 1 && workTimes.First().IsZero)) return false;
 			if (duration == TimeSpan.FromDays(1)) return true;
 			if (workTimes == null) return false;
-			DateTime now = cellInterval.Start.Date;
+			DateTime day = cellInterval.Start.Date;
 			foreach (var workTime in workTimes) {
 				// Ranges are offset from midnight of the cell's start day, so a 08:30–09:00 cell
 				// fits inside a 08:00–17:00 range, while a cell that crosses the end of a range
 				// matches none.
-				if (cellInterval.Start >= now + workTime.Start && cellInterval.End <= now + workTime.End) return true;
+				if (cellInterval.Start >= day + workTime.Start && cellInterval.End <= day + workTime.End) return true;
 			}
 			return false;
 		}

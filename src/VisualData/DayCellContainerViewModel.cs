@@ -44,15 +44,15 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		protected override void CreateCells() {
 			SchedulerObservableCollection<DayCellViewModel> newCells = new SchedulerObservableCollection<DayCellViewModel>();
 			TimeSpan timeScale = View.TimeScale;
-			DateTime now = Interval.Start;
+			DateTime begin = Interval.Start;
 			DateTime end = Interval.End;
-			var dateTimeRange = new DateTimeRange(now, end);
+			var dateTimeRange = new DateTimeRange(begin, end);
 			var times = View.TryGetWorkTimes(dateTimeRange, Resource);
 			var brushSchema = View.FindResourceBrushSchema(Resource);
 			bool hasSelection = CellSelection != null && CellSelection.IntersectsWith(Interval);
 			// Cells step by TimeScale from Interval.Start; a 09:00–12:00 interval at 30 minutes
 			// gives six cells.
-			for (DateTime start = now; start < end; start += timeScale) {
+			for (DateTime start = begin; start < end; start += timeScale) {
 				// Near DateTime.MaxValue the last cell is cut short so that start + timeScale
 				// cannot overflow DateTime.
 				TimeSpan actualDuration = DateTime.MaxValue - start;
@@ -87,9 +87,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			// offset, and as hidden below when its first row starts past the viewport bottom.
 			var firstHidden = Appointments.FirstOrDefault(x => x.Row + x.RowSpan < VisualData.VerticalScrollOffset);
 			var lastPosition = VisualData.VerticalScrollOffset + VisualData.ViewportHeight;
-			var lastVisible = Appointments.FirstOrDefault(x => x.Row > lastPosition);
+			var firstHiddenBelow = Appointments.FirstOrDefault(x => x.Row > lastPosition);
 			ShowUpMoreButton = firstHidden != null;
-			ShowDownMoreButton = lastVisible != null;
+			ShowDownMoreButton = firstHiddenBelow != null;
 			// With Always, both buttons are shown, and the command's CanExecute is fixed to
 			// whether anything is hidden in that direction when this method runs. Run it again
 			// after scrolling.

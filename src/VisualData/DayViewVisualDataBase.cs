@@ -157,14 +157,14 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				GetCellContainers().ForEach(x => x.ShowTimeIndicator = true);
 				return;
 			}
-			TimeInterval timeIndicatorChange = TodayInterval;
+			TimeInterval today = TodayInterval;
 			if (View.TimeIndicatorVisibility == TimeIndicatorVisibility.TodayView) {
-				bool show = GetCellContainers().Any(x => object.Equals(x.Interval, timeIndicatorChange));
+				bool show = GetCellContainers().Any(x => object.Equals(x.Interval, today));
 				GetCellContainers().ForEach(x => x.ShowTimeIndicator = show);
 				return;
 			}
 			if (View.TimeIndicatorVisibility == TimeIndicatorVisibility.CurrentDate) {
-				GetCellContainers().ForEach(x => x.ShowTimeIndicator = object.Equals(x.Interval, timeIndicatorChange));
+				GetCellContainers().ForEach(x => x.ShowTimeIndicator = object.Equals(x.Interval, today));
 			}
 		}
 		#endregion
@@ -222,11 +222,11 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			int cellCount = 0;
 			TimeInterval timeInterval = View.ActualVisibleTime.ToTimeOfDayInterval().ToTimeInterval();
 			if (timeInterval != null) {
-				TimeSpan sz = View.TimeScale;
-				DateTime dt = timeInterval.Start;
-				while (dt < timeInterval.End) {
+				TimeSpan timeScale = View.TimeScale;
+				DateTime cellStart = timeInterval.Start;
+				while (cellStart < timeInterval.End) {
 					cellCount++;
-					dt += sz;
+					cellStart += timeScale;
 				}
 			}
 			CellsCount = cellCount;

@@ -131,8 +131,8 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
             SchedulerObservableCollection<TimelineCellViewModel> cells = new SchedulerObservableCollection<TimelineCellViewModel>();
             foreach (TimeScaleIntervalInfo info in TimelineView.ScaleController.MainScaleInfo.IntervalInfos) {
                 TimeInterval interval = DateTimeRangeHelper.ToTimeInterval(info.Interval);
-                var interval1 = new DateTimeRange(interval.Start, interval.End);
-                var workTimes = TimelineView.TryGetWorkTimes(interval1, Resource);
+                var cellRange = new DateTimeRange(interval.Start, interval.End);
+                var workTimes = TimelineView.TryGetWorkTimes(cellRange, Resource);
                 // Work time depends on both the view's work days and any work times defined for
                 // this resource in the cell range.
                 bool isWorkTime = IsWorkTime(View.WorkDays, workTimes, interval);
