@@ -107,7 +107,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				appointment.StatusBrush = appointment.Status.Brush;
 		}
 		private ITimeCell GetTimeCellByIndex(int index) {
-			return (ITimeCell)Cells[index];
+			return Cells[index];
 		}
 		int ITimeIntervalCollection.BinarySearchStartDate(DateTime date) {
 			if (Cells == null)

@@ -310,7 +310,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				return;
 			if (container.Cells == null)
 				container.ForceCreateCells();
-			DateTime containerStart = container.BaseDate;
 			TimeSpan topRowTime = View.TopRowTime;
 			TimeSpan maxTopRowTime = CalcMaxTopRowTime();
 			if (topRowTime < View.ActualVisibleTime.Start)
@@ -319,8 +318,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				topRowTime = maxTopRowTime;
 			if (container.Cells.Count < 1)
 				return;
-			double value = (double)(topRowTime - View.ActualVisibleTime.Start).Ticks / (double)View.ActualVisibleTime.Duration.Ticks * container.Cells.Count;
-			VerticalScrollOffset = value;
+			VerticalScrollOffset = (double)(topRowTime - View.ActualVisibleTime.Start).Ticks / (double)View.ActualVisibleTime.Duration.Ticks * container.Cells.Count;
 			View.SetTopRowTime(topRowTime);
 		}
 		TimeSpan IDayViewVisualData.CalcBottomRowTime() {

@@ -111,8 +111,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
         }
 
         MonthCellViewModel CreateCell(TimeInterval interval, ResourceBrushSchema schema) {
-            MonthCellViewModel cell = new MonthCellViewModel(interval, Resource, schema);
-            return cell;
+            return new MonthCellViewModel(interval, Resource, schema);
         }
         void UpdateMoreButtons() {
             // Nothing can be decided before the first layout has produced per-cell positions.
