@@ -157,14 +157,14 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				GetCellContainers().ForEach(x => x.ShowTimeIndicator = true);
 				return;
 			}
-			TimeInterval timeIndicatorChange = TodayInterval;
+			TimeInterval today = TodayInterval;
 			if (View.TimeIndicatorVisibility == TimeIndicatorVisibility.TodayView) {
-				bool show = GetCellContainers().Any(x => object.Equals(x.Interval, timeIndicatorChange));
+				bool show = GetCellContainers().Any(x => object.Equals(x.Interval, today));
 				GetCellContainers().ForEach(x => x.ShowTimeIndicator = show);
 				return;
 			}
 			if (View.TimeIndicatorVisibility == TimeIndicatorVisibility.CurrentDate) {
-				GetCellContainers().ForEach(x => x.ShowTimeIndicator = object.Equals(x.Interval, timeIndicatorChange));
+				GetCellContainers().ForEach(x => x.ShowTimeIndicator = object.Equals(x.Interval, today));
 			}
 		}
 		#endregion
@@ -222,11 +222,11 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			int cellCount = 0;
 			TimeInterval timeInterval = View.ActualVisibleTime.ToTimeOfDayInterval().ToTimeInterval();
 			if (timeInterval != null) {
-				TimeSpan sz = View.TimeScale;
-				DateTime dt = timeInterval.Start;
-				while (dt < timeInterval.End) {
+				TimeSpan timeScale = View.TimeScale;
+				DateTime cellStart = timeInterval.Start;
+				while (cellStart < timeInterval.End) {
 					cellCount++;
-					dt += sz;
+					cellStart += timeScale;
 				}
 			}
 			CellsCount = cellCount;
@@ -310,7 +310,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				return;
 			if (container.Cells == null)
 				container.ForceCreateCells();
-			DateTime containerStart = container.BaseDate;
 			TimeSpan topRowTime = View.TopRowTime;
 			TimeSpan maxTopRowTime = CalcMaxTopRowTime();
 			if (topRowTime < View.ActualVisibleTime.Start)
@@ -319,8 +318,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 				topRowTime = maxTopRowTime;
 			if (container.Cells.Count < 1)
 				return;
-			double value = (double)(topRowTime - View.ActualVisibleTime.Start).Ticks / (double)View.ActualVisibleTime.Duration.Ticks * container.Cells.Count;
-			VerticalScrollOffset = value;
+			VerticalScrollOffset = (double)(topRowTime - View.ActualVisibleTime.Start).Ticks / (double)View.ActualVisibleTime.Duration.Ticks * container.Cells.Count;
 			View.SetTopRowTime(topRowTime);
 		}
 		TimeSpan IDayViewVisualData.CalcBottomRowTime() {
