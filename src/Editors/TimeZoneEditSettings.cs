@@ -13,10 +13,10 @@ namespace DevExpress.Xpf.Scheduling.Editors {
 		static readonly DependencyPropertyKey TimeZoneInfosPropertyKey;
 		#region Constructors
 		static TimeZoneEditSettings() {
-			var dProp = DependencyPropertyRegistrator<TimeZoneEditSettings>.New().OverrideDefaultStyleKey();
+			var registrator = DependencyPropertyRegistrator<TimeZoneEditSettings>.New().OverrideDefaultStyleKey();
 			// The setter is internal and registered through a key, so only this assembly can
 			// assign the list; the default is null until it is set.
-			dProp.RegisterReadOnly(edit => edit.TimeZoneInfos, out TimeZoneInfosPropertyKey, out TimeZoneInfosProperty, null);
+			registrator.RegisterReadOnly(edit => edit.TimeZoneInfos, out TimeZoneInfosPropertyKey, out TimeZoneInfosProperty, null);
 			// Registering here ties TimeZoneEdit to these settings as soon as the type is first
 			// touched, before any instance exists.
 			RegisterEditor();
