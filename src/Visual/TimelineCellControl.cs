@@ -37,10 +37,10 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				bottomBorderBrush = schema.DarkBorderBrush;
 				return;
 			}
-			CellBrushSchema extSchema = ViewModel.BrushSchema.GetDarkCellBrushSchema();
-			background = extSchema.Background;
-			leftBorderBrush = extSchema.DarkBorderBrush;
-			bottomBorderBrush = extSchema.DarkBorderBrush;
+			CellBrushSchema darkSchema = ViewModel.BrushSchema.GetDarkCellBrushSchema();
+			background = darkSchema.Background;
+			leftBorderBrush = darkSchema.DarkBorderBrush;
+			bottomBorderBrush = darkSchema.DarkBorderBrush;
 		}
 	}
 }
