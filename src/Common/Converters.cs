@@ -44,8 +44,8 @@ namespace DevExpress.Xpf.Scheduling.Common {
 			// A value outside the listed recurrence kinds yields an empty string, not null.
 			if(value == null)
 				return null;
-			var v = (RecurrenceType)value;
-			switch(v) {
+			var recurrenceType = (RecurrenceType)value;
+			switch(recurrenceType) {
 				case RecurrenceType.Daily:
 					return SchedulerLocalizer.GetString(SchedulerStringId.TextRecurrenceTypeDaily);
 				case RecurrenceType.Hourly:
@@ -78,11 +78,11 @@ namespace DevExpress.Xpf.Scheduling.Common {
 			// VisibleValue set on the converter takes priority over the binding's converter
 			// parameter.
 			RecurrenceType? visibleValue = VisibleValue ?? (parameter as RecurrenceType?);
-			RecurrenceType? val = value as RecurrenceType?;
+			RecurrenceType? recurrenceType = value as RecurrenceType?;
 			// A missing value or missing target kind collapses the element.
-			if(!val.HasValue || !visibleValue.HasValue)
+			if(!recurrenceType.HasValue || !visibleValue.HasValue)
 				return System.Windows.Visibility.Collapsed;
-			return val.Value == visibleValue.Value ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+			return recurrenceType.Value == visibleValue.Value ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
 		}
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
 			throw new NotSupportedException();
