@@ -10,7 +10,7 @@ namespace DevExpress.Xpf.Scheduling.Common {
 			var result = new List<TimeSpan>();
 			// TimeSpan.MinValue goes first, ahead of the standard reminder spans.
 			result.Add(TimeSpan.MinValue);
-			result.AddRange(ReminderTimeSpans.ReminderTimeSpanValues.ToList());
+			result.AddRange(ReminderTimeSpans.ReminderTimeSpanValues);
 			return result;
 		}
 	}
