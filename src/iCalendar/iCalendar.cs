@@ -26,7 +26,7 @@ namespace DevExpress.Xpf.Scheduling.iCalendar {
 		/// Exports every base appointment in the scheduler.
 		/// </summary>
 		public ICalendarExporter(SchedulerControl scheduler)
-			: this(scheduler, (AppointmentItemCollection)scheduler.AppointmentItems) {
+			: this(scheduler, scheduler.AppointmentItems) {
 		}
 		public ICalendarExporter(SchedulerControl scheduler, AppointmentItemCollection appointments) {
 			this.scheduler = scheduler;
@@ -412,7 +412,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	public class InnerICalendarExporter : iCalendarExporter {
 		readonly SchedulerControl scheduler;
 		public InnerICalendarExporter(SchedulerControl scheduler)
-			: this(scheduler, (AppointmentItemCollection)scheduler.AppointmentItems) { }
+			: this(scheduler, scheduler.AppointmentItems) { }
 		public InnerICalendarExporter(SchedulerControl scheduler, AppointmentItemCollection appointments) {
 			this.scheduler = scheduler;
 			Initialize(scheduler.TimeZoneEngine);
