@@ -81,147 +81,147 @@ namespace DevExpress.Xpf.Scheduling {
 		public static readonly DependencyProperty TopRowTimeProperty;
 		#endregion
 		static DayViewBase() {
-			var dProperty = DependencyPropertyRegistrator<DayViewBase>.New();
-			dProperty.RegisterReadOnly(
+			var registrator = DependencyPropertyRegistrator<DayViewBase>.New();
+			registrator.RegisterReadOnly(
 				x => x.ActualVisibleTime,
 				out ActualVisibleTimePropertyKey,
 				out ActualVisibleTimeProperty,
 				TimeSpanRange.Day,
 				(x, oldValue, newValue) => x.OnActualVisibleTimeChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.ShowAllDayArea,
 				out ShowAllDayAreaProperty,
 				true,
 				(x, oldValue, newValue) => x.OnShowAllDayAreaChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.ShowTimeIndicatorOverAppointment,
 				out ShowTimeIndicatorOverAppointmentProperty,
 				false);
-			dProperty.Register(
+			registrator.Register(
 				x => x.ShowWorkTimeOnly,
 				out ShowWorkTimeOnlyProperty,
 				false,
 				(x, oldValue, newValue) => x.OnShowWorkTimeOnlyChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.SnapToCellsMode,
 				out SnapToCellsModeProperty,
 				SnapToCellsMode.Always,
 				x => x.QueueOrRunApplyChanges(SchedulerChangeType.ActiveViewChanged));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeIndicatorVisibility,
 				out TimeIndicatorVisibilityProperty,
 				TimeIndicatorVisibility.CurrentDate,
 				(x, oldValue, newValue) => x.OnTimeIndicatorVisibilityChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeMarkerVisibility,
 				out TimeMarkerVisibilityProperty,
 				TimeMarkerVisibility.Always,
 				x => x.OnTimeMarkerVisibilityChanged());
-			dProperty.Register(
+			registrator.Register(
 				x => x.CellMinHeight,
 				out CellMinHeightProperty,
 				23.0,
 				x => x.QueueOrRunApplyChanges(SchedulerChangeType.ActiveViewChanged));
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayAppointmentMinHeight,
 				out AllDayAppointmentMinHeightProperty,
 				20.0);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AppointmentMinHeight,
 				out AppointmentMinHeightProperty,
 				20.0,
 				x => x.QueueOrRunApplyChanges(SchedulerChangeType.ActiveViewChanged));
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDaySeparatorSize,
 				out AllDaySeparatorSizeProperty,
 				2.0);
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeRulers,
 				out TimeRulersProperty,
 				(TimeRulerCollection)null,
 				(x, oldValue, newValue) => SchedulerComponentHelper.OnPropertyChanged(x, oldValue, newValue),
 				(x, value) => SchedulerComponentHelper.CoerceProperty(x, value, false));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeRulersSource,
 				out TimeRulersSourceProperty,
 				(IEnumerable)null,
 				(x, e) => x.OnTimeRulersSourceChanged(e));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeRulerTemplate,
 				out TimeRulerTemplateProperty,
 				(DataTemplate)null,
 				(x, e) => x.OnTimeRulerTemplateChanged(e));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeScale,
 				out TimeScaleProperty,
 				TimeSpan.FromMinutes(30.0),
 				(x, oldValue, newValue) => x.OnTimeScaleChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeScales,
 				out TimeScalesProperty,
 				(TimeSpanCollection)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeRulerSize,
 				out TimeRulerSizeProperty,
 				52.0);
-			dProperty.Register(
+			registrator.Register(
 				x => x.VisibleTime,
 				out VisibleTimeProperty,
 				TimeSpanRange.Day,
 				(x, oldValue, newValue) => x.OnVisibleTimeChanged(oldValue, newValue));
-			dProperty.Register(
+			registrator.Register(
 				x => x.CellStyle,
 				out CellStyleProperty,
 				(Style)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.CellContentTemplate,
 				out CellContentTemplateProperty,
 				(DataTemplate)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.CellContentTemplateSelector,
 				out CellContentTemplateSelectorProperty,
 				(DataTemplateSelector)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayCellStyle,
 				out AllDayCellStyleProperty,
 				(Style)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayCellContentTemplate,
 				out AllDayCellContentTemplateProperty,
 				(DataTemplate)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayCellContentTemplateSelector,
 				out AllDayCellContentTemplateSelectorProperty,
 				(DataTemplateSelector)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AppointmentStyle,
 				out AppointmentStyleProperty,
 				(Style)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AppointmentContentTemplate,
 				out AppointmentContentTemplateProperty,
 				(DataTemplate)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AppointmentContentTemplateSelector,
 				out AppointmentContentTemplateSelectorProperty,
 				(DataTemplateSelector)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayAppointmentStyle,
 				out AllDayAppointmentStyleProperty,
 				(Style)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayAppointmentContentTemplate,
 				out AllDayAppointmentContentTemplateProperty,
 				(DataTemplate)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.AllDayAppointmentContentTemplateSelector,
 				out AllDayAppointmentContentTemplateSelectorProperty,
 				(DataTemplateSelector)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.TimeRulerCellStyle,
 				out TimeRulerCellStyleProperty,
 				(Style)null);
-			dProperty.Register(
+			registrator.Register(
 				x => x.TopRowTime,
 				out TopRowTimeProperty,
 				TimeSpan.Zero,
