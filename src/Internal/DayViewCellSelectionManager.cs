@@ -256,55 +256,55 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			int oldSelectedResourceIndex = visibleResources.FindIndex(x => x == oldSelectedResource);
 			DateTime actualSelectionEnd = CreateActualSelectionEnd(oldSelectedInterval, oldSelectedEnd, moveLeft, continueSelection);
 			DateTime oldSelectedColumnStart = FloorToDayColumnStart(actualSelectionEnd);
-			int newColumnIndex = CalculateColumnIndex(actualSelectionEnd, oldSelectedResourceIndex);
-			int newColumnIndexTmp = newColumnIndex + step;
+			int columnIndex = CalculateColumnIndex(actualSelectionEnd, oldSelectedResourceIndex);
+			int newColumnIndex = columnIndex + step;
 			DateTime newBaseColumnStart = oldSelectedColumnStart;
 			if (continueSelection)
-				if (newColumnIndex < 0 || newColumnIndex > maxColumnIndex) {
+				if (columnIndex < 0 || columnIndex > maxColumnIndex) {
 					newSelectedInterval = DateTimeRange.Empty;
 					newSelectedResource = null;
 					return false;
 				}
-			if (newColumnIndexTmp < 0) {
-				int tempNewSelectedColumnIndex = newColumnIndexTmp;
+			if (newColumnIndex < 0) {
+				int indexBeforeScroll = newColumnIndex;
 				DateTime prevColumnStart = FloorToDayColumnStart(TimeCellScale.GetPrevTimeRange(oldSelectedInterval.End).Start);
 				// Stepping past the first column scrolls the view back. When recomputing the index
 				// gives the same value, nothing moved and the step fails.
 				View.NavigatePrevInterval();
 				ResourceItem firstResource = visibleResources.First();
-				newColumnIndexTmp = CalculateColumnIndex(oldSelectedInterval.Start, visibleResources.FindIndex(x => x == firstResource)) - 1;
-				if (tempNewSelectedColumnIndex == newColumnIndexTmp) {
+				newColumnIndex = CalculateColumnIndex(oldSelectedInterval.Start, visibleResources.FindIndex(x => x == firstResource)) - 1;
+				if (indexBeforeScroll == newColumnIndex) {
 					newSelectedInterval = DateTimeRange.Empty;
 					newSelectedResource = null;
 					return false;
 				}
-				if (newColumnIndexTmp < 0) {
+				if (newColumnIndex < 0) {
 					// Still before the first column after scrolling, so the selection goes to the
 					// last column, based on the previous column's date.
 					newBaseColumnStart = prevColumnStart;
-					newColumnIndexTmp = maxColumnIndex;
+					newColumnIndex = maxColumnIndex;
 				}
 			}
-			else if (newColumnIndexTmp > maxColumnIndex) {
-				int tempNewSelectedColumnIndex = newColumnIndexTmp;
+			else if (newColumnIndex > maxColumnIndex) {
+				int indexBeforeScroll = newColumnIndex;
 				DateTime nextColumnStart = FloorToDayColumnStart(oldSelectedInterval.Start);
 				View.NavigateNextInterval();
 				ResourceItem lastResource = visibleResources.Last();
-				newColumnIndexTmp = CalculateColumnIndex(TimeCellScale.GetPrevTimeRange(oldSelectedInterval.End).Start, visibleResources.FindIndex(x => x == lastResource)) + 1;
-				if (tempNewSelectedColumnIndex == newColumnIndexTmp) {
+				newColumnIndex = CalculateColumnIndex(TimeCellScale.GetPrevTimeRange(oldSelectedInterval.End).Start, visibleResources.FindIndex(x => x == lastResource)) + 1;
+				if (indexBeforeScroll == newColumnIndex) {
 					newSelectedInterval = DateTimeRange.Empty;
 					newSelectedResource = null;
 					return false;
 				}
 				// After scrolling forward, an index outside 1..max wraps to column 0, based on the
 				// current column's date.
-				if (newColumnIndexTmp > maxColumnIndex || newColumnIndexTmp < 1) {
+				if (newColumnIndex > maxColumnIndex || newColumnIndex < 1) {
 					newBaseColumnStart = nextColumnStart;
-					newColumnIndexTmp = 0;
+					newColumnIndex = 0;
 				}
 			}
-			newSelectedInterval = CreateSelectedInterval(oldSelectedInterval, oldSelectedEnd, newBaseColumnStart, newColumnIndexTmp, continueSelection);
-			newSelectedResource = visibleResources[CalculateResourceIndex(newColumnIndexTmp)];
+			newSelectedInterval = CreateSelectedInterval(oldSelectedInterval, oldSelectedEnd, newBaseColumnStart, newColumnIndex, continueSelection);
+			newSelectedResource = visibleResources[CalculateResourceIndex(newColumnIndex)];
 			return true;
 		}
 		DateTime CreateActualSelectionEnd(DateTimeRange selectedInterval, DateTime selectionEnd, bool moveLeft, bool continueSelection) {
